@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace DataBase
+{
+    /// <summary>
+    /// Holds only a Key value; its Unity callbacks do nothing.
+    /// </summary>
+    public class DebugInfo : MonoBehaviour
+    {
+        public int Key;
+        // Start is called before the first frame update
+        void Start()
+        {
+
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Seldario;
+using Keplerth;
+namespace Keplerth
+{
+    /// <summary>
+    /// Craft slot whose bag is the CraftThing it belongs to.
+    /// </summary>
+    public class CraftFoodItem : BagItem
+    {
+        public CraftThing craftThing;
+        public override BaseBag Bag
+        {
+            get
+            {
+                return craftThing;
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Core.Util;
+using FlatBuffers;
+using I2.Loc;
+using KeplerthClient;
+using Saber.Unity;
+
+namespace Keplerth
+{
+    /// <summary>
+    /// TypeCount is last and equals the number of results.
+    /// </summary>
+    public enum CraftResultType
+    {
+        Right,
+        Wrong,
+        NotFull,
+        TypeCount,
+    }
+}

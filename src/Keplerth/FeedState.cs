@@ -1,0 +1,15 @@
+using Core.Util;
+using Saber.Unity;
+
+namespace Keplerth
+{
+    /// <summary>
+    /// Lowercase member names; hungry is 0, the default.
+    /// </summary>
+    public enum FeedState
+    {
+        hungry,
+        eating,
+        notHungry
+    }
+}

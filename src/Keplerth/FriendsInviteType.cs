@@ -1,0 +1,16 @@
+using Core.Util;
+using Kilo.Framework.GameEvent;
+using Saber.Unity;
+
+namespace Keplerth
+{
+    /// <summary>
+    /// None is 0, distinct from Off.
+    /// </summary>
+    public enum FriendsInviteType
+    {
+        None,
+        On,
+        Off
+    }
+}

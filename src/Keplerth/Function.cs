@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace Keplerth
+{
+/// <summary>
+/// Empty component; Start and Update do nothing.
+/// </summary>
+public class Function : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
+}

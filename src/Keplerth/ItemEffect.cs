@@ -1,0 +1,28 @@
+using System;
+using Unity;
+using UnityEngine;
+using Sirenix;
+using Newtonsoft.Json;
+using Random = UnityEngine.Random;
+using TrueSync;
+using UnityEngine.Networking;
+using Object = UnityEngine.Object;
+
+namespace Keplerth
+{
+    public class ItemEffect : MonoBehaviour
+    {
+        /// <summary>
+        /// Both methods are empty, so this component has no behaviour of its own.
+        /// </summary>
+        void Start()
+        {
+
+        }
+
+        void Update()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Keplerth
+{
+    /// <summary>
+    /// Has no members, so adding it to an object does nothing.
+    /// </summary>
+    public class KeyBoardBan : MonoBehaviour
+    {
+    }
+}

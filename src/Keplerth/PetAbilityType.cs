@@ -1,0 +1,14 @@
+namespace Keplerth
+{
+    /// <summary>
+    /// None is 0.
+    /// </summary>
+    internal enum PetAbilityType
+    {
+        None,
+        Horse,
+        Fight,
+        Bag,
+        GoAroud
+    }
+}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine;
+using DataBase;
+
+namespace Quavora {
+    public class PlacementParticle : MonoBehaviour {
+        public List<GameObject> ExMods = new List<GameObject>();
+        public GameObject[] ParticleObjs;
+
+        /// <summary>
+        /// Extra-module ids are 1-based indexes into ParticleObjs, and a first id of 0 means
+        /// "none", which removes any existing modules.
+        /// </summary>
+        public void LoadPlacementExMods(Tile tile) {
+            var id = ConfigPlacement.getExMods(tile.PlacementId);
+            if (id[0] != 0) {
+                for (int i = 0; i < id.Length; i++) {
+                    var p0 = id[i] - 1;
+                    // ExMods[i] assumes the list was empty before the call; a second call without
+                    // clearing would point at the older entries.
+                    GameObject particle = Instantiate(ParticleObjs[p0]);
+                    ExMods.Add(particle);
+                    ExMods[i].transform.SetParent(transform);
+                    // z = 2 puts modules behind the ornaments, which use z 1.99999.
+                    ExMods[i].transform.localPosition = new Vector3(0, 0, 2);
+                    // Index 9 and index 10 are modules that need a link back to this placement.
+                    if (p0 == 9) {
+                        ExMods[i].GetComponent<BossVControlCenter>().MasterPlacement = transform.GetComponent<TilePlacement>();
+                    }
+                    else if(p0 == 10) {
+                        ExMods[i].GetComponent<MecoMedBed>().Master = transform.GetComponent<TilePlacement>();
+                    }
+                }
+            }
+            else {
+                if (ExMods != null && ExMods.Count > 0) {
+                    for (int i = ExMods.Count - 1; i >= 0; i--) {
+                        Destroy(ExMods[i]);
+                    }
+                    ExMods.Clear();
+                }
+            }
+        }
+        /// <summary>
+        /// Modules are destroyed together with the parent, so each one, dummy creatures included,
+        /// cleans up with it.
+        /// </summary>
+        void OnDisable() {
+            if (ExMods != null && ExMods.Count > 0) {
+                for (int i = ExMods.Count - 1; i >= 0; i--) {
+                    Destroy(ExMods[i]);
+                }
+                ExMods.Clear();
+            }
+        }
+
+    }
+}

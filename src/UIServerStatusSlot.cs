@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Only holds the UI references for one server-list row.
+/// </summary>
+public class UIServerStatusSlot : MonoBehaviour
+{
+    public Text titleText;
+    public Text playersText;
+    public Text latencyText;
+    public Text addressText;
+    public Button joinButton;
+}
