@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using static DataBase.StaticFunction;
 
 namespace DataBase
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Newtonsoft.Json;
+using Keplerth;
 namespace DataBase
 {
     public class ConfigVillage : DBBase

@@ -1,6 +1,5 @@
 namespace Keplerth
 {
-    using HedgehogTeam.EasyTouch;
     using UnityEngine;
 
     /// <summary>

@@ -1,7 +1,6 @@
 namespace Keplerth
 {
     using UnityEngine;
-    using HedgehogTeam.EasyTouch;
     using Mirror;
     /// <summary>
     /// Humanoid that throws a net at a reachable warn target at most once every 10 seconds.

@@ -1,7 +1,6 @@
 namespace Keplerth
 {
     using UnityEngine;
-    using HedgehogTeam.EasyTouch;
 
     /// <summary>
     /// Creature that chases a warn target and sets its own Hp to 0 once a target is in attack

@@ -1,13 +1,8 @@
 using UnityEngine;
 using Mirror;
 using ProtoBuf;
-using KeplerthClient;
 using System.Buffers;
-using TerrainTile.RandomFramework.Core;
 using System.Runtime.CompilerServices;
-using KeplerthClient.Util;
-using Saber.GameEvent;
-using Kilo.Framework.GameEvent;
 
 namespace Keplerth
 {

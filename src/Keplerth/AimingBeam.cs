@@ -1,4 +1,3 @@
-using Keplerth.SapientAi;
 using System;
 using UnityEngine;
 namespace Keplerth

@@ -1,7 +1,5 @@
 using System;
-using Unity;
 using UnityEngine;
-using Sirenix;
 using Newtonsoft.Json;
 using Random = UnityEngine.Random;
 using Object = UnityEngine.Object;

@@ -1,8 +1,5 @@
 using UnityEngine;
-using Kilo.Framework.GameEvent;
 using ProtoBuf;
-using Core.Util;
-using Saber.Unity;
 using Mirror;
 
 namespace Keplerth

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Core.Util;
-using ECS;
-using KeplerthClient;
 
 namespace Keplerth
 {

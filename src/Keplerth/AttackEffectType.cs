@@ -1,11 +1,6 @@
 using UnityEngine;
-using Core.Util;
-using Kilo.Framework.GameEvent;
-using Saber.Unity;
-using Saber.GameEvent;
 using Mirror;
 using ProtoBuf;
-using KeplerthClient;
 
 namespace Keplerth
 {

@@ -1,4 +1,3 @@
-using Kilo.Framework.GameEvent;
 
 namespace Keplerth
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Mirror;
 using System.Linq;
+using Quavora;
 namespace Keplerth
 {
     public class BagInfo : BaseBag

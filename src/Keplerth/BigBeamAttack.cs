@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using Quavora;
 namespace Keplerth
 {
     public class BigBeamAttack : MonoBehaviour

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using XMLDatabase;
 
 namespace Keplerth {
     public class BossVControlCenter : MonoBehaviour {

@@ -1,10 +1,6 @@
-using ECS;
 using ProtoBuf;
-using Saber.GameEvent;
-using Saber.Unity;
 using UnityEngine;
 using Mirror;
-using KeplerthClient;
 
 namespace Keplerth
 {
@@ -211,6 +207,7 @@ namespace Keplerth
         public Vector3Int ControlCenterPos;
     }
 
+#if false // EnterGameTpye stands in StartUI.cs too, with every member; that copy builds.
     /// <summary>
     /// Explicit 0 on SinglePlayer; the rest follow by order, so reordering changes stored values.
     /// </summary>
@@ -222,6 +219,7 @@ namespace Keplerth
         JoinWithSteam,
         JoinWithSteamRoomID
     }
+#endif
 
     public enum FeedType
     {

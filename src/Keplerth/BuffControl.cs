@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using ProtoBuf;
 using UnityEngine;
-using Behavior;
 
 namespace Keplerth
 {

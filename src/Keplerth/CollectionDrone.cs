@@ -1,7 +1,5 @@
 using System;
-using Unity;
 using UnityEngine;
-using Sirenix;
 using Newtonsoft.Json;
 using System.Linq;
 using Random = UnityEngine.Random;

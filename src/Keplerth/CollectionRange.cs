@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Unity;
 using UnityEngine;
-using Sirenix;
 using Newtonsoft.Json;
 using System.Linq;
 using Random = UnityEngine.Random;

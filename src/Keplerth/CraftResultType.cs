@@ -1,8 +1,3 @@
-using Core.Util;
-using FlatBuffers;
-using I2.Loc;
-using KeplerthClient;
-using Saber.Unity;
 
 namespace Keplerth
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Core.Util;
-using Kilo.Framework.GameEvent;
 using ProtoBuf;
 using Mirror;
-using Saber.Unity;
 
 namespace Keplerth
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DataBase;
-using BehaviorAI;
-using DG.Tweening;
 
 namespace Keplerth
 {

@@ -1,9 +1,5 @@
-using Core.Util;
-using Kilo.Framework.GameEvent;
 using Mirror;
 using ProtoBuf;
-using Saber.GameEvent;
-using Saber.Unity;
 using UnityEngine;
 
 namespace Keplerth

@@ -1,11 +1,8 @@
 using System;
-using Unity;
 using UnityEngine;
-using Sirenix;
 using Newtonsoft.Json;
 using ProtoBuf;
 using Random = UnityEngine.Random;
-using MapMagic;
 using Object = UnityEngine.Object;
 
 namespace Keplerth

@@ -1,5 +1,3 @@
-using Core.Util;
-using Saber.Unity;
 
 namespace Keplerth
 {

@@ -1,6 +1,4 @@
-using Kilo.Framework.GameEvent;
 using ProtoBuf;
-using Saber.Unity;
 
 namespace Keplerth
 {

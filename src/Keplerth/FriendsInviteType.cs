@@ -1,6 +1,3 @@
-using Core.Util;
-using Kilo.Framework.GameEvent;
-using Saber.Unity;
 
 namespace Keplerth
 {

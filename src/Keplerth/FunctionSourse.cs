@@ -1,5 +1,3 @@
-using KeplerthClient;
-using Saber.Unity;
 
 namespace Keplerth
 {

@@ -1,4 +1,3 @@
-using BehaviorAI;
 using UnityEngine;
 
 namespace Keplerth

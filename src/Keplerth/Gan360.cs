@@ -1,8 +1,5 @@
 using Steamworks;
 using UnityEngine;
-using Script.Battle;
-using Assets.Scripts.Csv;
-using Keplerth.Common.Extend;
 namespace Keplerth
 {
     /// <summary>

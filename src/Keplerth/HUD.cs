@@ -1,11 +1,6 @@
-using Core.Util;
-using Kilo.Framework.GameEvent;
-using Saber.Unity;
-using Saber.GameEvent;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using KeplerthClient;
 
 namespace Keplerth
 {

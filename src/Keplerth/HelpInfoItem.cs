@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Seldario;
 using UnityEngine.EventSystems;
 
 namespace Keplerth

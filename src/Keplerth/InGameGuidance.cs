@@ -1,4 +1,3 @@
-using ColorChangeUI;
 using DataBase;
 using System.Collections.Generic;
 using UnityEngine;

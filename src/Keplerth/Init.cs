@@ -1,7 +1,6 @@
 using System;
 using DataBase;
 using Mirror;
-using Service;
 using UnityEngine;
 
 namespace Keplerth

@@ -1,10 +1,7 @@
 using System;
-using Unity;
 using UnityEngine;
-using Sirenix;
 using Newtonsoft.Json;
 using Random = UnityEngine.Random;
-using TrueSync;
 using UnityEngine.Networking;
 using Object = UnityEngine.Object;
 

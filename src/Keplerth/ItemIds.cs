@@ -1,8 +1,5 @@
-using Core.Util;
-using Kilo.Framework.GameEvent;
 using Mirror;
 using Newtonsoft.Json;
-using Saber.GameEvent;
 
 namespace Keplerth
 {

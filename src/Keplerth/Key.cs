@@ -1,6 +1,3 @@
-using Kilo.Framework.GameEvent;
-using Core.Util;
-using Saber.Unity;
 
 namespace Keplerth
 {

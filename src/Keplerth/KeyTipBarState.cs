@@ -1,9 +1,4 @@
 using UnityEngine;
-using Core.Util;
-using KeplerthClient;
-using Saber.GameEvent;
-using Kilo.Framework.GameEvent;
-using TerrainTile.RandomFramework.Core;
 
 namespace Keplerth
 {

@@ -1,8 +1,6 @@
 using System;
 using Mirror;
-using Unity;
 using UnityEngine;
-using Sirenix;
 using Newtonsoft.Json;
 using Random = UnityEngine.Random;
 using Object = UnityEngine.Object;

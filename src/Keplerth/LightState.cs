@@ -1,7 +1,4 @@
-using Core.Util;
-using Saber.Unity;
 using UnityEngine;
-using Kilo.Framework.GameEvent;
 
 namespace Keplerth
 {

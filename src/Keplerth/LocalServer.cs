@@ -1,4 +1,3 @@
-using BehaviorAI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

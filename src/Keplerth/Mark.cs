@@ -1,5 +1,3 @@
-using Kilo.Framework.GameEvent;
-using Saber.GameEvent;
 using UnityEngine;
 namespace Keplerth
 {

@@ -10,11 +10,6 @@ using Newtonsoft.Json;
 using UnityEngine.SceneManagement;
 using ProtoBuf.Meta;
 using UnityEngine.Events;
-using Pathfinding.Serialization.JsonFx;
-using CI.HttpClient;
-using MalbersAnimations.Scriptables;
-using UnityEngine.AddressableAssets;
-using UnityEngine.ResourceManagement.AsyncOperations;
 
 namespace Keplerth
 {

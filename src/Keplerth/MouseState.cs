@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kilo.Framework.GameEvent;
 namespace Keplerth
 {
     /// <summary>

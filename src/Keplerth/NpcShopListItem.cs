@@ -1,4 +1,3 @@
-using Keplerth.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using BehaviorDesigner.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
 using Keplerth;

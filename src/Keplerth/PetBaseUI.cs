@@ -1,4 +1,3 @@
-using Assets.HeroEditor4D.Common.Scripts.ExampleScripts;
 using UnityEngine;
 using UnityEngine.UI;
 namespace Keplerth

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Keplerth.DataBase;
 namespace Keplerth
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using Keplerth.DataBase;
 using UnityEngine;
 using UnityEngine.UI;
 namespace Keplerth

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Kilo.Framework.GameEvent;
-using Core.Util;
 
 namespace Keplerth
 {

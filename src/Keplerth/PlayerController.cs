@@ -1,20 +1,14 @@
-using KUtility;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Tilemaps;
 using Mirror;
-using z080;
 using Newtonsoft.Json;
 using UnityEngine.Assertions;
 using TMPro;
 using ProtoBuf;
 using UnityEngine.UI;
 using UnityEngine.UIElements;
-using static UnityEngine.GraphicsBuffer;
 using UnityEngine.Playables;
-using UniDragAndDrop;
-using Cinemachine;
-using TinyGiantStudio.Text;
 using System;
 
 namespace Keplerth

@@ -1,4 +1,3 @@
-using KUtility;
 using Mirror;
 using UnityEngine;
 using UnityEngine.Playables;

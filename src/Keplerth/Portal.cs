@@ -1,5 +1,3 @@
-using Core.Util;
-using Saber.GameEvent;
 using UnityEngine;
 namespace Keplerth
 {

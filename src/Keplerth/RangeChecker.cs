@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleFramework.Manager;
 using System.Collections.Generic;
 using System;
 

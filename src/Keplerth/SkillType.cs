@@ -1,8 +1,5 @@
-using Core.Util;
 using UnityEngine;
-using Saber.GameEvent;
 using Mirror;
-using KeplerthClient;
 
 namespace Keplerth
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DataBase;
-using SimpleFramework.Manager;
 using Mirror;
 using UnityEngine.UIElements;
 

@@ -1,4 +1,3 @@
-using Keplerth.Config;
 using UnityEngine;
 
 namespace Keplerth

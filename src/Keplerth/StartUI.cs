@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Mirror;
-using Telepathy;
 using Steamworks;
-using Mirror.FizzySteam;
 
 namespace Keplerth
 {

@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using StartUpPath;
-using MiniMap;
 using Mirror;
 using UnityEngine.UI;
-using DataQuery;
-using TiledMap;
 
 namespace Keplerth
 {

@@ -5,7 +5,6 @@ using DataBase;
 using UnityEngine;
 using System.Linq;
 using ProtoBuf;
-using PigeonCoopToolkit.Utillities;
 using Mirror;
 
 namespace Keplerth

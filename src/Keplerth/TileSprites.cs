@@ -1,7 +1,5 @@
-using Arpg;
 using System.Collections.Generic;
 using UnityEngine;
-using Gameframe.FSMSystem;
 
 namespace Keplerth
 {

@@ -1,5 +1,4 @@
 using Mirror;
-using Mirror.RemoteCalls;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 

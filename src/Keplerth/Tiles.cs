@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Keplerth;
 using UnityEngine;
-using static DataBase;
 
 namespace Keplerth
 {

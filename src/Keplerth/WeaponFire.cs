@@ -1,6 +1,4 @@
 using Mirror;
-using Protocol;
-using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.Networking.Types;
 using UnityEngine.SocialPlatforms;

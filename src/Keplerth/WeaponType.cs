@@ -1,10 +1,6 @@
 using UnityEngine;
-using Core.Util;
-using Kilo.Framework.GameEvent;
 using ProtoBuf;
 using Mirror;
-using KeplerthClient;
-using Saber.GameEvent;
 
 namespace Keplerth
 {

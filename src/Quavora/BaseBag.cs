@@ -1,7 +1,7 @@
-using RenrovelUnity.Map;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Keplerth;
 
 namespace Quavora
 {

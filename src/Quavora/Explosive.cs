@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DataBase;
+using Keplerth;
 
 namespace Quavora
 {

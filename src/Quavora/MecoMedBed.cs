@@ -1,5 +1,6 @@
 using UnityEngine;
 using Quavora;
+using Keplerth;
 
 namespace Quavora {
     public class MecoMedBed : MonoBehaviour
