@@ -1,4 +1,5 @@
 using System;
+using Keplerth;
 
 /// <summary>
 /// Subtractive generator over table slots 1..55, with a lag of 31 between the two read indices.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Keplerth;
 
 /// <summary>
 /// Only holds the UI references for one server-list row.

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
+using Keplerth;
 
 namespace DataBase{
 /// <summary>

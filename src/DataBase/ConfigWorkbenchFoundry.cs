@@ -1,3 +1,4 @@
+using Keplerth;
 namespace DataBase{
 using System.Collections.Generic;
 using System.Linq;

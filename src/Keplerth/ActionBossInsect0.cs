@@ -1,5 +1,6 @@
 using UnityEngine;
 using DataBase;
+using Quavora;
 
 namespace Keplerth
 {

@@ -2,6 +2,7 @@ using Mirror;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Quavora;
 
 namespace Keplerth
 {

@@ -1,3 +1,4 @@
+using Quavora;
 namespace Keplerth
 {
     using UnityEngine;

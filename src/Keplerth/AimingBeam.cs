@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Quavora;
 namespace Keplerth
 {
     /// <summary>

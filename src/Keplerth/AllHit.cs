@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
+using Quavora;
 //hitchecker是唯一的  一个武器上的hitchecker实现类只有一个，检测类型和检测逻辑都不同
 
 namespace Keplerth

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Keplerth;
 using UnityEngine.UI;
+using Quavora;
 
 
 namespace Keplerth

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Quavora;
 
 namespace Keplerth {
     public class BossVControlCenter : MonoBehaviour {

@@ -1,6 +1,7 @@
 using ProtoBuf;
 using UnityEngine;
 using Mirror;
+using Quavora;
 
 namespace Keplerth
 {

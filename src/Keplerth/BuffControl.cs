@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using ProtoBuf;
 using UnityEngine;
+using Quavora;
 
 namespace Keplerth
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Keplerth;
+using Quavora;
 namespace Keplerth
 {
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Mirror;
 using DataBase;
+using Quavora;
 namespace Keplerth
 {
     public class DebugFunc : MonoBehaviour

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DataBase;
+using Quavora;
 namespace Keplerth
 {
     public class DebugHorse : MonoBehaviour

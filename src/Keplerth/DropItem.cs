@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using Mirror;
+using Quavora;
 using Random = UnityEngine.Random;
 namespace Keplerth
 {

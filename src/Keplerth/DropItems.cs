@@ -4,6 +4,7 @@ using Mirror;
 using System;
 using System.Collections.Generic;
 using DataBase;
+using Quavora;
 namespace Keplerth
 {
 	/// <summary>

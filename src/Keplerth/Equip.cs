@@ -1,6 +1,7 @@
 using UnityEngine;
 using ProtoBuf;
 using Mirror;
+using Quavora;
 
 namespace Keplerth
 {

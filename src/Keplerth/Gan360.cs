@@ -1,5 +1,6 @@
 using Steamworks;
 using UnityEngine;
+using Quavora;
 namespace Keplerth
 {
     /// <summary>

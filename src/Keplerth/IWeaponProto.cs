@@ -1,4 +1,5 @@
 using Mirror;
+using Quavora;
 namespace Keplerth
 {
     /// <summary>

@@ -5,6 +5,7 @@ using UnityEngine;
 using ProtoBuf;
 using DataBase;
 using Keplerth;
+using Quavora;
 
 
 namespace Keplerth

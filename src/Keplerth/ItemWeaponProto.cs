@@ -1,5 +1,6 @@
 using System;
 using Mirror;
+using Quavora;
 
 namespace Keplerth
 {

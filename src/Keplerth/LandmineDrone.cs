@@ -2,6 +2,7 @@ using System;
 using Mirror;
 using UnityEngine;
 using Newtonsoft.Json;
+using Quavora;
 using Random = UnityEngine.Random;
 using Object = UnityEngine.Object;
 

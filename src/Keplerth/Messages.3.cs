@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 using UnityEngine.SceneManagement;
 using ProtoBuf.Meta;
 using UnityEngine.Events;
+using Quavora;
 
 namespace Keplerth
 {

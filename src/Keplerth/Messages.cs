@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Mirror;
 using UnityEngine;
+using Quavora;
 using Random = System.Random;
 
 namespace Keplerth

@@ -2,6 +2,7 @@ using DataBase;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Quavora;
 
 namespace Keplerth
 {

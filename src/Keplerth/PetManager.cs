@@ -2,6 +2,7 @@ using ProtoBuf;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Quavora;
 namespace Keplerth
 {
 	public class PetManager: MonoBehaviour

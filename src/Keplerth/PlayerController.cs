@@ -10,6 +10,7 @@ using UnityEngine.UI;
 using UnityEngine.UIElements;
 using UnityEngine.Playables;
 using System;
+using Quavora;
 
 namespace Keplerth
 {

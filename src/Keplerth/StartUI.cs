@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Mirror;
 using Steamworks;
+using Quavora;
 
 namespace Keplerth
 {

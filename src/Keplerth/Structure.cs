@@ -4,6 +4,7 @@ using System.Text;
 using UnityEngine;
 using Mirror;
 using UnityEngine.UI;
+using Quavora;
 
 namespace Keplerth
 {

@@ -6,6 +6,7 @@ using UnityEngine;
 using System.Linq;
 using ProtoBuf;
 using Mirror;
+using Quavora;
 
 namespace Keplerth
 {

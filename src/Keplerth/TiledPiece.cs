@@ -1,6 +1,7 @@
 using Mirror;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using Quavora;
 
 namespace Keplerth
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Keplerth;
 using UnityEngine;
+using Quavora;
 
 namespace Keplerth
 {

@@ -3,6 +3,7 @@ using DataBase;
 using Mirror;
 using System;
 using UnityEngine.UIElements;
+using Quavora;
 using static UnityEngine.ParticleSystem;
 
 namespace Keplerth

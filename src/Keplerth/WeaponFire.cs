@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Networking.Types;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UIElements;
+using Quavora;
 
 namespace Keplerth
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Mirror;
 using Newtonsoft.Json.Linq;
+using Keplerth;
 
 namespace Quavora
 {

@@ -1,3 +1,4 @@
+using Keplerth;
 namespace Quavora
 {
     using DataBase;

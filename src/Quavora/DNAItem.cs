@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using DataBase;
+using Keplerth;
 
 namespace Quavora
 {

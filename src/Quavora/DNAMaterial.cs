@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DataBase;
+using Keplerth;
 
 namespace Quavora
 {

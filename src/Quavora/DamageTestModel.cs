@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Quavora;
 using UnityEngine;
+using Keplerth;
 using static Config;
 
 namespace Quavora {

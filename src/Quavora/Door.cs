@@ -1,4 +1,5 @@
 using UnityEngine;
+using Keplerth;
 using static Config;
 
 namespace Quavora {

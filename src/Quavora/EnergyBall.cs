@@ -1,5 +1,6 @@
 using Mirror;
 using UnityEngine;
+using Keplerth;
 
 /// <summary>
 /// 电球脚本 用于控制NPC移动

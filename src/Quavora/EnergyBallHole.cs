@@ -1,4 +1,5 @@
 using UnityEngine;
+using Keplerth;
 
 /// <summary>
 /// 能量电球的出口 根据所属能量柱Index生成电球 用于产出电球

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Mirror;
+using Keplerth;
 
 /// <summary>
 /// 能量柱脚本 用于挂在ExBodyModel下

@@ -3,6 +3,7 @@ using System.Linq;
 using Mirror;
 using UnityEngine;
 using UnityEngine.UI;
+using Keplerth;
 
 namespace Quavora
 {

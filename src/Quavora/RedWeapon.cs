@@ -1,4 +1,5 @@
 using UnityEngine;
+using Keplerth;
 
 /// <summary>
 /// 红色小怪的脚本 做一个写死原版视角方向的五连射

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using Keplerth;
 
 /// <summary>
 /// 绿色超级技能特效的脚本 超级技能绿的绿块的作用就是播放特效和挂启用脚本

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Keplerth;
 
 /// <summary>
 /// 紫色超级技能脚本 用来销毁紫色技能物体
