@@ -7,7 +7,6 @@ using UnityEngine.Assertions;
 using TMPro;
 using ProtoBuf;
 using UnityEngine.UI;
-using UnityEngine.UIElements;
 using UnityEngine.Playables;
 using System;
 using Quavora;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DataBase;
 using Mirror;
-using UnityEngine.UIElements;
 
 
 // 捕兽技能

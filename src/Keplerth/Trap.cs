@@ -2,7 +2,6 @@ using UnityEngine;
 using DataBase;
 using Mirror;
 using System;
-using UnityEngine.UIElements;
 using Quavora;
 using static UnityEngine.ParticleSystem;
 

@@ -2,7 +2,6 @@ using Mirror;
 using UnityEngine;
 using UnityEngine.Networking.Types;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.UIElements;
 using Quavora;
 
 namespace Keplerth
