@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Newtonsoft.Json;
 using Random = UnityEngine.Random;
-using UnityEngine.Networking;
 using Object = UnityEngine.Object;
 
 namespace Keplerth

@@ -1,13 +1,10 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Tilemaps;
 using Mirror;
 using Newtonsoft.Json;
-using UnityEngine.Assertions;
 using TMPro;
 using ProtoBuf;
 using UnityEngine.UI;
-using UnityEngine.Playables;
 using System;
 using Quavora;
 

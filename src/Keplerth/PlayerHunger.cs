@@ -1,6 +1,5 @@
 using Mirror;
 using UnityEngine;
-using UnityEngine.Playables;
 namespace Keplerth
 {
     /// <summary>

@@ -1,7 +1,5 @@
 using Mirror;
 using UnityEngine;
-using UnityEngine.Networking.Types;
-using UnityEngine.SocialPlatforms;
 using Quavora;
 
 namespace Keplerth

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Keplerth;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 
 namespace Mirror
