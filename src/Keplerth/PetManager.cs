@@ -731,7 +731,7 @@ namespace Keplerth
 			// The old door is cleared from both data and map before the final door 8041 is placed
 			// at the same cell.
 			Structure.SetPlacementData(absPos, Y, 0, floor);
-			Config.TiledMap.SetPlacement(absPos, Y, Tile.Empty, floor);
+			Config.TiledMap.SetPlacement(absPos, Y, Keplerth.Tile.Empty, floor);
 			Tile Tile = Tile.Tiles.GetFurniture(8041, 1);
 
 			//放下最终形态门
