@@ -1,7 +1,6 @@
-// Stand-in for Mirror's NetworkWriter and NetworkWriterPool: little-endian binary packing with Mirror's varint and zigzag forms.
+// Stand-in for Mirror's NetworkWriter: little-endian binary packing with Mirror's varint and zigzag forms.
 using System;
 using System.Buffers.Binary;
-using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
@@ -21,12 +20,6 @@ namespace Mirror
         {
             get { return position; }
             set { position = value; }
-        }
-
-        /// <summary>Drops what was written so the writer can be used again.</summary>
-        public void Reset()
-        {
-            position = 0;
         }
 
         public byte[] ToArray()
@@ -194,31 +187,6 @@ namespace Mirror
                 return;
             }
             WritePackedUInt32(value.netId);
-        }
-    }
-
-    /// <summary>Reuses writers so that send stubs do not allocate one per call.</summary>
-    public static class NetworkWriterPool
-    {
-        static readonly Stack<NetworkWriter> pool = new Stack<NetworkWriter>();
-
-        public static NetworkWriter GetWriter()
-        {
-            if (pool.Count > 0)
-            {
-                NetworkWriter writer = pool.Pop();
-                writer.Reset();
-                return writer;
-            }
-            return new NetworkWriter();
-        }
-
-        public static void Recycle(NetworkWriter writer)
-        {
-            if (writer != null)
-            {
-                pool.Push(writer);
-            }
         }
     }
 }

@@ -16,11 +16,6 @@ namespace Steamworks
             return false;
         }
 
-        /// <summary>Nothing is ever queued, so no callback or call result fires.</summary>
-        public static void RunCallbacks()
-        {
-        }
-
         public static void Shutdown()
         {
         }

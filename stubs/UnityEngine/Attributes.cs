@@ -52,18 +52,3 @@ namespace UnityEngine
     {
     }
 }
-
-namespace UnityEngine.Serialization
-{
-    /// <summary>Names the field's earlier serialized name (the game only imports this namespace).</summary>
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-            this.oldName = oldName;
-        }
-
-        public string oldName { get; }
-    }
-}
