@@ -16,7 +16,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Folder for saves and PlayerPrefs. Order: the value set here (null resets it), then
-        /// GAME_PERSISTENT_DATA_PATH, then "Keplerth" under the user's local app data (or the working folder).
+        /// GAME_PERSISTENT_DATA_PATH, then "Game" under the user's local app data (or the working folder).
         /// </summary>
         public static string persistentDataPath
         {
@@ -36,7 +36,7 @@ namespace UnityEngine
                 {
                     local = Directory.GetCurrentDirectory();
                 }
-                return Path.Combine(local, "Keplerth");
+                return Path.Combine(local, "Game");
             }
             set { persistentOverride = value; }
         }
