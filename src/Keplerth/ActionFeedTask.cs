@@ -33,7 +33,7 @@ namespace Keplerth
                 return false;
             }
 
-            if (tiled.Tile.Type != DataBase.TileType.Feedingtrough)
+            if (tiled.Tile.Type != TileType.Feedingtrough)
             {
                 return false;
             }
@@ -97,7 +97,7 @@ namespace Keplerth
             if (ai.LastPlacementTarget == null)
             {
                 List<GameObject> tiles;
-                if (TilePlacement.Tiles.TryGetValue(DataBase.TileType.Feedingtrough, out tiles))
+                if (TilePlacement.Tiles.TryGetValue(TileType.Feedingtrough, out tiles))
                 {
                     // Sorts nearest first so the closest usable trough wins; the shared list is
                     // reordered.

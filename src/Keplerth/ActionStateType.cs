@@ -9,6 +9,7 @@ namespace Keplerth
     public enum ActionStateType
     {
         DoNothing = 0,  // 不做事
+        None = DoNothing,
         Stop,
         Task,
         FeedTask,       // 喂食任务

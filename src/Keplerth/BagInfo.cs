@@ -365,7 +365,7 @@ namespace Keplerth
                         CreatePlayerSeldarioBall();
                         break;
                 }
-                Achievement.SetAchievement(id, AchievementType.EatFood);
+                Achievement.SetAchievement(id, AchievementType.EatFood, 1);
                 if (DataBase.ConfigItem.getItemType(id) == (int)ItemType.Meat)
                 {
                     Achievement.CheckEatAllMeatAchievement();

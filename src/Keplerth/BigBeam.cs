@@ -23,6 +23,14 @@ namespace Keplerth
         private float beamWidth = 1;
         public bool IsShootOver = false;
         public int CurState = 0;
+
+        /// <summary>
+        /// Values of CurState that other classes test.
+        /// </summary>
+        public static class State
+        {
+            public const int Done = 4;
+        }
         public AudioSource ActionVBigBeam;
 
         /// <summary>

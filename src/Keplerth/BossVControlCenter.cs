@@ -7,6 +7,7 @@ namespace Keplerth {
     public class BossVControlCenter : MonoBehaviour {
         public enum RoomState {
             Idle,              //刚加载进来
+            Init = Idle,
             FightPrepareAni,   //播放战斗开始的动画
             Fight,             //战斗中
             End,               //结束，打倒V，家具破碎
@@ -455,6 +456,19 @@ namespace Keplerth {
         private EnergyColumn castSkillColumn;
         private Vector3Int key;
 
+        /// <summary>
+        /// The room's key as the server's messages address it: the same value as MultipleKey.
+        /// </summary>
+        public Vector3Int roomKey {
+            get {
+                return MultipleKey;
+            }
+
+            set {
+                MultipleKey = value;
+            }
+        }
+
         public Vector3Int MultipleKey {
             get {
                 // Vector3Int.zero means "not yet computed": the key is built lazily from the
@@ -503,6 +517,16 @@ namespace Keplerth {
         }
 
         /// <summary>
+        /// Stage 0 as the server reports it to a joining client: the room is loaded and waits for
+        /// its fight to be started, so the columns stay idle and the holes stay shut.
+        /// </summary>
+        public void StartFight0(bool customHoleTime) {
+            CurRoomState = RoomState.Idle;
+            CurSkillState = CastingSkillState.None;
+            StartFightTicks = 0;
+        }
+
+        /// <summary>
         /// Sends the state change without checking for multiplayer.
         /// </summary>
         public void StartFight2(bool customHoleTime) {
@@ -541,9 +565,9 @@ namespace Keplerth {
             Vector3 pos = transform.position + new Vector3(exploedOffsetPos[exploedIndex * 2], exploedOffsetPos[exploedIndex * 2 + 1], 0);
             // The third and fifth explosions use a different explosion type.
             if (exploedIndex == 2 || exploedIndex == 4) {
-                Explosive.CreatExploed(pos, wa, 2);
+                Explosive.CreatExploed(pos, wa, 2, null);
             } else {
-                Explosive.CreatExploed(pos, wa);
+                Explosive.CreatExploed(pos, wa, wa.ExploedType, null);
             }
 
             //破坏机器
@@ -665,6 +689,25 @@ namespace Keplerth {
                 }
 
             }
+        }
+
+        /// <summary>
+        /// Drops an unfinished fight on the server when the last player left the room: the local
+        /// effects are cleared and the room goes back to its idle stage (the server deletes the
+        /// columns and balls by net id). A finished room keeps its end pose.
+        /// </summary>
+        public void TryDelete() {
+            if (CurRoomState == RoomState.End) {
+                return;
+            }
+            ClearAll();
+            for (int i = 0; i < ColumnObjList.Length; i++) {
+                ColumnObjList[i] = null;
+            }
+            EnergyBallList.Clear();
+            CurSkillState = CastingSkillState.None;
+            CurRoomState = RoomState.Idle;
+            StartFightTicks = 0;
         }
 
         public void CreateBrokenEnergyColumnAndHole() {

@@ -72,6 +72,10 @@ namespace Keplerth
         Placement,
         Creature,
         FurnitureDirector,
+        // Layer 4 of a structure template holds the sprite (direction) index of its placement.
+        RandomSprite = FurnitureDirector,
+        // Editor mode with no layer of its own (BuildMapInfo keeps five layers).
+        MapColor,
 
         TypeCount
     }
@@ -402,7 +406,11 @@ namespace Keplerth
         HideSurvey,
         HasMiniMapId,
         UsingChestConnId,
-        TypeCount
+        TypeCount,
+        // Masks, not bit numbers: StructureArea ORs these into IsPlayerChange directly, as it
+        // does (int)FurnitureDirector (4, the Placement bit).
+        ClueOnly = 1 << FurnitureDirector,
+        Animal = 1 << Creature
     }
 
     /// <summary>
@@ -433,6 +441,7 @@ namespace Keplerth
     public enum TileSubType
     {
         Default,
+        Normal = Default,
         Tree,
         Wall,
         Build,
@@ -447,6 +456,8 @@ namespace Keplerth
     {
         Unknow = -1,
         Terrain = 0,
+        // Base of the config type numbers: Tiles adds ConfigPlacement.Type to it.
+        Normal = Terrain,
         Plant = 1,
         Wall = 2,
         Furniture = 3,
@@ -502,6 +513,15 @@ namespace Keplerth
         DivilMedBed = 53,
         LinkSelfFence = 54,
         DropItemBox = 55,
+        IceChest = 56,
+        CoooHome1 = 57,
+        TableStation = 58,
+        CoocoonChest = 59,
+        DungeonMonitor = 60,
+        // Ground-level placements from MolescoDangHuangBingSha up to, not including,
+        // XiangJianShuDiChu (TileSprites sorts them with the ground).
+        MolescoDangHuangBingSha = 61,
+        XiangJianShuDiChu = 62,
         BrokenWM69 = 101,
         WorldClue = 102,
         MatthewDoor = 103,
@@ -524,6 +544,7 @@ namespace Keplerth
         RandomTableHospital = 412,
         RandomTableMarket = 413,
         TrapItem1 = 1001,
+        Trap01 = TrapItem1,
         TrapItem2 = 1002,
         SpinningBlade0 = 1003,
         TrapItem4 = 1004,
@@ -577,6 +598,7 @@ namespace Keplerth
     public enum UIState
     {
         None = 0,
+        Default = None,
         EscUIOpen,
         SettingUIOpen,
         KeyBindingUIOpen,

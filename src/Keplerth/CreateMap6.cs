@@ -49,9 +49,9 @@ namespace Keplerth {
                 }else if(rand<0.040){
                     thingTile=SporeTrapList[range(0,SporeTrapList.Length)];
                 }else if(rand<0.050){
-                    thingTile=StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
+                    thingTile=(uint)StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
                 }else if(rand<0.055){
-                    thingTile=StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
+                    thingTile=(uint)StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
                 }
             }else if(ecological==4005){
                 // Rainforest decoration only grows in the middle heights, and only slightly hotter
@@ -67,9 +67,9 @@ namespace Keplerth {
                         thingTile=UdRainForestTreeList[range(0,UdRainForestTreeList.Length)];
                     }
                     else if(rand<0.205){
-                        thingTile=StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
+                        thingTile=(uint)StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
                     }else if(rand<0.210){
-                        thingTile=StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
+                        thingTile=(uint)StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
                     }else if(rand<0.217){
                         // 348 takes the last 0.7% slice of decoration draws.
                         thingTile=348;

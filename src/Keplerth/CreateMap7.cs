@@ -42,11 +42,11 @@ namespace Keplerth {
                 }else if(rand<0.155){
                     // The ore deposits take the slices above the plant cut-offs, so about 1.8% of
                     // draws give ore in this biome.
-                    thingTile=StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
+                    thingTile=(uint)StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
                 }else if(rand<0.165){
-                    thingTile=StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
+                    thingTile=(uint)StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
                 }else if(rand<0.168){
-                    thingTile=StructureArea.roadSmallSilverList[range(0,StructureArea.roadSmallSilverList.Length)];
+                    thingTile=(uint)StructureArea.roadSmallSilverList[range(0,StructureArea.roadSmallSilverList.Length)];
                 }
             }else if(ecological==4103){
                 if (rand<0.005f){
@@ -56,11 +56,11 @@ namespace Keplerth {
                 }else if(rand<0.245f){
                     thingTile=ZergFlower[range(0,ZergFlower.Length)];
                 }else if(rand<0.25){
-                    thingTile=StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
+                    thingTile=(uint)StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
                 }else if(rand<0.26){
-                    thingTile=StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
+                    thingTile=(uint)StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
                 }else if(rand<0.265){
-                    thingTile=StructureArea.roadSmallSilverList[range(0,StructureArea.roadSmallSilverList.Length)];
+                    thingTile=(uint)StructureArea.roadSmallSilverList[range(0,StructureArea.roadSmallSilverList.Length)];
                 }
             }
         }

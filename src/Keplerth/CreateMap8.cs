@@ -45,11 +45,11 @@ namespace Keplerth {
             // The second chain uses the top of the same draw, above 0.99, so it never clashes with
             // the first chain.
             if(rand>0.997){
-                thingTile=StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
+                thingTile=(uint)StructureArea.roadSmallCopperList[range(0,StructureArea.roadSmallCopperList.Length)];
             }else if(rand>0.994){
-                thingTile=StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
+                thingTile=(uint)StructureArea.roadSmallIronList[range(0,StructureArea.roadSmallIronList.Length)];
             }else if(rand>0.99){
-                thingTile=StructureArea.roadSmallSilverList[range(0,StructureArea.roadSmallSilverList.Length)];
+                thingTile=(uint)StructureArea.roadSmallSilverList[range(0,StructureArea.roadSmallSilverList.Length)];
             }
         }
 

@@ -430,7 +430,7 @@ namespace Keplerth
 				if(TilePlacement.IsMine(tile.PlacementId)){
 					int X = tile.TiledObject.X;
 					int Y = tile.TiledObject.Y;
-					StructureData strData = Structure.GetCurData(ref X, ref Y);
+					StructureArea strData = Structure.GetCurData(ref X, ref Y);
 					if ((strData.TileData(X, Y).IsPlayerChange & 4) != 0) {
 						return;
 					}
@@ -542,7 +542,7 @@ namespace Keplerth
 		private static void AddClueDrop(int placementId, Dictionary<int, DropItemInfo> items)
 		{
 			var placeData = ConfigPlacement.get (placementId);
-			short type = ConfigPlacement.getType(placementId);
+			int type = ConfigPlacement.getType(placementId);
 			// Only placement type 102 gives clues, and only the first one the player does not
 			// know.
 			if (type == 102) {

@@ -6,7 +6,7 @@ namespace Keplerth
     /// Hit types are bit flags. Each HitTypeExtEnum value n maps to bit 1 &lt;&lt; n, so values
     /// must stay below 32 for an int.
     /// </summary>
-    public class HitTypeExt
+    public static class HitTypeExt
     {
         public static int NewHitTypeExt(HitTypeExtEnum hitTypeEnum)
         {
@@ -47,7 +47,7 @@ namespace Keplerth
             return RemoveHitTypeExt(oldExt, NewHitTypeExt(removeEnum));
         }
 
-        public static bool IsContainHitTypeExt(int ext, HitTypeExtEnum checkEnum)
+        public static bool IsContainHitTypeExt(this int ext, HitTypeExtEnum checkEnum)
         {
             return (ext & NewHitTypeExt(checkEnum)) != 0;
         }

@@ -51,5 +51,19 @@ namespace Keplerth
         {
             this.id = id;
         }
+
+        /// <summary>
+        /// The close time of a crafting container was stamped on the sender's clock when it
+        /// closed; the receiver stamps it again with its own WorldTicks so the offline catch-up
+        /// (CraftThing.SetOfflineData) runs from the moment it stored the data. 0 means nothing
+        /// to catch up and stays 0.
+        /// </summary>
+        public void ReSetMoveData()
+        {
+            if (closeTicks != 0)
+            {
+                closeTicks = Config.WorldTicks;
+            }
+        }
     }
 }

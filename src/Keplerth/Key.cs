@@ -7,6 +7,7 @@ namespace Keplerth
     public enum KeyBindingState
     {
         Default,
+        None = Default,
         SelectPrimary,
         SelectSecondary,
         ActivePrimary,

@@ -358,7 +358,7 @@ namespace Keplerth
             {
                 BallNetId = netId,
                 SkillIndex = skillIndex,
-                TargetNetId = targetNetId,
+                TargetColumnNetId = targetNetId,
                 TargetPos = targetPos
             };
             if (!AllEnergyBallInfo.ContainsKey(key))

@@ -9,6 +9,8 @@ namespace Keplerth
     {
         None = -1,
         MecoPortal,
+        Spirit = MecoPortal,
+        Monnment = MecoPortal,
         Stairs,
         Lift,
         Blacksmith,

@@ -1,3 +1,4 @@
+using DataBase;
 using UnityEngine;
 using UnityEngine.UI;
 namespace Keplerth

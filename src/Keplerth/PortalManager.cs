@@ -299,7 +299,7 @@ namespace Keplerth
             // granted again for the same tile.
             if (isDefaultName && (playerChange & 4) == 0)
             {
-                Achievement.SetAchievement(AchievementType.ActivePortal);
+                Achievement.SetAchievement(AchievementType.ActivePortal, 1);
             }
             DropItems.ChangePlacement(PortalItem);
 

@@ -31,7 +31,15 @@ namespace Keplerth
         Medicine = 104,
         BaseTerrain = 997,
         WorldClue = 998,
-        Money = 999
+        Money = 999,
+        // Names the equipment-bar check (BaseBagItem.IsCanPutEquipIn) uses for its slots; the
+        // values are the sub-types those slots take (see BaseBag.AutoMoveEquipItem).
+        Weapon = Armour,
+        Helmet = Hand,
+        Armor = Shoes,
+        Azure = Accessories,
+        Ship = Arrow,
+        Pet = Bullet
     }
 
     /// <summary>
@@ -46,6 +54,13 @@ namespace Keplerth
         Equip = 5,
         Usable = 6,
         UseToCreature = 7,
-        NoneProgressUsable = 8
+        NoneProgressUsable = 8,
+        // ConfigItem.Type values under the names BagInfo.ChooseItem uses.
+        UsableItem = Usable,
+        UseToCreatureItem = UseToCreature,
+        ProgressUsableItem = NoneProgressUsable,
+        // ConfigItem.ItemType (sub-type) values that BagInfo compares against.
+        Meat = (int)ItemSubType.Meat,
+        Medicine = (int)ItemSubType.Medicine
     }
 }

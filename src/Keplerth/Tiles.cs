@@ -171,11 +171,11 @@ namespace Keplerth
             // from the world store, so an id only has meaning together with its floor.
             if (PlayerSpace.IsInSpaceFloor(floor))
             {
-                id = types.itemsData.ItemsDatas.PlayerItemData.CreateNewItemsData();
+                id = ItemsDatas.PlayerItemData.CreateNewItemsData();
             }
             else
             {
-                id = types.itemsData.ItemsDatas.WorldItemData.CreateNewItemsData();
+                id = ItemsDatas.WorldItemData.CreateNewItemsData();
             }
             Structure.SetData(x, y, id, StructureType.ChestId, floor);
             return id;

@@ -65,6 +65,20 @@ namespace Keplerth {
             systemRandom = new MonoV30Random(GetHashCodeMono300(WorldStates.CurrentState().GetSeed() + seedStr));
         }
         /// <summary>
+        /// String hash as Mono v3.0.0's String.GetHashCode computes it (h = h * 31 + c over the
+        /// UTF-16 chars, wrapping), so it is the same on every run and platform; world seeds,
+        /// map pieces and sprite cache keys depend on it.
+        /// </summary>
+        public static int GetHashCodeMono300(string str) {
+            int h = 0;
+            unchecked {
+                for (int i = 0; i < str.Length; i++) {
+                    h = (h << 5) - h + str[i];
+                }
+            }
+            return h;
+        }
+        /// <summary>
         /// 根据当前种子的哈希值来获取确定的随机数结果，一般用于获取基于当前世界结果的随机数
         /// </summary>
         public static void SetRandom(int seedInt) {

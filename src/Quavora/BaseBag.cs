@@ -498,6 +498,15 @@ namespace Quavora
             }
             return true;
         }
+        /// <summary>
+        /// Right-click move between a bag slot and an open crafting-type panel. A plain bag has
+        /// no such panel, so nothing moves and false is returned; BagInfo overrides this with its
+        /// craft, plating, repair and pet-feed targets.
+        /// </summary>
+        public virtual bool AutoMoveCraftItem(int index)
+        {
+            return false;
+        }
         public bool AutoMoveChestItem(int fromBagId, int toBagId, int index)
         {
             if (GetBagItems(fromBagId).TryGetValue(index, out ItemData item))

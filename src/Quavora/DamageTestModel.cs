@@ -29,8 +29,8 @@ namespace Quavora {
             var id = 99998;
             // Placed slightly below the parent, 0.07 units down, to line up with the dummy sprite.
             Vector3 parentPos = transform.parent.position + Vector3.down * 0.07f;
-            TestModel = MonsterSpawn.CreateCreature(parentPos, id);
-            TestModel.GetComponent<CreatureSync>().DoChangeFloor(FloorIndex);
+            TestModel = Config.MonsterSpawn.CreateCreature(parentPos, id);
+            TestModel.GetComponent<CreatureSync>().DoChangeFloor(Config.FloorIndex);
             TestModel.type = CharacterType.NoneTarget;
             TestModel.aiCon.IsStopAI = true;
             // Frozen in X and Y, so knockback cannot move the dummy off its tile.
@@ -47,7 +47,7 @@ namespace Quavora {
         /// </summary>
         void OnDisable() {
             if (TestModel != null) {
-                MonsterSpawn.Actives.DoDelete(TestModel);
+                Config.MonsterSpawn.Actives.DoDelete(TestModel);
                 TestModel = null;
             }
         }

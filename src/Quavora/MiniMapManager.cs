@@ -305,13 +305,13 @@ namespace Quavora
             } // 如果是多人且是client
             else
             {
-                waypointData = Data.LoadFromMap<WaypointData>(WaypointDataFilePath);
-                pointMarkDataDict = Data.LoadFromMap<Dictionary<int, PointMarkData>>(PointMarkDataFilePath);
-                miniMapPetDataDict = Data.LoadFromMap<Dictionary<int, MiniMapPetData>>(MiniMapPetDataFilePath);
-                miniMapCreatureDataDict = Data.LoadFromMap<Dictionary<int, MiniMapCreatureData>>(MiniMapCreatureDataFilePath);
+                waypointData = Data.LoadFromMap<WaypointData>(WaypointDataFilePath, false);
+                pointMarkDataDict = Data.LoadFromMap<Dictionary<int, PointMarkData>>(PointMarkDataFilePath, false);
+                miniMapPetDataDict = Data.LoadFromMap<Dictionary<int, MiniMapPetData>>(MiniMapPetDataFilePath, false);
+                miniMapCreatureDataDict = Data.LoadFromMap<Dictionary<int, MiniMapCreatureData>>(MiniMapCreatureDataFilePath, false);
                 miniMapPlacementDataDict = Data.LoadFromMap<Dictionary<string, MiniMapPlacementData>>(
-                    MiniMapPlacementDataFilePath);
-                mapPetDataDict = Data.LoadFromMap<Dictionary<int, MapPetData>>(MapPetDataFilePath);
+                    MiniMapPlacementDataFilePath, false);
+                mapPetDataDict = Data.LoadFromMap<Dictionary<int, MapPetData>>(MapPetDataFilePath, false);
                 MiniMapFilePath = Config.MapDataFilePath + WorldStates.CurrentState().Key + "/minimap/";
             }
 
@@ -456,14 +456,14 @@ namespace Quavora
             } // 如果是多人且是client
             else
             {
-                Data.SaveToMap<WaypointData>(WaypointDataFilePath, waypointData);
-                Data.SaveToMap<Dictionary<int, PointMarkData>>(PointMarkDataFilePath, pointMarkDataDict);
-                Data.SaveToMap<Dictionary<int, MiniMapPetData>>(MiniMapPetDataFilePath, miniMapPetDataDict);
+                Data.SaveToMap<WaypointData>(WaypointDataFilePath, waypointData, false);
+                Data.SaveToMap<Dictionary<int, PointMarkData>>(PointMarkDataFilePath, pointMarkDataDict, false);
+                Data.SaveToMap<Dictionary<int, MiniMapPetData>>(MiniMapPetDataFilePath, miniMapPetDataDict, false);
                 Data.SaveToMap<Dictionary<int, MiniMapCreatureData>>(MiniMapCreatureDataFilePath,
-                    miniMapCreatureDataDict);
+                    miniMapCreatureDataDict, false);
                 Data.SaveToMap<Dictionary<string, MiniMapPlacementData>>(MiniMapPlacementDataFilePath,
-                    miniMapPlacementDataDict);
-                Data.SaveToMap<Dictionary<int, MapPetData>>(MapPetDataFilePath, mapPetDataDict);
+                    miniMapPlacementDataDict, false);
+                Data.SaveToMap<Dictionary<int, MapPetData>>(MapPetDataFilePath, mapPetDataDict, false);
             }
         } // 方法的結束
 

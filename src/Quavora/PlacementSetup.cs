@@ -1010,7 +1010,7 @@ namespace Quavora
                 };
                 animalData.BronTime = Config.GetCreatureIndex();
                 Config.MonsterSpawn.DoCreateAnimal(animalData);
-                Tile tile = area.TileData(x, y);
+                OneTileData tile = area.TileData(x, y);
                 tile.Animals.Add(animalData);
                 DoBuild();
             }
@@ -1138,7 +1138,7 @@ namespace Quavora
                 else if (DataBase.ConfigPlacement.getType(curPlacementId) == 46) //电梯帧
                 {
                     SetThing(placementX, placementY, curPlacementId);
-                    SimpleLift.OpenSimpleLiftFloors(placementX, placementY);
+                    SimpleLift.OpenSimpleLiftFloors(placementX, placementY, Config.FloorIndex, Config.FloorIndex);
                 }
                 else if (DataBase.ConfigPlacement.getType(curPlacementId) == 49)
                 {

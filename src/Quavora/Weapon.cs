@@ -1000,11 +1000,11 @@ namespace Quavora
                     {
                         // Equipped ammo is taken from the equipment slot, bag ammo from the bag
                         // slot index.
-                        EquipUI.This.ConsumeItem(BulletIndex);
+                        EquipUI.This.ConsumeItem(BulletIndex, 1);
                     }
                     else
                     {
-                        Config.BagInfoScript.ConsumeItem(BulletIndex);
+                        Config.BagInfoScript.ConsumeItem(BulletIndex, 1);
                     }
                 }
             }

@@ -112,6 +112,15 @@ namespace UnityEngine
             }
         }
 
+        public static string GetString(string key, string defaultValue = "")
+        {
+            lock (Gate)
+            {
+                string value;
+                return Current().Strings.TryGetValue(key, out value) ? value : defaultValue;
+            }
+        }
+
         public static void SetString(string key, string value)
         {
             lock (Gate)
