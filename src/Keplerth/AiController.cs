@@ -349,7 +349,8 @@ namespace Keplerth
         /// </summary>
         public bool IsCanMove()
         {
-            if (!onwer.IsCanMove())
+            // Character.IsCanMove is true while the character is held in place (PlayerController moves on false).
+            if (onwer.IsCanMove())
             {
                 return false;
             }
@@ -418,7 +419,7 @@ namespace Keplerth
         /// </summary>
         public static void QuickMove(AiController ai, Vector3 targetPos, float speedScale)
         {
-            if (!ai.onwer.IsCanMove())
+            if (ai.onwer.IsCanMove())
             {
                 return;
             }

@@ -27,6 +27,24 @@ namespace Keplerth
         /// </summary>
         [SyncVar(hook = nameof(SetIndexChange))]
         public int QuickItemIndex = 0;
+
+        public int NetworkQuickItemIndex
+        {
+            get { return QuickItemIndex; }
+            set
+            {
+                if (QuickItemIndex == value)
+                {
+                    return;
+                }
+                SetDirtyBit(1uL);
+                QuickItemIndex = value;
+                if (NetworkServer.active && NetworkClient.active)
+                {
+                    SetIndexChange(value);
+                }
+            }
+        }
         public GameObject[] QuickItemButton;
         public int curChestNumber = 1;
         public int curChooseItemIndex;

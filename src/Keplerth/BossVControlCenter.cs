@@ -556,7 +556,7 @@ namespace Keplerth {
         public void BossDrop() {
             Vector3 pos = transform.position + bossDropOffset;
             int force = 5010;
-            Config.DropItems.CreatureDeadDrop(force, pos);
+            Config.DropItems.CreatureDeadDrop(force, pos, false);
             Achievement.SetAchievement(force, AchievementType.KillMoster, 1);
         }
 

@@ -86,6 +86,7 @@ namespace Keplerth
             RegisterCommandDelegate(typeof(Messages), "CmdAddPortal", InvokeCmdCmdAddPortal);
             RegisterCommandDelegate(typeof(Messages), "CmdRemovePortal", InvokeCmdCmdRemovePortal);
             RegisterCommandDelegate(typeof(Messages), "CmdTentCheckCreature", InvokeCmdCmdTentCheckCreature);
+            RegisterCommandDelegate(typeof(Messages), "CmdTentDie", InvokeCmdCmdTentDie);
             RegisterCommandDelegate(typeof(Messages), "CmdSimpleLiftQuery", InvokeCmdCmdSimpleLiftQuery);
             RegisterCommandDelegate(typeof(Messages), "CmdBlackManDoorStartFight", InvokeCmdCmdBlackManDoorStartFight);
             RegisterCommandDelegate(typeof(Messages), "CmdActiveBlackManBoss", InvokeCmdCmdActiveBlackManBoss);

@@ -119,6 +119,7 @@ namespace Keplerth
 		}
 		public void CallCmdSendChatMsg1()
 		{
+			UserCode_CmdSendChatMsg1();
 		}
 		
 		

@@ -12,17 +12,17 @@ namespace Keplerth
 {
     public partial class Messages : NetworkBehaviour
     {
-        public static List<uint> PlayerConnIds;
-        public static Dictionary<Vector3Int, BossVState> BossVDic;
-        public static Dictionary<Vector3Int, List<EnergyBallInfo>> AllEnergyBallInfo;
+        public static List<uint> PlayerConnIds = new List<uint>();
+        public static Dictionary<Vector3Int, BossVState> BossVDic = new Dictionary<Vector3Int, BossVState>();
+        public static Dictionary<Vector3Int, List<EnergyBallInfo>> AllEnergyBallInfo = new Dictionary<Vector3Int, List<EnergyBallInfo>>();
 
         private static int CreatureIndex = 0;
         public static GameObject Parent;
 
-        public static Dictionary<int, GameObject> CreatureFloorNodes;
-        public static Dictionary<float, GameObject> Creatures;
+        public static Dictionary<int, GameObject> CreatureFloorNodes = new Dictionary<int, GameObject>();
+        public static Dictionary<float, GameObject> Creatures = new Dictionary<float, GameObject>();
 
-        public static List<int> WorkbenchFoundryLockedIds;
+        public static List<int> WorkbenchFoundryLockedIds = new List<int>();
         
         private static int msgIndex;
 
@@ -94,7 +94,7 @@ namespace Keplerth
         
         #region BossV
         [Command(requiresAuthority = false)]
-        public void CmdSendChatMsg1()
+        public void UserCode_CmdSendChatMsg1()
         {
             Debug.Log("CmdSendChatMsg1");
             foreach (var pChar in Config.Others)
@@ -106,14 +106,14 @@ namespace Keplerth
         }
         
         [Command(requiresAuthority = false)]
-        public void CmdInitOneBossDoor(Vector3Int key)
+        public void UserCode_CmdInitOneBossDoor(Vector3Int key)
         {
             BossVState serverBossVState = BossVDic[key];
             TargetGetBossVState(connectionToClient, key, serverBossVState);
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdServerRegisterColumn(Vector3Int key, uint netId, int index)
+        public void UserCode_CmdServerRegisterColumn(Vector3Int key, uint netId, int index)
         {
             var curState = BossVDic[key];
             curState.ColumnObjNetIdList[index] = netId;
@@ -121,22 +121,19 @@ namespace Keplerth
         }
 
         [TargetRpc]
-        public void TargetCreateColumn(NetworkConnection target, int x, int y)
+        public void UserCode_TargetCreateColumn(NetworkConnection target, int x, int y)
         {
+            CreateColumns(x, y);
         }
         #endregion
         
         #region 第二关决战tb
         [TargetRpc]
-        public void TargetGetBossVState(NetworkConnection target, Vector3Int key, BossVState serverBossVState)
+        public void UserCode_TargetGetBossVState(NetworkConnection target, Vector3Int key, BossVState serverBossVState)
         {
             BossVControlCenter BossVControlCenterScript;
-            BossVControlCenter BossVControlCenterScript0 = Config.My.MyMap.MirrorObjTrans
-                .Find(key.x + "_" + key.y)
-                .Find("V_Object").GetComponent<BossVControlCenter>();
-            BossVControlCenter BossVControlCenterScript1 = Config.My.MyMap.MirrorObjTrans
-                .Find(key.x + "_" + key.y)
-                .Find("V_Object (1)").GetComponent<BossVControlCenter>();
+            BossVControlCenter BossVControlCenterScript0 = Config.TiledMap.GetPlacementGameObject(key.x, key.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
+            BossVControlCenter BossVControlCenterScript1 = BossVControlCenterScript0; // one V_Object per room tile
             if (BossVControlCenterScript0.roomKey == key)
             {
                 BossVControlCenterScript = BossVControlCenterScript0;
@@ -307,7 +304,7 @@ namespace Keplerth
         
         
         [Command(requiresAuthority = false)]
-        public void CmdServerSetColumnEnergy(Vector3Int key, int index, int energy)
+        public void UserCode_CmdServerSetColumnEnergy(Vector3Int key, int index, int energy)
         {
             BossVState serverBossVState = BossVDic[key];
             serverBossVState.ColumnEnergyList[index] = energy;
@@ -318,11 +315,9 @@ namespace Keplerth
         }
 
         [TargetRpc]
-        public void TargetUpdateColumnEnergy(NetworkConnection target, Vector3Int key, int index, int energy)
+        public void UserCode_TargetUpdateColumnEnergy(NetworkConnection target, Vector3Int key, int index, int energy)
         {
-            var thisBcs = Config.My.MyMap.MirrorObjTrans.
-                Find(key.x + "_" +key.y).
-                    Find("V_Object").GetComponent<BossVControlCenter>();
+            var thisBcs = Config.TiledMap.GetPlacementGameObject(key.x, key.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
             if (key == thisBcs.roomKey)
                 thisBcs.ColumnObjList[index].GetComponent<Character>().ExBodyModels
                     .GetComponent<EnergyColumn>().SetEnergy(energy);
@@ -330,7 +325,7 @@ namespace Keplerth
 
 
         [Command(requiresAuthority = false)]
-        public void CmdActiveBossVBattle(Vector3Int key, long startFightTicks)
+        public void UserCode_CmdActiveBossVBattle(Vector3Int key, long startFightTicks)
         {
             BossVState serverBossVState = BossVDic[key];
             serverBossVState.StartWorldTicks = startFightTicks;
@@ -339,11 +334,9 @@ namespace Keplerth
         }
 
         [ClientRpc]
-        public void RpcActiveBossV(Vector3Int key, BossVState serverBossVState)
+        public void UserCode_RpcActiveBossV(Vector3Int key, BossVState serverBossVState)
         {
-            var BossVControlCenterScript = Config.My.MyMap.MirrorObjTrans.
-                Find(key.x + "_" + key.y).
-                Find("V_Object").GetComponent<BossVControlCenter>();
+            var BossVControlCenterScript = Config.TiledMap.GetPlacementGameObject(key.x, key.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
             if (key == BossVControlCenterScript.roomKey)
             {
                 InitFightBaseTime(serverBossVState,BossVControlCenterScript);
@@ -352,7 +345,7 @@ namespace Keplerth
         }
         
         [Command(requiresAuthority = false)]
-        public void CmdServerRegisterBall(Vector3Int key, uint netId, int skillIndex, uint targetNetId, Vector2 targetPos)
+        public void UserCode_CmdServerRegisterBall(Vector3Int key, uint netId, int skillIndex, uint targetNetId, Vector2 targetPos)
         {
             var oneBall = new EnergyBallInfo
             {
@@ -372,7 +365,7 @@ namespace Keplerth
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdServerDeleteBall(uint netId)
+        public void UserCode_CmdServerDeleteBall(uint netId)
         {
             var keys = AllEnergyBallInfo.Keys.ToArray();
             var pos = new List<Vector3Int>();
@@ -394,11 +387,9 @@ namespace Keplerth
         }
         
         [TargetRpc]
-        public void TargetBindEnergyBall(NetworkConnection target, EnergyBallInfo oneBall)
+        public void UserCode_TargetBindEnergyBall(NetworkConnection target, EnergyBallInfo oneBall)
         {
-            var BossVControlCenterScript = Config.My.MyMap.MirrorObjTrans.
-                Find((int)oneBall.TargetPos.x+ "_" +(int)oneBall.TargetPos.y).
-                Find("V_Object").GetComponent<BossVControlCenter>();
+            var BossVControlCenterScript = Config.TiledMap.GetPlacementGameObject(oneBall.ControlCenterPos.x, oneBall.ControlCenterPos.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
             NetworkIdentity identity;
             if (NetworkIdentity.spawned.TryGetValue(oneBall.BallNetId, out identity))
             {
@@ -411,17 +402,15 @@ namespace Keplerth
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdColumnNormalSkill(Vector3Int key, int columnIndex,int skillInex)
+        public void UserCode_CmdColumnNormalSkill(Vector3Int key, int columnIndex,int skillInex)
         {
             RpcColumnNormalSkill(key,columnIndex,skillInex);
         }
         
         [ClientRpc]
-        public void RpcColumnNormalSkill(Vector3Int key, int columnIndex,int skillInex)
+        public void UserCode_RpcColumnNormalSkill(Vector3Int key, int columnIndex,int skillInex)
         {
-            var BossVControlCenterScript = Config.My.MyMap.MirrorObjTrans.
-                Find(key.x + "_" +key.y).
-                Find("V_Object").GetComponent<BossVControlCenter>();
+            var BossVControlCenterScript = Config.TiledMap.GetPlacementGameObject(key.x, key.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
             var Column =
                 BossVControlCenterScript
                     .ColumnObjList[columnIndex]
@@ -430,15 +419,13 @@ namespace Keplerth
                     .GetComponent<EnergyColumn>();
             
 
-            Column.GenerateEnergyBall(BossVControlCenterScript.EnergyBallHoleList[skillInex].transform.position,skillInex);
+            Column.SkillCast(skillInex);
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdCastSuperSkill(Vector3Int key, int columnIndex, short greenSkillSeed)
+        public void UserCode_CmdCastSuperSkill(Vector3Int key, int columnIndex, short greenSkillSeed)
         {
-            var BossVControlCenterScript = Config.My.MyMap.MirrorObjTrans.
-                Find(key.x + "_" +key.y).
-                Find("V_Object").GetComponent<BossVControlCenter>();
+            var BossVControlCenterScript = Config.TiledMap.GetPlacementGameObject(key.x, key.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
             var Column =
                 BossVControlCenterScript
                     .ColumnObjList[columnIndex]
@@ -446,14 +433,13 @@ namespace Keplerth
                     .ExBodyModels
                     .GetComponent<EnergyColumn>();
             TargetCastSuperSkill(connectionToClient, key,columnIndex,greenSkillSeed);
-            Column.GenerateEnergyBall(greenSkillSeed);
+            BossVControlCenterScript.GreenSkillSeed = greenSkillSeed;
+            BossVControlCenterScript.BeganSuperSkill(columnIndex);
         }
         [TargetRpc]
-        public void TargetCastSuperSkill(NetworkConnection target, Vector3Int key, int columnIndex, short greenSkillSeed)
+        public void UserCode_TargetCastSuperSkill(NetworkConnection target, Vector3Int key, int columnIndex, short greenSkillSeed)
         {
-            var BossVControlCenterScript = Config.My.MyMap.MirrorObjTrans.
-                Find(key.x + "_" +key.y).
-                Find("V_Object").GetComponent<BossVControlCenter>();
+            var BossVControlCenterScript = Config.TiledMap.GetPlacementGameObject(key.x, key.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
             if (key == BossVControlCenterScript.roomKey)
             {
                 var Column =
@@ -462,16 +448,15 @@ namespace Keplerth
                         .GetComponent<Character>()
                         .ExBodyModels
                         .GetComponent<EnergyColumn>();
-                Column.GenerateEnergyBall(greenSkillSeed);
+                BossVControlCenterScript.GreenSkillSeed = greenSkillSeed;
+                BossVControlCenterScript.BeganSuperSkill(columnIndex);
             }
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdSetServerColumnIsAlive(Vector3Int key, int columnIndex,int isAlive)
+        public void UserCode_CmdSetServerColumnIsAlive(Vector3Int key, int columnIndex,int isAlive)
         {
-            var BossVControlCenterScript = Config.My.MyMap.MirrorObjTrans.
-                Find(key.x + "_" +key.y).
-                Find("V_Object").GetComponent<BossVControlCenter>();
+            var BossVControlCenterScript = Config.TiledMap.GetPlacementGameObject(key.x, key.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
             var serverBossVState = BossVDic[key];
             
             serverBossVState.ColumnIsAlive[columnIndex] = isAlive;
@@ -486,14 +471,10 @@ namespace Keplerth
         }
         
         [Command(requiresAuthority = false)]
-        public void CmdTryDeleteFight(Vector3Int key,Vector2 centerPos)
+        public void UserCode_CmdTryDeleteFight(Vector3Int key,Vector2 centerPos)
         {
-            BossVControlCenter BossVControlCenterScript0 = Config.My.MyMap.MirrorObjTrans
-                .Find(key.x + "_" + key.y)
-                .Find("V_Object").GetComponent<BossVControlCenter>();
-            BossVControlCenter BossVControlCenterScript1 = Config.My.MyMap.MirrorObjTrans
-                .Find(key.x + "_" + key.y)
-                .Find("V_Object (1)").GetComponent<BossVControlCenter>();
+            BossVControlCenter BossVControlCenterScript0 = Config.TiledMap.GetPlacementGameObject(key.x, key.y).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossVControlCenter>();
+            BossVControlCenter BossVControlCenterScript1 = BossVControlCenterScript0; // one V_Object per room tile
             if (BossVControlCenterScript0.roomKey == key)
             {
                 BossVControlCenterScript0.TryDelete();
@@ -540,14 +521,14 @@ namespace Keplerth
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdChangeRoomState(Vector3Int key,int roomState)
+        public void UserCode_CmdChangeRoomState(Vector3Int key,int roomState)
         {
             var serverBossVState = BossVDic[key];
             serverBossVState.RoomState = roomState;
             BossVDic[key] = serverBossVState;
         }
         [Command(requiresAuthority = false)]
-        public void CmdFightEnd(Vector3Int key)
+        public void UserCode_CmdFightEnd(Vector3Int key)
         {
             var serverBossVState = BossVDic[key];
             if (serverBossVState.RoomState == -3)
@@ -558,7 +539,7 @@ namespace Keplerth
         }
 
         [ClientRpc]
-        public void RpcFightEnd(Vector3Int key)
+        public void UserCode_RpcFightEnd(Vector3Int key)
         {
             var tilePos = MapExtends.ToV2(key);
             EffectFactory.LightningDown1(tilePos+new Vector2(0,1.75f));
@@ -586,20 +567,17 @@ namespace Keplerth
         #region Chat
 
         [Command(requiresAuthority = false)]
-        public void CmdSendChatMsg(string charName, string msg, int msgType)
+        public void UserCode_CmdSendChatMsg(string charName, string msg, int msgType)
         {
             RpcReciveChatMsg(charName, msg, msgType);
         }
 
         [ClientRpc]
-        public void RpcReciveChatMsg(string charName, string msg, int msgType)
+        public void UserCode_RpcReciveChatMsg(string charName, string msg, int msgType)
         {
-            var chatMsg = Config.Chat.AddCharMsg(charName, msg, (ChatMsgType)msgType, true);
-            if (chatMsg == null) return;
             Config.DoUIAction(() =>
             {
-                Config.UIBattleChatting.SpawnMsg(chatMsg);
-                Config.UICharInfo.RefreshCharInfo();
+                Message.MessageScript.ReceiveNewMsg(charName, msg, Config.WorldTicks, msgType);
             });
         }
 
@@ -609,7 +587,7 @@ namespace Keplerth
 
 
         [Command(requiresAuthority = false)]
-        public void CmdOpenChest(int floor, int x, int y)
+        public void UserCode_CmdOpenChest(int floor, int x, int y)
         {
             var data = Config.TiledMap.GetBagData(x, y, floor);
             if (data != null)
@@ -624,13 +602,13 @@ namespace Keplerth
         }
 
         [TargetRpc]
-        public void TargetOpenChestData(NetworkConnection target, int floor, int x, int y, int chestId, byte[] data)
+        public void UserCode_TargetOpenChestData(NetworkConnection target, int floor, int x, int y, int chestId, byte[] data)
         {
             SetBagData(chestId, Messages.Deserialize<ItemDatas>(data));
             SetTileChestId(floor, x, y, chestId);
             Config.DoUIAction(() =>
             {
-                Config.UIBag.OpenBag(chestId);
+                BaseBag.MutipleLastOpenBag.InitBag(floor, x, y, chestId, 0);
             });
         }
 
@@ -645,7 +623,7 @@ namespace Keplerth
 
 
         [Command(requiresAuthority = false)]
-        public void CmdCloseChest(int floor, int x, int y, int chestId, byte[] data)
+        public void UserCode_CmdCloseChest(int floor, int x, int y, int chestId, byte[] data)
         {
             if (Config.ChestHistory.Contains(chestId))
             {
@@ -658,7 +636,7 @@ namespace Keplerth
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdUpdateChest(int floor, int x, int y, int chestId, byte[] data)
+        public void UserCode_CmdUpdateChest(int floor, int x, int y, int chestId, byte[] data)
         {
             SetBagData(chestId, Deserialize<ItemDatas>(data));
             SendChestData(floor,x,y,data, Config.TiledMap.GetOneTileData(x, y, floor));
@@ -689,7 +667,7 @@ namespace Keplerth
         }
 
         [TargetRpc]
-        public void TargetChestInUsing(NetworkConnection target, int floor, int x, int y)
+        public void UserCode_TargetChestInUsing(NetworkConnection target, int floor, int x, int y)
         {
             var go = Config.TiledMap.GetPlacementGameObject(x, y);
             if (go != null)
@@ -699,25 +677,25 @@ namespace Keplerth
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdGetDataForAppearance(int floor, int x, int y)
+        public void UserCode_CmdGetDataForAppearance(int floor, int x, int y)
         {
             var tile = Config.TiledMap.GetPlacementTile(x, y, floor);
             if (tile != null)
             {
-                TargetGetDataForAppearance(connectionToClient, floor, x, y, DataBase.ConfigPlacement.getName(tile.Placement), Config.MapLoader.Data.TileStateDatas);
+                TargetGetDataForAppearance(connectionToClient, floor, x, y, DataBase.ConfigPlacement.getName(tile.PlacementId), Structure.GetOneTileData(x, y, floor));
             }
         }
 
 
         [Command(requiresAuthority = false)]
-        public void CmdGetShopTableData(int floor, int x, int y, int placementId)
+        public void UserCode_CmdGetShopTableData(int floor, int x, int y, int placementId)
         {
-            var changeId = Config.TiledMap.GetPlacementTile(x, y, floor).ChangeIds;
-            TargetGetShopTableData(connectionToClient, floor, x, y, placementId, Messages.Serialize(Config.StaticShopTables[placementId + "_" + changeId]));
+            var chestId = Config.TiledMap.GetPlacementTile(x, y, floor).ChestId;
+            TargetGetShopTableData(connectionToClient, floor, x, y, placementId, Messages.Serialize(ItemsDatas.Bag(chestId, floor)));
         }
         
         [Command(requiresAuthority = false)]
-        public void CmdNewChest(int floor, int x, int y, int placementId)
+        public void UserCode_CmdNewChest(int floor, int x, int y, int placementId)
         {
             var tile = Config.TiledMap.GetPlacementTile(x, y, floor);
             if (tile == null || tile == Tile.Empty) return;
@@ -738,20 +716,20 @@ namespace Keplerth
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdDropChestItems(int x, int y, int floor,Vector3 pos)
+        public void UserCode_CmdDropChestItems(int x, int y, int floor,Vector3 pos)
         {
             ChestUtils.DropChestItem(x, y, floor, pos);
         }
 
         [TargetRpc]
-        public void TargetNewChest(NetworkConnection target, int floor, int x, int y, int placementId, int chestId)
+        public void UserCode_TargetNewChest(NetworkConnection target, int floor, int x, int y, int placementId, int chestId)
         {
             Config.TiledMap.GetPlacementGameObject(x, y)?.GetComponent<ChangeImage>().DoSetChangeImage();
             CmdOpenChest(floor, x, y);
         }
 
         [TargetRpc]
-        public void TargetGetChestData(NetworkConnection target, int floor, int x, int y, int chestId, byte[] data)
+        public void UserCode_TargetGetChestData(NetworkConnection target, int floor, int x, int y, int chestId, byte[] data)
         {
             SetBagData(chestId, Messages.Deserialize<ItemDatas>(data));
             SetTileChestId(floor, x, y, chestId);
@@ -780,7 +758,7 @@ namespace Keplerth
         }
 
         [Command(requiresAuthority = false)]
-        public void CmdGetNearbyChests(int floor, float x, float y, int radius)
+        public void UserCode_CmdGetNearbyChests(int floor, float x, float y, int radius)
         {
             TargetGetNearbyChests(connectionToClient, floor, ChestUtils.GetNearbyChests(x,y,floor,radius), x, y);
         }

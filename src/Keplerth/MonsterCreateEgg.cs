@@ -158,13 +158,13 @@ namespace Keplerth
                 };
                 if (data.NeedSave == 0)
                 {
-                    Config.MonsterSpawn.DoCreateAnimal(aniData, isServerChange: false, statusChange: false);
+                    Config.MonsterSpawn.DoCreateAnimal(aniData, isServerChange: false, isNeedSave: false);
                 }
                 else
                 {
                     // Saved eggs spawn without a network broadcast and add the data to the tile,
                     // so the creature persists.
-                    Config.MonsterSpawn.DoCreateAnimal(aniData, isServerChange: true, statusChange: false);
+                    Config.MonsterSpawn.DoCreateAnimal(aniData, isServerChange: true, isNeedSave: false);
                     curData.TileData(absX, absY).Animals.Add(aniData);
                 }
 

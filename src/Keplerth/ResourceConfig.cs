@@ -5,7 +5,7 @@ namespace Keplerth
 {
     /// <summary>
     /// The UI font: the fonts the player can pick (every Font under Resources/Fonts), the current
-    /// pick and its bold style, and the saved choice in PlayerPrefs ("FontIndex", "FontIsBold").
+    /// pick and its bold style, and the saved choice in PlayerPrefs ("FontName", "FontIsBold").
     /// Picking a font previews it at once (ApplyFont); only SaveFont keeps it, and LoadFont goes
     /// back to the saved choice.
     /// </summary>
@@ -33,7 +33,7 @@ namespace Keplerth
         private Font[] fonts;
         private Font curFont;
         private bool isBold;
-        private int savedIndex;
+        private string savedName;
         private bool savedIsBold;
 
         /// <summary>The font labels use now (a preview until saved).</summary>
@@ -72,7 +72,7 @@ namespace Keplerth
         public static bool CanSaveFont()
         {
             var config = resourceConfig;
-            return IndexOf(config.curFont) != config.savedIndex || config.isBold != config.savedIsBold;
+            return NameOf(config.curFont) != config.savedName || config.isBold != config.savedIsBold;
         }
 
         /// <summary>Tells every label to redraw with the current font and style.</summary>
@@ -81,17 +81,25 @@ namespace Keplerth
             OnFontChange?.Invoke();
         }
 
-        /// <summary>Goes back to the saved font and style and applies them.</summary>
+        /// <summary>
+        /// Goes back to the saved font (matched by name; the first font when none is saved or it is
+        /// gone) and style, and applies them.
+        /// </summary>
         public void LoadFont()
         {
             Font[] all = GetAllFonts();
-            savedIndex = PlayerPrefs.GetInt("FontIndex", 0);
-            if (savedIndex < 0 || savedIndex >= all.Length)
+            curFont = all.Length > 0 ? all[0] : null;
+            string name = PlayerPrefs.GetString("FontName", "");
+            foreach (Font font in all)
             {
-                savedIndex = 0;
+                if (font.name == name)
+                {
+                    curFont = font;
+                    break;
+                }
             }
+            savedName = NameOf(curFont);
             savedIsBold = PlayerPrefs.GetInt("FontIsBold", 0) == 1;
-            curFont = all.Length > 0 ? all[savedIndex] : null;
             isBold = savedIsBold;
             ApplyFont();
         }
@@ -99,16 +107,15 @@ namespace Keplerth
         /// <summary>Keeps the current font and style as the saved choice.</summary>
         public void SaveFont()
         {
-            int index = IndexOf(curFont);
-            savedIndex = index < 0 ? 0 : index;
+            savedName = NameOf(curFont);
             savedIsBold = isBold;
-            PlayerPrefs.SetInt("FontIndex", savedIndex);
+            PlayerPrefs.SetString("FontName", savedName);
             PlayerPrefs.SetInt("FontIsBold", savedIsBold ? 1 : 0);
         }
 
-        private static int IndexOf(Font font)
+        private static string NameOf(Font font)
         {
-            return Array.IndexOf(GetAllFonts(), font);
+            return font != null ? font.name : "";
         }
     }
 }

@@ -77,8 +77,12 @@ namespace Keplerth
         private Color oldColor;
         static Color HighLightColor = new Color(1.25f, 1.25f, 1.25f, 1);
         static int[] MineList = new int[] { 1001, 1002, 1003, 1004, 1005, 1006, 1007 };
-        public static List<TileType> ShopTypes;
-        public static List<TileType> RandomTableTypes;
+        public static List<TileType> ShopTypes = new List<TileType> { TileType.LongShopTable, TileType.ShopModel,
+            TileType.LongShopTableFruit, TileType.LongShopTableAnimal, TileType.LongShopTableMine, TileType.LongShopTableMedicine,
+            TileType.LongShopTableFood, TileType.LongShopTableWeapon, TileType.LongShopTableArmour, TileType.LongShopTableArrow,
+            TileType.LongShopTableBullet, TileType.LongShopTablePlacement };
+        public static List<TileType> RandomTableTypes = new List<TileType> { TileType.RandomTablePoliceStation,
+            TileType.RandomTableHospital, TileType.RandomTableMarket };
         public float GrowInterval = 1;
         public float RecoverInterval = 15;
         private Coroutine recover;

@@ -44,7 +44,7 @@ namespace Keplerth
         /// </summary>
         public static bool IsUpdateMap = true;
 
-        public const int DeepWaterTerrainId = 2;
+        private const int DeepWaterTerrainId = 2;
         /// <summary>
         /// CompleteStatus of a TiledPiece whose nine regions are all drawn.
         /// </summary>
@@ -54,8 +54,8 @@ namespace Keplerth
         /// Pieces shown on each side of the centre piece at least; a larger camera view shows more.
         /// </summary>
         public int PieceRange = 2;
-        public TiledMapData MapData;
-        public TileSprites Sprites;
+        private TiledMapData mapData;
+        private TileSprites sprites;
 
         private Dictionary<ulong, TiledPiece> shownPieces = new Dictionary<ulong, TiledPiece>();
         private Stack<TiledPiece> freePieces = new Stack<TiledPiece>();
@@ -66,9 +66,9 @@ namespace Keplerth
 
         void Awake()
         {
-            MapData = GetComponent<TiledMapData>();
-            Sprites = GetComponentInChildren<TileSprites>();
-            MapData.OnPieceLoaded += OnPieceLoaded;
+            mapData = GetComponent<TiledMapData>();
+            sprites = GetComponentInChildren<TileSprites>();
+            mapData.OnPieceLoaded += OnPieceLoaded;
         }
 
         void Start()
@@ -128,7 +128,7 @@ namespace Keplerth
             shownPieces.Clear();
             foreach (_Tile tile in view)
                 tile.Value = null;
-            MapData.Pieces.Clear();
+            mapData.Pieces.Clear();
             centreX = int.MinValue;
         }
 
@@ -147,7 +147,7 @@ namespace Keplerth
                 foreach (TiledPiece piece in shownPieces.Values)
                 {
                     if (piece.CompleteStatus != AllRegions)
-                        piece.Build(MapData);
+                        piece.Build(mapData);
                 }
             }
         }
@@ -212,13 +212,13 @@ namespace Keplerth
             // when it arrives (OnPieceLoaded).
             for (int iy = indexY - rangeY; iy <= indexY + rangeY; iy++)
                 for (int ix = indexX - rangeX; ix <= indexX + rangeX; ix++)
-                    MapData.LoadPiece(ix, iy);
+                    mapData.LoadPiece(ix, iy);
             needBuild = true;
         }
 
         private TiledPiece ShowPiece(int indexX, int indexY)
         {
-            TiledPiece piece = freePieces.Count > 0 ? freePieces.Pop() : new TiledPiece { Map = this, Sprites = Sprites };
+            TiledPiece piece = freePieces.Count > 0 ? freePieces.Pop() : new TiledPiece { Map = this, Sprites = sprites };
             piece.Reset(indexX, indexY);
             piece.Clear();
             foreach (TileRenderer tile in piece.Tiles)
@@ -283,9 +283,9 @@ namespace Keplerth
                     continue;
                 // Connected placements (walls, fences) around the tile change their shape too.
                 if (p.X == 0 && p.Y == 0)
-                    piece.UpdateSelfPlacement(MapData, localX, localY);
+                    piece.UpdateSelfPlacement(mapData, localX, localY);
                 else
-                    piece.UpdateAroundPlacement(MapData, localX, localY);
+                    piece.UpdateAroundPlacement(mapData, localX, localY);
             }
         }
 
@@ -297,7 +297,7 @@ namespace Keplerth
                 int localX, localY;
                 TiledPiece piece = GetDrawnPiece(x + p.X, y + p.Y, out localX, out localY);
                 if (piece != null)
-                    piece.UpdateTerrain(MapData, localX, localY);
+                    piece.UpdateTerrain(mapData, localX, localY);
             }
         }
 
@@ -307,7 +307,7 @@ namespace Keplerth
 
         private TiledPieceData GetPieceData(int x, int y, int floor)
         {
-            return MapData.GetPiece(TileUtil.KeyOfTileIndex(x, y), floor);
+            return mapData.GetPiece(TileUtil.KeyOfTileIndex(x, y), floor);
         }
 
         /// <summary>
@@ -430,7 +430,7 @@ namespace Keplerth
         /// </summary>
         public int ExistsFloor(int x, int y)
         {
-            return MapData.GetFloor(x, y).PlacementId;
+            return mapData.GetFloor(x, y).PlacementId;
         }
 
         /// <summary>
@@ -443,7 +443,7 @@ namespace Keplerth
             {
                 for (int j = y; j < y + height; j++)
                 {
-                    int id = MapData.GetPlacement(i, j).PlacementId;
+                    int id = mapData.GetPlacement(i, j).PlacementId;
                     if (id != 0)
                     {
                         if (isLog)
@@ -466,7 +466,7 @@ namespace Keplerth
             {
                 for (int j = y; j < y + height; j++)
                 {
-                    Tile tile = MapData.GetPlacement(i, j);
+                    Tile tile = mapData.GetPlacement(i, j);
                     if (tile.PlacementId == 0)
                         continue;
                     if (isLog)
@@ -489,7 +489,7 @@ namespace Keplerth
             {
                 for (int j = y; j < y + height; j++)
                 {
-                    if (PlacementSetup.IsWater(MapData.GetTerrain(i, j).TerrainId))
+                    if (PlacementSetup.IsWater(mapData.GetTerrain(i, j).TerrainId))
                     {
                         if (isLog)
                             Debug.Log("ExistsWater " + i + "," + j);
@@ -531,7 +531,7 @@ namespace Keplerth
             Vector3 to = onwer.aiCon.lastTargetPos;
             PointData start = new PointData { X = Structure.WorldPosToAbsPos(from.x) - viewLeft, Y = Structure.WorldPosToAbsPos(from.y) - viewTop };
             PointData end = new PointData { X = Structure.WorldPosToAbsPos(to.x) - viewLeft, Y = Structure.WorldPosToAbsPos(to.y) - viewTop };
-            Config.TiledMap.MapData.server.GetAStarData(start, end, onwer);
+            Config.TiledMap.mapData.server.GetAStarData(start, end, onwer);
         }
 
         /// <summary>

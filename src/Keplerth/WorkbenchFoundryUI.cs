@@ -18,8 +18,8 @@ namespace Keplerth
         public static WorkbenchFoundryUI This;
 
         /// <summary>
-        /// One row per recipe of the current part, copied from RecipeTemplate (a Button with a
-        /// Text and an Image below it).
+        /// One row per recipe of the current part, copied from RecipeTemplate (a Button with the
+        /// children "Name", a Text, and "Icon", an Image).
         /// </summary>
         public Transform RecipeListContent;
         public Button RecipeTemplate;
@@ -128,8 +128,11 @@ namespace Keplerth
             {
                 int craftItem = ConfigWorkbenchFoundry.getCraftItem(pair.Key);
                 string name = Config.GetLangText(ConfigItem.getName(craftItem));
-                pair.Value.GetComponentInChildren<Text>().text = IsUnlocked(pair.Key) ? name : "? " + name;
-                pair.Value.GetComponentInChildren<Image>().sprite = CustomResources.Load<Sprite>(ConfigItem.getDropTexture(craftItem));
+                Text nameText = pair.Value.transform.Find("Name").GetComponent<Text>();
+                nameText.text = name;
+                // Recipes still to be unlocked are listed greyed out.
+                nameText.color = IsUnlocked(pair.Key) ? Color.white : Color.grey;
+                pair.Value.transform.Find("Icon").GetComponent<Image>().sprite = CustomResources.Load<Sprite>(ConfigItem.getDropTexture(craftItem));
             }
 
             int id = CurRecipeId;
