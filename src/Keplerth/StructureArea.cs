@@ -1695,7 +1695,7 @@ namespace Keplerth
             {
                 for (int i = Version; i >= 0; i--)
                 {
-                    var field = configType.GetField(filedName + i);
+                    var field = configType.GetField(filedName + i, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                     if (field == null)
                     {
                         continue;

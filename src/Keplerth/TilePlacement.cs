@@ -142,7 +142,7 @@ namespace Keplerth
         }
         #endregion
 
-        public static Dictionary<TileType, List<GameObject>> Tiles { get; set; }
+        public static Dictionary<TileType, List<GameObject>> Tiles { get; set; } = new Dictionary<TileType, List<GameObject>>();
 
         #region 蜜蜂箱
         void SetBeeHiveInfo()

@@ -153,9 +153,8 @@ namespace Keplerth
             string[] ModPaths = Directory.GetDirectories(Application.streamingAssetsPath + "/Mods");
             for (int i = 0; i < ModPaths.Length; i++)
             {
-                // Splits on backslash only. With forward-slash paths, dirs holds the whole path,
-                // and that whole path becomes BaseDir.
-                string[] dirs = ModPaths[i].Split('\\');
+                // The last folder name of the path becomes BaseDir.
+                string[] dirs = ModPaths[i].Split('\\', '/');
                 var item = new WorkshopMod(ModPaths[i], dirs[dirs.Length - 1]);
                 if (item.ModAboutInfo != null)
                 {
@@ -442,7 +441,7 @@ namespace Keplerth
             string [] floderPaths = Directory.GetDirectories(ModPath + "/", "Configs", SearchOption.AllDirectories);
             foreach (var pFloderPath in floderPaths)
             {
-                string filePath = pFloderPath + "\\" + fileName + ".json";
+                string filePath = pFloderPath + "/" + fileName + ".json";
                 if (!File.Exists(filePath))
                 {
                     continue;
@@ -470,7 +469,7 @@ namespace Keplerth
 
             foreach (var item in dicsPath)
             {
-                string filePath = item + "\\About.json";
+                string filePath = item + "/About.json";
                 if (File.Exists(filePath))
                 {
                     try
@@ -483,7 +482,7 @@ namespace Keplerth
                     }
                 }
 
-                string prevPath = item + "\\Preview.png";
+                string prevPath = item + "/Preview.png";
                 if (File.Exists(prevPath))
                 {
                     Texture2D tex2d = ReadTextureData(prevPath);
@@ -511,7 +510,7 @@ namespace Keplerth
                     Textures.Add(BaseDir + pngFile, new TextureInfo(texture2D));
                 }
 
-                string infoPath = item + "\\TextureInfos.json";
+                string infoPath = item + "/TextureInfos.json";
                 if (File.Exists(infoPath))
                 {
                     Dictionary<string, float[]> infos;
@@ -572,7 +571,7 @@ namespace Keplerth
 
             foreach (var item in dicsPath)
             {
-                string file = item + "\\ModLanguage.txt";
+                string file = item + "/ModLanguage.txt";
                 if (File.Exists(file))
                 {
                     Language.Clear();

@@ -147,10 +147,15 @@ namespace UnityEngine
             }
         }
 
+        // Multi-dimensional arrays are not serialized by Unity, so the copy keeps its own.
         private static bool IsCarried(object value)
         {
             var type = value.GetType();
-            return value is Object || type.IsValueType || value is string || value is Delegate || value is Array || IsCollection(type) || IsDeep(type);
+            if (value is Array a)
+            {
+                return a.Rank == 1;
+            }
+            return value is Object || type.IsValueType || value is string || value is Delegate || IsCollection(type) || IsDeep(type);
         }
 
         private static bool IsCollection(Type type)

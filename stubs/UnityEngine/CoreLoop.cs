@@ -35,6 +35,8 @@ namespace UnityEngine
         internal static long fixedStepCount;
         internal static Phase phase = Phase.Idle;
         private static bool inFrame;
+        // OnApplicationQuit goes out once, at the end of the frame in which Application.Quit was first called.
+        private static bool quitSent;
         private static int deferDepth;
 
         private static readonly List<GameObject> roots = new List<GameObject>();
@@ -56,7 +58,8 @@ namespace UnityEngine
         /// <summary>
         /// One frame: pending Destroy calls and scene loads, the clock advances by deltaTime (scaled by Time.timeScale),
         /// Start for new components, FixedUpdate steps of 0.02 s, Update, Invoke and coroutines (null, WaitForSeconds),
-        /// LateUpdate, WaitForEndOfFrame coroutines, then the objects destroyed during the frame are removed and Input's Down/Up edges cleared.
+        /// LateUpdate, WaitForEndOfFrame coroutines, then the objects destroyed during the frame are removed and Input's Down/Up edges cleared;
+        /// after the frame in which Application.Quit is first called, OnApplicationQuit.
         /// </summary>
         public static void RunFrame(float deltaTime)
         {
@@ -114,6 +117,12 @@ namespace UnityEngine
                 FlushDelayedDestroys();
                 FlushDestroys();
                 Input.EndFrame();
+                if (Application.QuitRequested && !quitSent)
+                {
+                    quitSent = true;
+                    CallAll("OnApplicationQuit");
+                    FlushDestroys();
+                }
             }
             finally
             {
@@ -173,7 +182,7 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Clears everything without calling OnDisable/OnDestroy: scene objects, prefabs, coroutines, invokes, the clock, the active scene and the recorded errors. Registered scene builders stay.</summary>
+        /// <summary>Clears everything without calling OnDisable/OnDestroy: scene objects, prefabs, coroutines, invokes, the clock, the active scene, a quit request and the recorded errors. Registered scene builders stay.</summary>
         public static void Reset()
         {
             if (inFrame)
@@ -198,6 +207,8 @@ namespace UnityEngine
             Physics2D.ResetContacts();
             Time.Reset();
             errors.Clear();
+            Application.CancelQuit();
+            quitSent = false;
             frameCount = 0;
             fixedStepCount = 0;
             deferDepth = 0;

@@ -1,0 +1,501 @@
+// The prefab templates of the game scene, as the engine loads them from its prefab files: the player,
+// creatures, the map with its tile pieces, weapons, drops, bullets and the UI items the scripts copy.
+// Each template carries the components the game's code gets from its copies; art is blank.
+using System;
+using Keplerth;
+using Mirror;
+using Quavora;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static class GamePrefabs
+    {
+        public static GameObject Player;
+        public static GameObject TiledMap;
+        public static GameObject Monster;
+        public static GameObject Humanoid;
+        public static GameObject Animal;
+        public static GameObject[] Weapons;
+        public static GameObject DropItem;
+
+        /// <summary>Makes the templates, again after EngineLoop.Reset has dropped them.</summary>
+        public static void Make()
+        {
+            if (Player != null)
+            {
+                return;
+            }
+            Weapons = new[] { Weapon("Fist", true, 0.6f), Weapon("Sword", false, 0.9f) };
+            TiledMap = Map();
+            DropItem = Drop();
+            Player = PlayerPrefab();
+            Monster = CreaturePrefab("Monster", false);
+            Humanoid = CreaturePrefab("Humanoid", true);
+            Animal = CreaturePrefab("Animal", false);
+        }
+
+        /// <summary>Kit.Fill, and blank sprites for the sprite fields.</summary>
+        private static T Fill<T>(T c, params (string field, int count)[] lists) where T : Component
+        {
+            Kit.Fill(c, lists);
+            GameScene.Art(c, lists);
+            return c;
+        }
+
+        /// <summary>Adds the component to each object (the component the code gets from it).</summary>
+        internal static void Need<T>(params GameObject[] objects) where T : Component
+        {
+            foreach (var go in objects)
+            {
+                if (go.GetComponent<T>() == null)
+                {
+                    go.AddComponent<T>();
+                }
+            }
+        }
+
+        private static int Layer(string name)
+        {
+            int layer = LayerMask.NameToLayer(name);
+            return layer < 0 ? 0 : layer;
+        }
+
+        // ---- creatures ----
+
+        /// <summary>
+        /// What every creature has: its model (four parts of four directions for a humanoid, one
+        /// body otherwise, the hand with its weapon and torch nodes), shadow, walk and body boxes,
+        /// the warn, attack and same-force ranges, the hp bar, thought bubble and name plate.
+        /// </summary>
+        private static Character Body(GameObject go, bool humanoid)
+        {
+            var body = go.AddComponent<Rigidbody2D>();
+            body.constraints = RigidbodyConstraints2D.FreezeRotation;
+            go.AddComponent<NetworkIdentity>();
+            go.AddComponent<NetworkTransform>();
+            go.AddComponent<BuffControl>();
+            go.AddComponent<CreatureSync>();
+
+            // CharacterModel sits on the creature itself (the code gets it from the player object);
+            // its parts and hand are under the Model node.
+            var model = go.AddComponent<CharacterModel>();
+            model.Humanity = humanoid;
+            model.ModelNode = Kit.Obj("Model", go.transform);
+            int parts = humanoid ? 4 : 1;
+            string[] partNames = { "Body", "Hair", "Hat", "Armour" };
+            model.parts = new CharacterModelPart[parts];
+            for (int i = 0; i < parts; i++)
+            {
+                var part = Kit.Obj(partNames[i], model.ModelNode.transform);
+                foreach (string dir in CharacterModel.directionNames)
+                {
+                    Kit.Obj(partNames[i] + dir, part.transform).AddComponent<SpriteRenderer>();
+                }
+                model.parts[i] = new CharacterModelPart(part);
+                model.parts[i].BindNodes();
+            }
+            var hand = Kit.Obj("handPos", model.ModelNode.transform);
+            model.hand = hand.transform;
+            model.HandNode = new GameObject[4];
+            model.HandWeapon = new GameObject[4];
+            model.HandTorch = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                model.HandNode[i] = Kit.Obj("Hand" + CharacterModel.directionNames[i], hand.transform);
+                model.HandWeapon[i] = Kit.Obj("Weapon", model.HandNode[i].transform);
+                model.HandWeapon[i].AddComponent<SpriteRenderer>();
+                model.HandTorch[i] = Kit.Obj("Torch", model.HandNode[i].transform);
+                model.HandTorch[i].AddComponent<SpriteRenderer>();
+            }
+            Fill(model);
+            model.shadow = null;
+            foreach (var r in new[] { model.FoodOnHand1, model.FoodOnHand2, model.FoodOnHand3, model.FoodOnHand4 })
+            {
+                r.AddComponent<SpriteRenderer>();
+            }
+
+            var c = go.AddComponent<Character>();
+            c.CharacterModel = model;
+            c.BodyAnimator = model.ModelNode.AddComponent<Animator>();
+            c.Shadow = Kit.Obj("Shadow", go.transform);
+            c.Shadow.AddComponent<SpriteRenderer>();
+            c.WalkBox = Kit.Obj("WalkBox", go.transform);
+            var walk = c.WalkBox.AddComponent<CircleCollider2D>();
+            walk.radius = 0.15f;
+            c.BodyMutexBox = Kit.Obj("BodyMutexBox", go.transform);
+            c.BodyMutexBox.AddComponent<CircleCollider2D>().radius = 0.2f;
+            var warn = Kit.Obj("Warn", go.transform);
+            warn.AddComponent<CircleCollider2D>().isTrigger = true;
+            c.Warn = warn.AddComponent<TargetRange>();
+            c.AttackRange = Kit.Obj("AttackRange", go.transform);
+            c.AttackRange.AddComponent<CircleCollider2D>().isTrigger = true;
+            c.AttackRange.AddComponent<AttackRange>();
+            c.SameForceRange = Kit.Obj("SameForceRange", go.transform);
+            c.SameForceRange.AddComponent<CircleCollider2D>().isTrigger = true;
+            c.SameForceRange.AddComponent<SameForceRange>();
+            c.ParticleNode = Kit.Obj("ParticleNode", go.transform);
+            c.CharInfoCanvase = Kit.Ui("CharInfoCanvase", go.transform);
+            var hp = Kit.Ui("HpSlider", c.CharInfoCanvase.transform).AddComponent<CharacterHpSlider>();
+            Fill(hp, ("FrameImageList", 3), ("BackgroundImageList", 3), ("FillImageList", 3));
+            c.HpSliderScript = hp;
+            var plate = Kit.Ui("PetModelUI", c.CharInfoCanvase.transform);
+            Fill(plate.AddComponent<PetModelUI>());
+            plate.SetActive(false);
+            c.PetModelUI = plate;
+            var mind = Kit.Ui("Mind", c.CharInfoCanvase.transform).AddComponent<Mind>();
+            mind.gameObject.AddComponent<Animator>();
+            Fill(mind);
+            Need<Image>(mind.MindLeftTop, mind.MindRightBotton, mind.MissionLeftTop, mind.MissionRightBotton);
+            Need<Button>(mind.MissionGiveItemBtn);
+            mind.Onwer = go;
+            mind.gameObject.SetActive(false);
+            c.CharacterMind = mind;
+            c.ExBodyModels = Kit.Obj("ExBodyModels", go.transform);
+            c.ExBodyModels.AddComponent<Animator>();
+            c.ExBodyModels.SetActive(false);
+            Fill(go.AddComponent<SoundsController>());
+            Fill(c);
+            return c;
+        }
+
+        private static GameObject PlayerPrefab()
+        {
+            var go = Kit.Prefab("Player");
+            go.tag = "Player";
+            go.layer = Layer("Player");
+            var c = Body(go, true);
+            go.AddComponent<PlayerSync>();
+            var controller = go.AddComponent<PlayerController>();
+            controller.rigidBody = go.GetComponent<Rigidbody2D>();
+            var flyLight = Kit.Obj("PlayerFlyLight", go.transform).AddComponent<FlyLight>();
+            Fill(flyLight);
+            controller.PlayerFlyLight = flyLight;
+            Fill(controller);
+            var slider = go.AddComponent<SliderControler>();
+            slider.character = c;
+            slider.PlayerModel = c.CharacterModel.gameObject;
+            slider.CharShadow = c.Shadow;
+            Fill(slider, ("SleepDirection", 4), ("SleepBody", 4), ("SleepHair", 4), ("SleepBed", 4), ("ProgressColors", 4));
+            return go;
+        }
+
+        private static GameObject CreaturePrefab(string name, bool humanoid)
+        {
+            var go = Kit.Prefab(name);
+            go.layer = Layer("Monster");
+            Body(go, humanoid);
+            var ai = go.AddComponent<AiController>();
+            ai.onwer = go.GetComponent<Character>();
+            go.GetComponent<Character>().aiCon = ai;
+            return go;
+        }
+
+        // ---- drops ----
+
+        /// <summary>An item on the ground: its sprite, count text and the trigger that the player's body picks it up through.</summary>
+        private static GameObject Drop()
+        {
+            var go = Kit.Prefab("DropItem");
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<CircleCollider2D>().isTrigger = true;
+            go.AddComponent<Animator>();
+            go.AddComponent<NetworkIdentity>();
+            var drop = go.AddComponent<DropItem>();
+            Fill(drop);
+            drop.NumberText.AddComponent<Text>();
+            drop.HighLightEffect.AddComponent<SpriteRenderer>();
+            return go;
+        }
+
+        // ---- weapons ----
+
+        /// <summary>A weapon: its sprite, animator, sounds, gun point and the hit box that hits on trigger enter.</summary>
+        private static GameObject Weapon(string name, bool fist, float reach)
+        {
+            var go = Kit.Prefab(name);
+            go.AddComponent<SpriteRenderer>();
+            // The hit box reaches from the hand toward the target (the hand's up axis).
+            var box = go.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2(0.4f, reach);
+            box.offset = new Vector2(0f, reach / 2f);
+            var w = go.AddComponent<Weapon>();
+            w.Fist = fist;
+            w.Animator = go.AddComponent<Animator>();
+            w.AttackSound = go.AddComponent<AudioSource>();
+            w.SpecialSound = Kit.Obj("SpecialSound", go.transform).AddComponent<AudioSource>();
+            w.GunPoint = Kit.Obj("GunPoint", go.transform);
+            var hit = go.AddComponent<WeaponHit>();
+            hit.Weapon = w;
+            hit.HitEnemy = true;
+            go.AddComponent<WeaponClip>();
+            return go;
+        }
+
+        // ---- the map ----
+
+        /// <summary>
+        /// The map object Init copies: TiledMap, its tiles (TiledMapData with the local server for
+        /// paths) and the floor generators (TiledMapCreate); TileSprites below it pools the tile
+        /// displays made from the terrain, placement, wall and fog templates.
+        /// </summary>
+        private static GameObject Map()
+        {
+            var go = Kit.Prefab("TiledMap");
+            var data = go.AddComponent<TiledMapData>();
+            data.server = go.AddComponent<LocalServer>();
+            var create = go.AddComponent<TiledMapCreate>();
+            create.createMap = Generators();
+            create.mapType = new[] { 1, 2, 3, 4, 5, 6, 7, 8 };
+            go.AddComponent<TiledMap>();
+            var sprites = Kit.Obj("TileSprites", go.transform).AddComponent<TileSprites>();
+            sprites.TerrainObj = Kit.Obj("Terrain", sprites.transform).transform;
+            sprites.PalcementObj = Kit.Obj("Placement", sprites.transform).transform;
+            sprites.WallObj = Kit.Obj("Wall", sprites.transform).transform;
+            sprites.TilePrefab = TileDisplay("Tile", false);
+            sprites.TerrainTilePrefab = TileDisplay("TerrainTile", false);
+            sprites.PlacementTilePrefab = TileDisplay("PlacementTile", true);
+            sprites.WallTilePrefab = TileDisplay("WallTile", true);
+            sprites.WarFogPrefab = TileDisplay("WarFog", false);
+            sprites.TileMaterial = new Material((Shader)null);
+            sprites.TerrainTileMaterial = new Material((Shader)null);
+            return go;
+        }
+
+        /// <summary>
+        /// The generators' inspector values, one per map type (TiledMapCreate.createMap; floor 0 is
+        /// type 1, the surface): the four noise fields and the climate bands. A band's bound is on
+        /// the average of temperature and humidity (0..1), rising from the frozen to the torrid zone.
+        /// </summary>
+        public static TiledCreateMap[] Generators()
+        {
+            var maps = new TiledCreateMap[] { new CreateMap0(), new CreateMap1(), new CreateMap2(), new CreateMap3(),
+                new CreateMap4(), new CreateMap5(), new CreateMap6(), new CreateMap7(), new CreateMap8() };
+            foreach (var m in maps)
+            {
+                m.Temperature = Noise(3, 160f);
+                m.Humidity = Noise(3, 120f);
+                m.High = Noise(4, 40f);
+                m.TreePerlin = Noise(2, 8f);
+                m.P3_zhaoze = 0.4f;
+                m.P3_FrigidZone_Hill = 0.7f;
+                m.P3_FNormal_Hill = 0.72f;
+                m.P3_HNormal_Hill = 0.74f;
+                m.P3_TorridZone_Hill = 0.76f;
+                m.Frigid_bingyuan = 0.2f;
+                m.Frigid_xueyuan = 0.25f;
+                m.Frigid_dongtu = 0.3f;
+                m.Frigid_zhenyelin = 0.35f;
+                m.Plain_huangdi = 0.4f;
+                m.Plain_pingyuan = 0.45f;
+                m.Plain_senlin = 0.5f;
+                m.Plain_redaiyulin = 0.53f;
+                m.Plain_zhaoze = 0.56f;
+                m.Plain_senlin2 = 0.6f;
+                m.Plain_pingyuan2 = 0.64f;
+                m.Plain_huangdi2 = 0.68f;
+                m.Torrid_nisha = 0.72f;
+                m.Torrid_shamo = 0.8f;
+                m.Torrid_deadshamo = 0.9f;
+            }
+            return maps;
+        }
+
+        private static TiledPressureParampter Noise(int octaves, float scale)
+        {
+            return new TiledPressureParampter { Octaves = octaves, Scale = scale, Persistance = 0.5f, Lacunarity = 2f, Min = -1f, Max = 1f };
+        }
+
+        /// <summary>
+        /// One tile display; a placement's also has what the placement scripts get from it. The
+        /// map shows thousands of them, so they carry only the child objects the code uses; their
+        /// sounds sit on the display itself.
+        /// </summary>
+        private static GameObject TileDisplay(string name, bool placement)
+        {
+            var go = Kit.Prefab(name);
+            var display = go.AddComponent<TiledObject>();
+            display.Renderer = go.AddComponent<SpriteRenderer>();
+            if (!placement)
+            {
+                return go;
+            }
+            go.layer = Layer(name == "WallTile" ? "Wall" : "Placement");
+            go.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+            var p = go.AddComponent<TilePlacement>();
+            p.TiledObject = display;
+            p.ani = go.AddComponent<Animator>();
+            p.WalkBox = Kit.Obj("WalkBox", go.transform);
+            p.WalkBox.layer = Layer("PlacementWalkBox");
+            p.WalkBoxCollider = p.WalkBox.AddComponent<BoxCollider2D>();
+            p.WalkBoxCollider.size = new Vector2(0.5f, 0.5f);
+            p.HpBar = Kit.Obj("HpBar", go.transform);
+            p.HpValue = Kit.Obj("HpValue", p.HpBar.transform).AddComponent<Image>();
+            p.HpBar.SetActive(false);
+            p.LightArea = Kit.Obj("LightArea", go.transform);
+            p.LightArea.AddComponent<SpriteRenderer>();
+            p.LightColor = Kit.Obj("LightColor", go.transform);
+            p.LightColor.AddComponent<SpriteRenderer>();
+            p.ShadowCapsule = Kit.Obj("ShadowCapsule", go.transform);
+            p.SurveyPoint = Kit.Obj("SurveyPoint", go.transform);
+            var survey = p.SurveyPoint.AddComponent<PlacementSurveyPoint>();
+            survey.SurveyPointNode = p.SurveyPoint;
+            survey.Mark = p.SurveyPoint.AddComponent<SpriteRenderer>();
+            p.InUsingNode = Kit.Obj("InUsingNode", go.transform);
+            p.LightMaterialsList = new[] { new Material((Shader)null) };
+            p.MineLightObj = new Material((Shader)null);
+            p.NotPlant = new Material((Shader)null);
+            var door = go.AddComponent<Door>();
+            door.DoorImage = go;
+            go.AddComponent<Explosive>().curPlacement = p;
+            go.AddComponent<Trap>().TrapEffect = p.LightArea;
+            var image = go.AddComponent<ChangeImage>();
+            image.Ornaments = Kit.Obj("Ornaments", go.transform);
+            image.Ornaments.AddComponent<SpriteRenderer>();
+            image.Ornaments2 = Kit.Obj("Ornaments2", go.transform);
+            image.Ornaments2.AddComponent<SpriteRenderer>();
+            image.PlantImg = new Material((Shader)null);
+            image.ItemIcon = new Material((Shader)null);
+            var sounds = go.AddComponent<SoundsController>();
+            sounds.SpecialSound = go.AddComponent<AudioSource>();
+            sounds.HitSound = go.AddComponent<AudioSource>();
+            sounds.CreatureHitSound = go.AddComponent<AudioSource>();
+            sounds.DieSound = go.AddComponent<AudioSource>();
+            sounds.AttackSound = go.AddComponent<AudioSource>();
+            sounds.TriggerSoundOn = go.AddComponent<AudioSource>();
+            sounds.TriggerSoundOff = go.AddComponent<AudioSource>();
+            go.AddComponent<PlacementParticle>().ParticleObjs = new GameObject[0];
+            return go;
+        }
+    }
+}
+
+namespace Start
+{
+    /// <summary>
+    /// Stands in for a weapon's attack clips, which no asset brings: when the weapon's animator
+    /// enters an attack state (Weapon.Play sets the trigger), the clip's first event calls
+    /// StartAttack and its hit box turns on; after the swing (half a second at attack speed 1) the
+    /// last event calls EndAttack and the hit box turns off.
+    /// </summary>
+    internal class WeaponClip : MonoBehaviour
+    {
+        private const float Swing = 0.5f;
+        private Weapon weapon;
+        private Collider2D box;
+        private float lastStart = -1f;
+        private float ends;
+        private bool swinging;
+
+        private void Awake()
+        {
+            weapon = GetComponent<Weapon>();
+            box = GetComponent<Collider2D>();
+            box.enabled = false;
+        }
+
+        private void LateUpdate()
+        {
+            if (weapon.Animator == null)
+            {
+                return;
+            }
+            var clips = weapon.Animator.GetCurrentAnimatorClipInfo(0);
+            float start = Time.time - weapon.Animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+            if (clips.Length > 0 && clips[0].clip.name.StartsWith(weapon.AttackAnimatorName) && Mathf.Abs(start - lastStart) > 0.001f)
+            {
+                lastStart = start;
+                swinging = true;
+                ends = Time.time + Swing / Mathf.Max(0.1f, weapon.Master != null ? weapon.GetAttackSpeed() : 1f);
+                box.enabled = true;
+                weapon.StartAttack();
+            }
+            else if (swinging && Time.time >= ends)
+            {
+                swinging = false;
+                box.enabled = false;
+                weapon.EndAttack();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The engine's mouse messages, on the main camera: the collider under the mouse (the nearest
+    /// one whose scripts take OnMouseEnter, OnMouseOver or OnMouseExit) gets OnMouseEnter when the
+    /// mouse comes onto it, OnMouseOver every frame it stays and OnMouseExit when it leaves.
+    /// </summary>
+    internal class MouseEvents : MonoBehaviour
+    {
+        private static readonly string[] Messages = { "OnMouseEnter", "OnMouseOver", "OnMouseExit" };
+        private GameObject over;
+
+        private void Update()
+        {
+            Camera cam = Camera.main;
+            GameObject now = null;
+            if (cam != null)
+            {
+                Vector3 point = cam.ScreenToWorldPoint(Input.mousePosition);
+                float nearest = float.MaxValue;
+                foreach (var c in Physics2D.OverlapCircleAll(point, 0.001f, ~(1 << 2)))
+                {
+                    if (c.transform.position.z < nearest && Takes(c.gameObject))
+                    {
+                        nearest = c.transform.position.z;
+                        now = c.gameObject;
+                    }
+                }
+            }
+            if (now != over)
+            {
+                if (over != null)
+                {
+                    Send(over, "OnMouseExit");
+                }
+                over = now;
+                if (now != null)
+                {
+                    Send(now, "OnMouseEnter");
+                }
+            }
+            if (over != null)
+            {
+                Send(over, "OnMouseOver");
+            }
+        }
+
+        private static bool Takes(GameObject go)
+        {
+            foreach (var mb in go.GetComponents<MonoBehaviour>())
+            {
+                foreach (string m in Messages)
+                {
+                    if (Method(mb, m) != null)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        private static void Send(GameObject go, string message)
+        {
+            foreach (var mb in go.GetComponents<MonoBehaviour>())
+            {
+                var m = Method(mb, message);
+                if (m != null && mb.enabled)
+                {
+                    m.Invoke(mb, null);
+                }
+            }
+        }
+
+        private static System.Reflection.MethodInfo Method(MonoBehaviour mb, string name)
+        {
+            return mb.GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using Keplerth;
+using Mirror;
+using Start;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A fresh start for each test: the data folders point at a temporary folder (the shipped StreamingAssets
+    /// copied into it), the engine is reset and the start boots the first scene. Run typed lines with Type.
+    /// </summary>
+    public abstract class StartFixture : IDisposable
+    {
+        protected readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        protected readonly StringWriter Output = new StringWriter();
+
+        protected StartFixture()
+        {
+            CopyTree(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), Path.Combine(Dir, "StreamingAssets"));
+            Application.streamingAssetsPath = Path.Combine(Dir, "StreamingAssets");
+            Application.persistentDataPath = Path.Combine(Dir, "data");
+            Restart();
+        }
+
+        /// <summary>What a new run of the program starts from: the engine and the loaded mods, not the files.</summary>
+        protected void Restart()
+        {
+            EngineLoop.Reset();
+            Input.ResetAll();
+            Workshop.isLoaded = false;
+            Program.Boot();
+        }
+
+        protected void Type(params string[] lines)
+        {
+            var commands = new Commands(Output);
+            foreach (string line in lines)
+            {
+                commands.Run(line);
+            }
+        }
+
+        protected static string Screen(string path = null) => Commands.Print(path);
+
+        protected static T Get<T>(string path) where T : Component => Commands.Find(path).GetComponent<T>();
+
+        public void Dispose()
+        {
+            if (NetworkManager.singleton != null)
+            {
+                NetworkManager.singleton.StopHost();
+            }
+            KNetworkManager.isMultiple = false;
+            KNetworkManager.ResetManager();
+            EngineLoop.Reset();
+            Application.persistentDataPath = null;
+            Application.streamingAssetsPath = null;
+            Config.SelectLanguage = LanguageType.English;
+            Config.ResetLanguage(null);
+            Directory.Delete(Dir, true);
+        }
+
+        private static void CopyTree(string from, string to)
+        {
+            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+            {
+                Directory.CreateDirectory(dir.Replace(from, to));
+            }
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                File.Copy(file, file.Replace(from, to));
+            }
+        }
+    }
+}
