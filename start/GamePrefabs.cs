@@ -129,12 +129,6 @@ namespace Start
             var warn = Kit.Obj("Warn", go.transform);
             warn.AddComponent<CircleCollider2D>().isTrigger = true;
             c.Warn = warn.AddComponent<TargetRange>();
-            c.AttackRange = Kit.Obj("AttackRange", go.transform);
-            c.AttackRange.AddComponent<CircleCollider2D>().isTrigger = true;
-            c.AttackRange.AddComponent<AttackRange>();
-            c.SameForceRange = Kit.Obj("SameForceRange", go.transform);
-            c.SameForceRange.AddComponent<CircleCollider2D>().isTrigger = true;
-            c.SameForceRange.AddComponent<SameForceRange>();
             c.ParticleNode = Kit.Obj("ParticleNode", go.transform);
             c.CharInfoCanvase = Kit.Ui("CharInfoCanvase", go.transform);
             var hp = Kit.Ui("HpSlider", c.CharInfoCanvase.transform).AddComponent<CharacterHpSlider>();
@@ -186,6 +180,14 @@ namespace Start
             var go = Kit.Prefab(name);
             go.layer = Layer("Monster");
             Body(go, humanoid);
+            // The ranges the creature's AI reacts to (the player has none: nothing drives it).
+            var c = go.GetComponent<Character>();
+            c.AttackRange = Kit.Obj("AttackRange", go.transform);
+            c.AttackRange.AddComponent<CircleCollider2D>().isTrigger = true;
+            c.AttackRange.AddComponent<AttackRange>();
+            c.SameForceRange = Kit.Obj("SameForceRange", go.transform);
+            c.SameForceRange.AddComponent<CircleCollider2D>().isTrigger = true;
+            c.SameForceRange.AddComponent<SameForceRange>();
             var ai = go.AddComponent<AiController>();
             ai.onwer = go.GetComponent<Character>();
             go.GetComponent<Character>().aiCon = ai;

@@ -29,3 +29,29 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    public class ModDataTests : StartFixture
+    {
+        [Fact]
+        public void AnActiveModsTableOverridesAShippedRow()
+        {
+            string mod = System.IO.Path.Combine(UnityEngine.Application.streamingAssetsPath, "Mods", "TableMod");
+            System.IO.Directory.CreateDirectory(mod + "/About");
+            System.IO.Directory.CreateDirectory(mod + "/Configs");
+            System.IO.File.WriteAllText(mod + "/About/About.json", "{\"PublishedFileId\": 77, \"ModName\": \"Table Mod\"}");
+            System.IO.File.WriteAllText(mod + "/Configs/ConfigCreature.json", "{\"101\": {\"hp\": 4500}}");
+            Keplerth.Workshop.ActiveMods.Clear();
+            Keplerth.Workshop.ActiveMods.Add(77);
+            Keplerth.Workshop.SaveActiveMods();
+
+            Restart();
+            Type("wait 110");
+
+            Assert.Equal(4500, DataBase.ConfigCreature.getHp(101));
+            // Fields the mod leaves out keep the shipped values.
+            Assert.Equal("CreatureName101", DataBase.ConfigCreature.getName(101));
+        }
+    }
+}
