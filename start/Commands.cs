@@ -1,6 +1,7 @@
 // Typed lines standing in for the screen, the mouse and the keyboard. Each line that acts lets one frame pass.
 //   print [path]           the scene, and the active objects (under path) with their texts and control values
-//   click <path>           clicks the button or toggle at the object path
+//   click <path>           clicks the button or toggle at the object path (or, with the mouse, an item slot)
+//   rclick <path>          right-clicks the item slot at the object path
 //   type <path> [text]     types the text into the input field (empty: clears it)
 //   choose <path> <entry>  picks a dropdown entry by number (from 0) or by its text
 //   slide <path> <value>   moves a slider
@@ -44,7 +45,7 @@ namespace Start
             }
             string arg = words.Length > 1 ? words[1].Trim() : null;
             string rest = "";
-            if (arg != null && words[0] != "print" && words[0] != "click")
+            if (arg != null && words[0] != "print" && words[0] != "click" && words[0] != "rclick")
             {
                 // The first argument ends at a space, or at the closing quote of a quoted path.
                 int end = arg.StartsWith("\"") ? arg.IndexOf('"', 1) : arg.IndexOf(' ');
@@ -57,13 +58,19 @@ namespace Start
                 switch (words[0])
                 {
                     case "help":
-                        output.WriteLine("print [path] | click <path> | type <path> [text] | choose <path> <entry> | slide <path> <value> | key <KeyCode> | hold <KeyCode> | release <KeyCode> | mouse <x> <y> | wait <n> | quit");
+                        output.WriteLine("print [path] | click <path> | rclick <path> | type <path> [text] | choose <path> <entry> | slide <path> <value> | key <KeyCode> | hold <KeyCode> | release <KeyCode> | mouse <x> <y> | wait <n> | quit");
                         return;
                     case "print":
                         output.Write(Print(arg));
                         return;
                     case "click":
                         Click(Find(arg));
+                        break;
+                    case "rclick":
+                        UiPointer.Point(Find(arg));
+                        SetKey(-2, true);
+                        Frames(1);
+                        SetKey(-2, false);
                         break;
                     case "type":
                         Type(Find(arg), rest);
@@ -178,6 +185,10 @@ namespace Start
             var selectable = go.GetComponent<Selectable>();
             if (!(selectable is Button) && !(selectable is Toggle))
             {
+                if (UiPointer.Click(go, PointerEventData.InputButton.Left))
+                {
+                    return;
+                }
                 throw new ArgumentException(go.name + " is no button or toggle");
             }
             if (!selectable.interactable)

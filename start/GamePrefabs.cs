@@ -2,6 +2,7 @@
 // creatures, the map with its tile pieces, weapons, drops, bullets and the UI items the scripts copy.
 // Each template carries the components the game's code gets from its copies; art is blank.
 using System;
+using System.Collections.Generic;
 using Keplerth;
 using Mirror;
 using Quavora;
@@ -10,7 +11,7 @@ using UnityEngine.UI;
 
 namespace Start
 {
-    public static class GamePrefabs
+    public static partial class GamePrefabs
     {
         public static GameObject Player;
         public static GameObject TiledMap;
@@ -19,6 +20,8 @@ namespace Start
         public static GameObject Animal;
         public static GameObject[] Weapons;
         public static GameObject DropItem;
+        public static GameObject NewItemTip;
+        public static GameObject CraftListItem;
 
         /// <summary>Makes the templates, again after EngineLoop.Reset has dropped them.</summary>
         public static void Make()
@@ -30,6 +33,15 @@ namespace Start
             Weapons = new[] { Weapon("Fist", true, 0.6f), Weapon("Sword", false, 0.9f) };
             TiledMap = Map();
             DropItem = Drop();
+            Particles();
+            // A category of the craft panel's list: its toggle opens the category.
+            CraftListItem = Kit.Prefab("itemBase", typeof(RectTransform), typeof(Image), typeof(Toggle), typeof(CraftListItem));
+            Kit.Obj("Text", CraftListItem.transform).AddComponent<Text>();
+            CraftListItem.GetComponent<Toggle>().onValueChanged.AddPersistentListener(CraftListItem.GetComponent<CraftListItem>().OnClick);
+            NewItemTip = Kit.Prefab("GetNewItemInBagUI", typeof(RectTransform), typeof(Animator), typeof(OneNewItemTips));
+            Fill(NewItemTip.GetComponent<OneNewItemTips>());
+            // Its clips: the end one marks the tip ended and then removes it.
+            NewItemTip.AddComponent<ClipEvents>().Add("End", 0f, "StateToEnd").Add("End", 0.3f, "DeleteUI");
             Player = PlayerPrefab();
             Monster = CreaturePrefab("Monster", false);
             Humanoid = CreaturePrefab("Humanoid", true);
@@ -121,6 +133,11 @@ namespace Start
             c.BodyAnimator = model.ModelNode.AddComponent<Animator>();
             c.Shadow = Kit.Obj("Shadow", go.transform);
             c.Shadow.AddComponent<SpriteRenderer>();
+            // The body: the trigger that hit boxes, drops and ranges meet (Character is on this object).
+            var hitBox = go.AddComponent<BoxCollider2D>();
+            hitBox.isTrigger = true;
+            hitBox.size = new Vector2(0.4f, 0.6f);
+            hitBox.offset = new Vector2(0f, 0.2f);
             c.WalkBox = Kit.Obj("WalkBox", go.transform);
             var walk = c.WalkBox.AddComponent<CircleCollider2D>();
             walk.radius = 0.15f;
@@ -150,7 +167,22 @@ namespace Start
             c.ExBodyModels.AddComponent<Animator>();
             c.ExBodyModels.SetActive(false);
             Fill(go.AddComponent<SoundsController>());
+            // The gadgets and kept effects show only when the game turns them on.
+            var drone = Kit.Obj("CollectionDrone", go.transform).AddComponent<CollectionDrone>();
+            drone.CollectionRange = Kit.Obj("CollectionRange", drone.transform).AddComponent<CollectionRange>();
+            drone.CollectionRange.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+            Fill(drone, ("DroneSprits", 4));
+            drone.InWallMaterial = new Material((Shader)null);
+            drone.NormalMaterial = new Material((Shader)null);
+            c.CollectionDroneObj = drone.gameObject;
+            c.CharLight = Kit.Obj("CharLight", go.transform);
+            c.CharLight.AddComponent<SpriteRenderer>();
             Fill(c);
+            foreach (var node in new[] { c.PoisonBugObj, c.FlyLightObj, c.FlashLightObj, c.CollectionDroneObj, c.AsceticOnHit,
+                c.Ascetic6Target, c.AsceticPlayerHit, c.ProtectorPlayerHit, c.CharLight })
+            {
+                node.SetActive(false);
+            }
             return c;
         }
 
@@ -205,10 +237,36 @@ namespace Start
             go.AddComponent<Animator>();
             go.AddComponent<NetworkIdentity>();
             var drop = go.AddComponent<DropItem>();
+            drop.deleteItem = 300;
             Fill(drop);
             drop.NumberText.AddComponent<Text>();
             drop.HighLightEffect.AddComponent<SpriteRenderer>();
             return go;
+        }
+
+        // ---- particles ----
+
+        /// <summary>
+        /// The effect prefabs ParticleManager loads from Resources "Particle/Perferb/...": the names
+        /// the code and the data tables' defaults give. Each is a particle system with a renderer
+        /// whose texture the manager sets (a bullet's has its BulletParticleImage child).
+        /// </summary>
+        private static void Particles()
+        {
+            string[] names =
+            {
+                "OnHit", "OnHit_1", "CreatureOnHitParticle", "Feeding", "FlatBlast", "LightningDown1", "MusketParticle",
+                "HitParticle/Default", "HitParticle/Claw", "HitParticle/Tooth", "HitParticle/IronMan4", "HitParticle/ProtectorHit",
+                "HitParticle/ProtectorPlayerHit", "HitParticle/AsceticOnHit", "HitParticle/AsceticPlayerHit", "HitParticle/Ascetic6Target"
+            };
+            foreach (string name in names)
+            {
+                var go = Kit.Prefab(name.Substring(name.LastIndexOf('/') + 1));
+                go.AddComponent<ParticleSystem>();
+                go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+                Kit.Obj("BulletParticleImage", go.transform).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+                Kit.Resource("Particle/Perferb/" + name, go);
+            }
         }
 
         // ---- weapons ----
@@ -231,6 +289,7 @@ namespace Start
             w.GunPoint = Kit.Obj("GunPoint", go.transform);
             var hit = go.AddComponent<WeaponHit>();
             hit.Weapon = w;
+            hit.wa = new WeaponAttack();
             hit.HitEnemy = true;
             go.AddComponent<WeaponClip>();
             return go;
@@ -498,6 +557,62 @@ namespace Start
         private static System.Reflection.MethodInfo Method(MonoBehaviour mb, string name)
         {
             return mb.GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        }
+    }
+}
+
+namespace Start
+{
+    /// <summary>
+    /// Stands in for the events of an object's animation clips, which no asset brings: when the
+    /// object's animator enters a state, the methods listed for that state are called on the
+    /// object's scripts that many seconds after it began (as the clip's events would).
+    /// </summary>
+    internal class ClipEvents : MonoBehaviour
+    {
+        [Serializable]
+        public class Event
+        {
+            public string State;
+            public float Time;
+            public string Method;
+        }
+
+        public List<Event> Events = new List<Event>();
+        private Animator animator;
+        private float lastStart = -1f;
+        private readonly List<Event> due = new List<Event>();
+
+        public ClipEvents Add(string state, float time, string method)
+        {
+            Events.Add(new Event { State = state, Time = time, Method = method });
+            return this;
+        }
+
+        private void Awake()
+        {
+            animator = GetComponent<Animator>();
+        }
+
+        private void LateUpdate()
+        {
+            var clips = animator.GetCurrentAnimatorClipInfo(0);
+            float elapsed = animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+            float start = UnityEngine.Time.time - elapsed;
+            if (clips.Length > 0 && Mathf.Abs(start - lastStart) > 0.001f)
+            {
+                lastStart = start;
+                due.Clear();
+                due.AddRange(Events.FindAll(e => e.State == clips[0].clip.name));
+            }
+            foreach (var e in due.ToArray())
+            {
+                if (elapsed >= e.Time)
+                {
+                    due.Remove(e);
+                    SendMessage(e.Method);
+                }
+            }
         }
     }
 }

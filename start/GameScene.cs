@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 namespace Start
 {
-    public static class GameScene
+    public static partial class GameScene
     {
         public static void Register()
         {
@@ -32,8 +32,10 @@ namespace Start
             var creatures = GameObject.Find("CreatureList");
             var particles = Kit.Obj("ParticleNode", nodes.transform);
 
-            // No Canvas: the panels are reached by their paths, and the world takes the mouse.
+            // The game UI: an overlay canvas; its blank pieces sit at the screen's lower left corner,
+            // clear of the world around the player in the middle.
             var ui = Kit.Ui("UI");
+            ui.AddComponent<Canvas>();
             ui.AddComponent<CanvasScaler>();
             var global = Kit.Ui("GlobalUI", ui.transform);
             Kit.Ui("NoScaleGlobalUI", ui.transform);
@@ -73,12 +75,21 @@ namespace Start
 
             Hud(global.transform);
             Chat(global.transform);
+            NewItemTips(global.transform);
             Bag(global.transform, mgr);
             Panels(global.transform, mgr);
             mgr.PortalUI = Panel<PortalUI>(global.transform, "PortalUI").gameObject;
             mgrObj.AddComponent<PortalManager>().PortalUI = mgr.PortalUI;
             MiniMap(global.transform, mgrObj);
             Kit.Fill(mgr);
+
+            // The preview of what build mode puts down (PlacementSetup moves it with the mouse); the
+            // code finds it once, active, and hides it itself.
+            var plan = Kit.Ui("PlacementPlanImage");
+            plan.AddComponent<SpriteRenderer>();
+            plan.AddComponent<PlacementSetup>();
+            Kit.Ui("SubImage", plan.transform).AddComponent<SpriteRenderer>();
+            Kit.Ui("PlacementQE", plan.transform);
 
             var init = Kit.Obj("Init").AddComponent<Init>();
             init.escUiNode = esc;
@@ -248,7 +259,8 @@ namespace Start
         private static void Panels(Transform global, GlobalDataManger mgr)
         {
             Transform bag = global.Find("Bag");
-            mgr.craftUI = Panel<CraftInfo>(bag, "Craft").gameObject;
+            Equipment(bag);
+            Craft(bag, mgr);
             mgr.workbenchFoundryUI = Panel<WorkbenchFoundryUI>(bag, "WorkbenchFoundry").gameObject;
             mgr.foodTableUI = Panel<CraftThing>(bag, "FoodTable").gameObject;
             mgr.oneFoodTableUI = Panel<CraftThing>(bag, "OneFoodTable").gameObject;
@@ -258,7 +270,13 @@ namespace Start
             mgr.BeeHiveUI = Panel<BeeHiveUI>(bag, "BeeHive").gameObject;
             mgr.npcShopUI = Panel<NpcShop>(bag, "NpcShop").gameObject;
             mgr.buyShopUI = Panel<BuyShop>(bag, "BuyShop").gameObject;
-            mgr.UnPackItemUI = Panel<UnPackItem>(bag, "UnPackItem").gameObject;
+            var unpack = Panel<UnPackItem>(bag, "UnPackItem");
+            unpack.inputNumber.onValueChanged.AddListener(_ => unpack.OnValueChange());
+            unpack.DecBtn.onClick.AddListener(unpack.DecNumber);
+            unpack.AddBtn.onClick.AddListener(unpack.AddNumber);
+            Kit.Click(Kit.Ui("OK", unpack.transform), unpack.OnClickOK);
+            Kit.Click(Kit.Ui("Close", unpack.transform), unpack.OnClickCloseUI);
+            mgr.UnPackItemUI = unpack.gameObject;
 
             var pick = Kit.Ui("PickItem", global);
             pick.AddComponent<Image>();
@@ -282,6 +300,22 @@ namespace Start
             mgr.CloseUISound = Kit.Obj("CloseUISound", mgr.transform).AddComponent<AudioSource>();
         }
 
+        // ---- the new item tips ----
+
+        /// <summary>The "got an item" tips (ShowGetNewItemUI): eight seats and the node that keeps used tips.</summary>
+        private static void NewItemTips(Transform global)
+        {
+            var tips = Kit.Ui("GetNewItem", global).AddComponent<ShowGetNewItemUI>();
+            tips.GetNewItemInBagUIObj = GamePrefabs.NewItemTip;
+            tips.SeatsNode = new GameObject[8];
+            for (int i = 0; i < tips.SeatsNode.Length; i++)
+            {
+                tips.SeatsNode[i] = Kit.Ui("Seat (" + i + ")", tips.transform);
+            }
+            tips.CacheNode = Kit.Ui("Cache", tips.transform);
+            tips.CacheNode.SetActive(false);
+        }
+
         // ---- the chat ----
 
         /// <summary>The chat lines (Message with its SingleMessage slots) and its input field, hidden until the chat key.</summary>
@@ -298,6 +332,82 @@ namespace Start
                 Wire(line.AddComponent<SingleMessage>());
                 chat.SingleMessageList[i] = line;
             }
+        }
+
+        // ---- equipment, repair and crafting by hand ----
+
+        /// <summary>
+        /// GlobalUI/Bag/Equipment: the equipment bag (EquipUI, bag 1) with its eight slots
+        /// "EquipmentButton (i)", which stay findable like the bag's; and the repair panel
+        /// (RepairEquip) with its slot in bag 0 and its button.
+        /// </summary>
+        private static void Equipment(Transform bag)
+        {
+            var equipObj = Kit.Ui("Equipment", bag);
+            var equip = equipObj.AddComponent<EquipUI>();
+            for (int i = 0; i < 8; i++)
+            {
+                Slot(equipObj.transform, "EquipmentButton (" + i + ")", i).GetComponent<BagItem>().dataId = 1;
+            }
+            Kit.Fill(equip);
+
+            var repair = Kit.Ui("Repair", bag).AddComponent<RepairEquip>();
+            repair.MainUI = Kit.Ui("MainUI", repair.transform);
+            repair.Equip = Slot(repair.MainUI.transform, "Equip", RepairSlot);
+            Kit.Fill(repair);
+            repair.RepairBtn.onClick.AddListener(repair.OnClickRepair);
+            repair.MainUI.SetActive(false);
+        }
+
+        /// <summary>Bag 0's slot of the repair panel (above the bag, the material slots from 100 and the plating slots).</summary>
+        private const int RepairSlot = 120;
+
+        /// <summary>
+        /// GlobalUI/Bag/Craft, crafting by hand or at a table (CraftInfo): the category list under
+        /// ItemsList/Scroll View/Viewport/Content (copies of the CraftListItem template), the five
+        /// material slots BaseItems/BaseItemButton (i) (bag 0 from MainMaterialStartIndex), the
+        /// result, the count and the craft button (BagInfo's handlers).
+        /// </summary>
+        private static void Craft(Transform bag, GlobalDataManger mgr)
+        {
+            var bagInfo = bag.GetComponent<BagInfo>();
+            var craftObj = Kit.Ui("Craft", bag);
+            var craft = craftObj.AddComponent<CraftInfo>();
+            craft.itemsList = Kit.Ui("ItemsList", craftObj.transform);
+            craft.listGroup = Kit.Path(craft.itemsList.transform, "Scroll View/Viewport/Content").AddComponent<ToggleGroup>();
+            craft.itemBase = GamePrefabs.CraftListItem;
+            craft.CraftTips = Kit.Ui("CraftTips", craftObj.transform);
+            craft.CraftTips.AddComponent<Text>();
+            var baseItems = Kit.Ui("BaseItems", craftObj.transform);
+            craft.baseItemButtons = new GameObject[bagInfo.MainMaterialCount];
+            for (int i = 0; i < craft.baseItemButtons.Length; i++)
+            {
+                craft.baseItemButtons[i] = Slot(baseItems.transform, "BaseItemButton (" + i + ")", bagInfo.MainMaterialStartIndex + i);
+            }
+            Kit.Fill(craft);
+
+            var result = Kit.Ui("Result", craftObj.transform);
+            result.AddComponent<CraftShowItemInfo>();
+            bagInfo.handCraftResultImg = new GameObject[3];
+            for (int i = 0; i < bagInfo.handCraftResultImg.Length; i++)
+            {
+                bagInfo.handCraftResultImg[i] = Kit.Ui("ResultImg (" + i + ")", result.transform);
+                bagInfo.handCraftResultImg[i].AddComponent<Image>();
+            }
+            bagInfo.CraftResultNumber = Kit.Ui("ResultNumber", result.transform);
+            bagInfo.CraftResultNumber.AddComponent<Text>();
+            bagInfo.handCraftResultText = Kit.Ui("ResultName", result.transform);
+            bagInfo.handCraftResultText.AddComponent<Text>();
+            bagInfo.countText = Kit.Ui("Count", craftObj.transform).AddComponent<InputField>();
+            bagInfo.countText.text = "1";
+            bagInfo.countText.onValueChanged.AddListener(_ => bagInfo.OnCraftCountValueChange());
+            bagInfo.countText.onEndEdit.AddListener(_ => bagInfo.OnCraftCountEndEdit());
+            Kit.Click(Kit.Ui("Add", craftObj.transform), bagInfo.OnClickAdd);
+            Kit.Click(Kit.Ui("Minus", craftObj.transform), bagInfo.OnClickPlus);
+            Kit.Click(Kit.Ui("CraftButton", craftObj.transform), bagInfo.CraftItem);
+            Kit.Click(Kit.Ui("Close", craftObj.transform), () => Config.MouseManagerScript.ClickCloseCraftUI());
+            craftObj.SetActive(false);
+            mgr.craftUI = craftObj;
         }
 
         // ---- the mini map ----
@@ -325,8 +435,8 @@ namespace Start
         {
             var bagObj = Kit.Ui("Bag", global);
             var bag = bagObj.AddComponent<BagInfo>();
-            bag.bornItemsId = new[] { 1001, 3001, 401, 1 };
-            bag.bornItemsNum = new[] { 1, 20, 5, 10 };
+            bag.bornItemsId = new[] { 1001, 3001, 401, 1, 2007, 2001 };
+            bag.bornItemsNum = new[] { 1, 20, 5, 10, 20, 1 };
             var bar = Kit.Ui("ItemBar", bagObj.transform);
             bar.AddComponent<QuickItemBar>();
             bag.QuickItemBar = bar;
@@ -335,6 +445,7 @@ namespace Start
             {
                 bag.QuickItemButton[i] = Slot(bar.transform, "QuickButton (" + i + ")", i);
                 Kit.Ui("IndexNumber", bag.QuickItemButton[i].transform).AddComponent<Image>();
+                Kit.Click(bag.QuickItemButton[i], bag.QuickItemButton[i].GetComponent<BagItem>().OnChooseQuickBar);
             }
             // The slots stay active while the window is closed: the code finds them by path then
             // too (durability bars, using up an item); the window (bigBagUI) is what opens and closes.
@@ -348,6 +459,11 @@ namespace Start
             Slot(big.transform, "Button (-1)", -1);
             Kit.Ui("MoveButton", big.transform);
             var window = Kit.Ui("Window", big.transform);
+            Kit.Click(Kit.Ui("Sort", window.transform), bag.SortBag);
+            Kit.Click(Kit.Ui("MoveToChests", window.transform), bag.MoveBagToChests);
+            Kit.Click(Kit.Ui("LockBar", window.transform), bag.LockQuickBar);
+            bag.LockBarImg = Kit.Ui("LockBarImg", window.transform);
+            bag.UnlockBarImg = Kit.Ui("UnlockBarImg", window.transform);
             window.SetActive(false);
             mgr.bigBagUI = window;
             Kit.Fill(bag, ("handCraftResultImg", 3));
@@ -367,11 +483,94 @@ namespace Start
             item.index = index;
             item.selfImage = Kit.Ui("Image", go.transform);
             item.selfImage.AddComponent<Image>();
+            item.selfImage.SetActive(false);
             item.itemCount = Kit.Ui("Count", go.transform);
             item.itemCount.AddComponent<TMPro.TextMeshProUGUI>();
+            item.itemCount.SetActive(false);
             Kit.Fill(item, ("PlatingImgs", 3));
             item.imageChoose.SetActive(false);
             return go;
+        }
+    }
+}
+
+namespace Start
+{
+    /// <summary>
+    /// The input module's part for objects that take pointer events but are no button or toggle
+    /// (the bag's item slots, ...): the mouse moves onto the object, the object under it before
+    /// gets OnPointerExit, this one OnPointerEnter, then a click sends down, up and click with the
+    /// button to its handlers, as Unity's event system does.
+    /// </summary>
+    public static class UiPointer
+    {
+        private static GameObject over;
+
+        /// <summary>Points at the object; false when it takes no pointer events.</summary>
+        public static bool Point(GameObject go)
+        {
+            if (go.GetComponents<UnityEngine.EventSystems.IEventSystemHandler>().Length == 0)
+            {
+                return false;
+            }
+            var rect = go.transform as RectTransform;
+            if (rect != null)
+            {
+                var corners = new Vector3[4];
+                rect.GetWorldCorners(corners);
+                Input.SetMousePosition((corners[0] + corners[2]) / 2f);
+            }
+            var data = Data(UnityEngine.EventSystems.PointerEventData.InputButton.Left);
+            if (over != go)
+            {
+                if (over != null)
+                {
+                    foreach (var h in over.GetComponents<UnityEngine.EventSystems.IPointerExitHandler>())
+                    {
+                        h.OnPointerExit(data);
+                    }
+                }
+                over = go;
+                foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerEnterHandler>())
+                {
+                    h.OnPointerEnter(data);
+                }
+            }
+            return true;
+        }
+
+        /// <summary>Points at the object and clicks it with the button; false when it takes no pointer events.</summary>
+        public static bool Click(GameObject go, UnityEngine.EventSystems.PointerEventData.InputButton button)
+        {
+            if (!Point(go))
+            {
+                return false;
+            }
+            var data = Data(button);
+            foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>())
+            {
+                h.OnPointerDown(data);
+            }
+            foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>())
+            {
+                h.OnPointerUp(data);
+            }
+            foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
+            {
+                h.OnPointerClick(data);
+            }
+            return true;
+        }
+
+        private static UnityEngine.EventSystems.PointerEventData Data(UnityEngine.EventSystems.PointerEventData.InputButton button)
+        {
+            var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { button = button };
+            data.position = Input.mousePosition;
+            if (over != null)
+            {
+                data.hovered.Add(over);
+            }
+            return data;
         }
     }
 }

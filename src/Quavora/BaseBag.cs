@@ -212,9 +212,10 @@ namespace Quavora
                 DeletePickItem();
                 return;
             }
+            // Shown first: GetComponentInChildren finds nothing under an inactive object.
+            PickItemObj.SetActive(true);
             PickItemObj.GetComponent<Image>().sprite = PickItem.Icon();
             PickItemObj.GetComponentInChildren<Text>().text = PickItem.count.ToString();
-            PickItemObj.SetActive(true);
         }
         public static Dictionary<int, ItemData> GetBagItems(int index = 0, int floor = int.MaxValue)
         {

@@ -1,4 +1,5 @@
 using Keplerth;
+using Quavora;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,6 +11,7 @@ namespace Game.Tests
     {
         const string Chars = "Canvas/ReadCharSavesUi/CharSavesNormal/";
         const string Maps = "Canvas/ReadMapsUi/MapSavesNormal/";
+        const string Slot = "UI/GlobalUI/Bag/BigBag/Panel/Button ";
 
         /// <summary>A new character and world from the start menu, through the loading screen into the game.</summary>
         void EnterNewWorld()
@@ -18,6 +20,14 @@ namespace Game.Tests
                 "click Canvas/CreatCharUi/Next", "click " + Chars + "Start", "click " + Maps + "CreateMap",
                 "type Canvas/CreatMapUi/Name A", "click Canvas/CreatMapUi/Create", "click " + Maps + "Start", "wait 60");
         }
+
+        void SaveQuitAndEnterAgain()
+        {
+            Type("key Escape", "click UI/EscUI/EscBg/SaveToMain", "wait 3", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "Start",
+                "click " + Maps + "Start", "wait 60");
+        }
+
+        static int Count(int itemId) => BaseBag.GetItemCountSum(0, itemId);
 
         [Fact]
         public void ThePlayerEntersTheWorldSavesAndComesBackWhereItLeft()
@@ -34,6 +44,57 @@ namespace Game.Tests
             Vector3 back = Config.PlayerObj.transform.position;
             Assert.True(back.x > born.x + 0.3f, "moved right and came back there: " + back);
             Assert.Equal(1, PlayerStates.CurrentState().LogTimes);
+        }
+    
+        [Fact]
+        public void BuildModePlacesAChestAndAWallTheWallIsDugBackAndTheMapKeepsIt()
+        {
+            EnterNewWorld();
+            // The player stands at the screen's centre (960, 540); a tile is 50 pixels.
+            Type("key Alpha2", "mouse 1010 434", "key mouse0", "key Alpha5", "mouse 1010 534", "key mouse0");
+            Assert.Equal(2007, Config.TiledMap.GetPlacementTile(114, 110).PlacementId);
+            Assert.Equal(19, Count(2007));
+
+            Type("key Alpha1", "key mouse0", "wait 30", "key mouse0", "wait 30", "key mouse0", "wait 30", "hold D", "wait 10", "release D");
+            Assert.Equal(20, Count(2007));
+            SaveQuitAndEnterAgain();
+
+            Assert.Equal(3001, Config.TiledMap.GetPlacementTile(114, 108).PlacementId);
+            Assert.Equal(Tile.Empty, Config.TiledMap.GetPlacementTile(114, 110));
+            Assert.Equal(19, Count(3001));
+        }
+
+        [Fact]
+        public void BagItemsAreMovedSplitStackedTrashedAndChosen()
+        {
+            EnterNewWorld();
+            Type("click UI/GlobalUI/Bag/ButtonBag", "hold LeftShift", "click " + Slot + "(3)", "release LeftShift",
+                "type UI/GlobalUI/Bag/UnPackItem/inputNumber 4", "click UI/GlobalUI/Bag/UnPackItem/OK", "click " + Slot + "(10)");
+            Assert.Equal(4, BaseBag.GetBagItems(0)[10].count);
+            Assert.Equal(6, BaseBag.GetBagItems(0)[3].count);
+
+            Type("click " + Slot + "(3)", "click " + Slot + "(10)", "hold LeftControl", "click " + Slot + "(2)", "release LeftControl",
+                "click " + Slot + "(1)", "click " + Slot + "(5)", "key Alpha6");
+            Assert.Equal(10, BaseBag.GetBagItems(0)[10].count);
+            Assert.False(BaseBag.GetBagItems(0).ContainsKey(3));
+            Assert.Equal(401, BaseBag.GetBagItems(0)[-1].id);
+            Assert.Equal(3001, BaseBag.GetBagItems(0)[5].id);
+            Assert.Equal(5, Config.BagInfoScript.curChooseItemIndex);
+        }
+
+        [Fact]
+        public void AFullBagLeavesAPickedUpItemOnTheGround()
+        {
+            EnterNewWorld();
+            for (int i = 0; i < 40; i++)
+            {
+                BaseBag.GetBagItems(0)[i] = new ItemData(3001, 20);
+            }
+            Config.DropItems.DropItem(new ItemData(2007, 1), Config.PlayerObj.transform.position + new Vector3(0.5f, 0f, 0f), DropType.None);
+            Type("hold D", "wait 10", "release D");
+
+            Assert.Equal(0, Count(2007));
+            Assert.Single(Object.FindObjectsOfType<DropItem>());
         }
     }
 }
