@@ -15,6 +15,12 @@ using Object = UnityEngine.Object;
 /// </summary>
 public static class Config
 {
+    static Config()
+    {
+        // The data tables read their files through filepath, so this is set before the first one.
+        Newtonsoft.Json.JsonConvert.DefaultSettings = DataBase.DBBase.JsonSettings;
+    }
+
     #region Version
 
     /// <summary>

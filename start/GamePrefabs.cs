@@ -46,6 +46,7 @@ namespace Start
             Monster = CreaturePrefab("Monster", false);
             Humanoid = CreaturePrefab("Humanoid", true);
             Animal = CreaturePrefab("Animal", false);
+            PetPrefabs();
         }
 
         /// <summary>Kit.Fill, and blank sprites for the sprite fields.</summary>

@@ -81,6 +81,7 @@ namespace Start
             mgr.PortalUI = Panel<PortalUI>(global.transform, "PortalUI").gameObject;
             mgrObj.AddComponent<PortalManager>().PortalUI = mgr.PortalUI;
             MiniMap(global.transform, mgrObj);
+            DebugPanels(ui.transform, global, mgr);
             Kit.Fill(mgr);
 
             // The preview of what build mode puts down (PlacementSetup moves it with the mouse); the
@@ -261,10 +262,10 @@ namespace Start
             Transform bag = global.Find("Bag");
             Equipment(bag);
             Craft(bag, mgr);
-            mgr.workbenchFoundryUI = Panel<WorkbenchFoundryUI>(bag, "WorkbenchFoundry").gameObject;
-            mgr.foodTableUI = Panel<CraftThing>(bag, "FoodTable").gameObject;
-            mgr.oneFoodTableUI = Panel<CraftThing>(bag, "OneFoodTable").gameObject;
-            mgr.furnaceTableUI = Panel<CraftThing>(bag, "FurnaceTable").gameObject;
+            mgr.workbenchFoundryUI = Foundry(bag);
+            mgr.foodTableUI = Table(bag, "FoodTable", TileType.FoodTable, 3, true);
+            mgr.oneFoodTableUI = Table(bag, "OneFoodTable", TileType.Compfire, 1, false);
+            mgr.furnaceTableUI = Table(bag, "FurnaceTable", TileType.Furnace, 1, true);
             mgr.chestUI = Panel<ChestUI>(bag, "Chest").gameObject;
             mgr.smallChestUI = Panel<ChestUI>(bag, "SmallChest").gameObject;
             mgr.BeeHiveUI = Panel<BeeHiveUI>(bag, "BeeHive").gameObject;
@@ -283,12 +284,12 @@ namespace Start
             Kit.Ui("Count", pick.transform).AddComponent<Text>();
             pick.SetActive(false);
             mgr.pickItemObj = pick;
-            mgr.itemShortInfo = Panel<SelectItem>(global, "ItemShortInfo", ("PlatingNode", 3), ("PlatingImg", 3), ("PlatingText", 3)).gameObject;
-            mgr.ItemShortInfoNoScale = Panel<SelectItem>(global, "ItemShortInfoNoScale", ("PlatingNode", 3), ("PlatingImg", 3), ("PlatingText", 3)).gameObject;
+            mgr.itemShortInfo = ItemInfo(global, "ItemShortInfo");
+            mgr.ItemShortInfoNoScale = ItemInfo(global, "ItemShortInfoNoScale");
             mgr.ConfirmUI = Panel<ConfirmUI>(global, "ConfirmUI").gameObject;
             mgr.DeadUi = Panel<DeadUI>(global, "DeadUI").gameObject;
             mgr.ForeverDeadUI = Panel<ForeverDead>(global, "ForeverDeadUI").gameObject;
-            mgr.PetFunctionsUI = Panel<PetFucntionsUI>(global, "PetFunctionsUI").gameObject;
+            mgr.PetFunctionsUI = Pets(global, mgr);
             mgr.AchievementUI = Panel<AchievementUI>(global, "AchievementUI").gameObject;
             mgr.ItemBrokenTipsUI = Panel<ItemBrokenTips>(global, "ItemBrokenTips").gameObject;
             mgr.LiftUI = Panel<SimpleLift>(global, "LiftUI").gameObject;
@@ -332,6 +333,15 @@ namespace Start
                 Wire(line.AddComponent<SingleMessage>());
                 chat.SingleMessageList[i] = line;
             }
+        }
+
+        /// <summary>The item tooltip (SelectItem); its value lines are texts.</summary>
+        private static GameObject ItemInfo(Transform global, string name)
+        {
+            var info = Panel<SelectItem>(global, name, ("PlatingNode", 3), ("PlatingImg", 3), ("PlatingText", 3));
+            GamePrefabs.Need<Text>(info.Attack, info.Speed, info.Defence, info.CriticalRate, info.CriticalDamage, info.MusketScale,
+                info.DPSValue, info.PenetRate, info.SpecialEffect1);
+            return info.gameObject;
         }
 
         // ---- equipment, repair and crafting by hand ----
@@ -410,6 +420,75 @@ namespace Start
             mgr.craftUI = craftObj;
         }
 
+        // ---- the tables ----
+
+        /// <summary>Seconds one piece takes at the food table, campfire and furnace (CraftThing.craftTime).</summary>
+        private const float TableCraftTime = 3f;
+
+        /// <summary>
+        /// A table that works its materials over time (CraftThing): its slots Panel/Button (i) for the
+        /// materials, then the fuel slot (when it burns fuel) and the result slot, found through its
+        /// buttonPath; the bag is the table's own (its chest id), set when it opens.
+        /// </summary>
+        private static GameObject Table(Transform bag, string name, TileType type, int materials, bool fuel)
+        {
+            var go = Kit.Ui(name, bag);
+            var table = go.AddComponent<CraftThing>();
+            table.craftType = type;
+            table.MaxBagCount = materials;
+            table.isNeedFuel = fuel;
+            table.craftTime = TableCraftTime;
+            table.buttonPath = "GlobalUI/Bag/" + name + "/Panel/";
+            var panel = Kit.Ui("Panel", go.transform);
+            var slots = new List<CraftFoodItem>();
+            for (int i = 0; i < materials + (fuel ? 1 : 0) + 1; i++)
+            {
+                var slot = TableSlot(panel.transform, "Button (" + i + ")", i, table);
+                slots.Add(slot);
+            }
+            table.resultButton = slots[slots.Count - 1];
+            table.fuelButton = fuel ? slots[materials] : null;
+            table.baseItemButtons = slots.GetRange(0, slots.Count - 1).ToArray();
+            table.foodProcesser = Kit.Ui("FoodProcesser", go.transform).AddComponent<Slider>();
+            table.fuelProcesser = Kit.Ui("FuelProcesser", go.transform).AddComponent<Slider>();
+            table.curCraftCount = Kit.Ui("CraftCount", go.transform).AddComponent<Text>();
+            Kit.Click(Kit.Ui("Close", go.transform), table.OnClickClose);
+            Kit.Fill(table);
+            go.SetActive(false);
+            return go;
+        }
+
+        private static CraftFoodItem TableSlot(Transform parent, string name, int index, CraftThing table)
+        {
+            var go = Kit.Ui(name, parent);
+            go.AddComponent<Image>();
+            var item = go.AddComponent<CraftFoodItem>();
+            item.craftThing = table;
+            item.index = index;
+            item.selfImage = Kit.Ui("Image", go.transform);
+            item.selfImage.AddComponent<Image>();
+            item.selfImage.SetActive(false);
+            item.itemCount = Kit.Ui("Count", go.transform);
+            item.itemCount.AddComponent<TMPro.TextMeshProUGUI>();
+            item.itemCount.SetActive(false);
+            Kit.Fill(item, ("PlatingImgs", 3));
+            return item;
+        }
+
+        /// <summary>The foundry workbench (WorkbenchFoundryUI): its recipe rows (copies of the hidden RecipeTemplate), materials and buttons.</summary>
+        private static GameObject Foundry(Transform bag)
+        {
+            var foundry = Panel<WorkbenchFoundryUI>(bag, "WorkbenchFoundry", ("MaterialIcons", 4), ("MaterialTexts", 4));
+            foundry.RecipeListContent = Kit.Path(foundry.transform, "Recipes/Viewport/Content").transform;
+            Kit.Ui("Name", foundry.RecipeTemplate.transform).AddComponent<Text>();
+            Kit.Ui("Icon", foundry.RecipeTemplate.transform).AddComponent<Image>();
+            foundry.RecipeTemplate.gameObject.SetActive(false);
+            foundry.CraftButton.onClick.AddListener(foundry.OnClickCraft);
+            foundry.UnlockButton.onClick.AddListener(foundry.OnClickUnlock);
+            Kit.Click(Kit.Ui("Close", foundry.transform), foundry.OnClickCloseUI);
+            return foundry.gameObject;
+        }
+
         // ---- the mini map ----
 
         /// <summary>The mini map in the corner (MiniMapGps) and the big map panel (MiniMapUI), with their manager.</summary>
@@ -435,8 +514,8 @@ namespace Start
         {
             var bagObj = Kit.Ui("Bag", global);
             var bag = bagObj.AddComponent<BagInfo>();
-            bag.bornItemsId = new[] { 1001, 3001, 401, 1, 2007, 2001 };
-            bag.bornItemsNum = new[] { 1, 20, 5, 10, 20, 1 };
+            bag.bornItemsId = new[] { 1001, 3001, 401, 1, 2007, 2001, 2, 3012 };
+            bag.bornItemsNum = new[] { 1, 20, 5, 10, 20, 1, 15, 5 };
             var bar = Kit.Ui("ItemBar", bagObj.transform);
             bar.AddComponent<QuickItemBar>();
             bag.QuickItemBar = bar;

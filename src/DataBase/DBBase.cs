@@ -20,6 +20,29 @@ namespace DataBase
         /// </summary>
         public int BaseDataID = int.MaxValue;
 
+        /// <summary>
+        /// Json.NET makes field-serialized objects without running their constructor, which would
+        /// leave a field that a row omits at 0 instead of its "unset" marker; with these settings
+        /// the rows are made with their constructor, so an omitted field reads as the default.
+        /// </summary>
+        public static JsonSerializerSettings JsonSettings()
+        {
+            return new JsonSerializerSettings { ContractResolver = new TableResolver() };
+        }
+
+        private class TableResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
+        {
+            protected override Newtonsoft.Json.Serialization.JsonObjectContract CreateObjectContract(System.Type objectType)
+            {
+                var contract = base.CreateObjectContract(objectType);
+                if (typeof(DBBase).IsAssignableFrom(objectType) && objectType.GetConstructor(System.Type.EmptyTypes) != null)
+                {
+                    contract.DefaultCreator = () => System.Activator.CreateInstance(objectType);
+                }
+                return contract;
+            }
+        }
+
         /// <summary>Writes a message to the console, as MonoBehaviour.print does.</summary>
         public static void print(object message)
         {

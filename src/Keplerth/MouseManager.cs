@@ -122,6 +122,12 @@ namespace Keplerth
                         UseChosenItem();
                     }
                     break;
+                case MouseState.UseToCreature:
+                    if (Input.GetMouseButtonDown(0))
+                    {
+                        UseItemToCreature(CreatureUnderMouse());
+                    }
+                    break;
             }
             // Attacking also runs to its end after the held item changed.
             if (mouseState == MouseState.None || Config.PlayerCharacter.IsAttacking())
@@ -129,9 +135,17 @@ namespace Keplerth
                 Config.PlayerObj.GetComponent<PlayerController>().PlayerActionControl();
             }
 
-            if (Input.GetMouseButtonDown(1) && LastMouseInPlacement != null)
+            if (Input.GetMouseButtonDown(1))
             {
-                CheckTarget(tagItemType);
+                Character creature = CreatureUnderMouse();
+                if (creature != null)
+                {
+                    ClickCreature(creature);
+                }
+                else if (LastMouseInPlacement != null)
+                {
+                    CheckTarget(tagItemType);
+                }
             }
         }
 
@@ -413,6 +427,80 @@ namespace Keplerth
             if (KNetworkManager.IsMultiple() && !PlayerSpace.IsInSpaceFloor(Config.FloorIndex))
             {
                 Config.Messages.CmdClickHarvester(Config.FloorIndex, harvester.X, harvester.Y, isLoading);
+            }
+        }
+
+        #endregion
+
+        #region Creatures
+
+        /// <summary>
+        /// The living creature (not a player) whose body is under the mouse, or null; of bodies on
+        /// top of each other, the one nearest the camera.
+        /// </summary>
+        public static Character CreatureUnderMouse()
+        {
+            Camera cam = Camera.main;
+            if (cam == null)
+            {
+                return null;
+            }
+            Vector3 point = cam.ScreenToWorldPoint(Input.mousePosition);
+            Character found = null;
+            foreach (Collider2D c in Physics2D.OverlapCircleAll(point, 0.01f, ~0))
+            {
+                Character creature = c.GetComponent<Character>();
+                if (creature != null && !creature.IsPlayer && creature.Alive
+                    && (found == null || creature.transform.position.z < found.transform.position.z))
+                {
+                    found = creature;
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// A left click with a collar or a cage in hand on a creature within reach that takes it
+        /// (IsCanUse, not a player's pet, no one using an item on it) starts the using bar; its end
+        /// (PlayerController.UsingToCreatureResult) tames or cages the creature.
+        /// </summary>
+        private static void UseItemToCreature(Character target)
+        {
+            ItemData item = Config.BagInfoScript.GetItem(PlayerController.UsingItemIndex);
+            if (target == null || item == null || !target.IsCanUse || target.InUsingType != ItemSubType.Other
+                || (target.AnimalData != null && target.AnimalData.IsPlayerPet())
+                || Vector2.Distance(target.transform.position, Config.PlayerObj.transform.position) > UIManager.CloseUIDistance)
+            {
+                return;
+            }
+            Config.PlayerCharacter.UsingTarget = target;
+            target.InUsingType = (ItemSubType)item.subType;
+            Config.PlayerCharacter.CharacterModel.LoadFoodSprite(item.id);
+            Config.PlayerObj.GetComponent<SliderControler>().BeginProgress(ProgressType.UsingItemToCreature);
+        }
+
+        /// <summary>
+        /// A right click on a creature within reach: a player's pet that lies dying is saved (the
+        /// saving bar, unless someone saves it already); another pet of a player opens its menu.
+        /// </summary>
+        public void ClickCreature(Character target)
+        {
+            if (Vector2.Distance(target.transform.position, Config.PlayerObj.transform.position) > UIManager.CloseUIDistance)
+            {
+                return;
+            }
+            if (target.AnimalData != null && target.AnimalData.SelfAnimalData != null && target.AnimalData.IsPlayerPet())
+            {
+                if (!target.IsBeDying)
+                {
+                    Config.GlobalDataMgr.PetFunctionsUI.GetComponent<PetFucntionsUI>().OnUIOpen(target);
+                }
+                else if (target.SavedByWho == null)
+                {
+                    Config.PlayerCharacter.UsingTarget = target;
+                    target.SavedByWho = Config.PlayerCharacter;
+                    Config.PlayerObj.GetComponent<SliderControler>().BeginProgress(ProgressType.SavingPet);
+                }
             }
         }
 

@@ -96,5 +96,55 @@ namespace Game.Tests
             Assert.Equal(0, Count(2007));
             Assert.Single(Object.FindObjectsOfType<DropItem>());
         }
+
+        [Fact]
+        public void ArmourWornRaisesDefenceAndTheSwordWearsDownOnAWall()
+        {
+            EnterNewWorld();
+            Type("click UI/GlobalUI/Bag/ButtonBag", "rclick " + Slot + "(5)");
+            Assert.Equal(50, Config.PlayerCharacter.Defence);
+            Assert.Equal(2001, BaseBag.GetBagItems(1)[0].id);
+
+            Type("click UI/GlobalUI/Bag/ButtonBag", "key Alpha5", "mouse 1010 534", "key mouse0", "key Alpha1", "key mouse0", "wait 30", "key mouse0", "wait 30");
+            Assert.Equal(1001, Config.PlayerCharacter.Weapon.WeaponId);
+            Assert.InRange(BaseBag.GetBagItems(0)[0].curDurability, 190, 199);
+            Type("click UI/GlobalUI/Bag/ButtonBag", "rclick UI/GlobalUI/Bag/Equipment/EquipmentButton (0)");
+            Assert.Equal(0, Config.PlayerCharacter.Defence);
+        }
+
+        [Fact]
+        public void HandCraftingTurnsTenWoodIntoAChestAndRefusesWallBlocks()
+        {
+            EnterNewWorld();
+            Type("click UI/GlobalUI/Bag/ButtonCraft", "rclick " + Slot + "(4)", "click UI/GlobalUI/Bag/Craft/CraftButton");
+            Assert.Equal(20, Count(3001));
+            Assert.Contains("ResultName '???'", Screen("UI/GlobalUI/Bag/Craft/Result"));
+
+            Type("rclick UI/GlobalUI/Bag/Craft/BaseItems/BaseItemButton (0)", "rclick " + Slot + "(3)", "click UI/GlobalUI/Bag/Craft/CraftButton");
+            Assert.Equal(21, Count(3001));
+            Assert.Equal(0, Count(1));
+        }
+
+        [Fact]
+        public void TheCampsTablesCraftFromTheBagAndTheFoundryWantsItsMaterials()
+        {
+            EnterNewWorld();
+            // The camp's tables around the player: workbench above, furnace up left, campfire
+            // below, foundry down right (right-click opens them).
+            Type("mouse 960 634", "key mouse1", "rclick " + Slot + "(6)", "click UI/GlobalUI/Bag/Craft/CraftButton", "key Escape");
+            Assert.Equal(24, Count(2007));
+
+            Type("mouse 1060 434", "key mouse1", "click UI/GlobalUI/Bag/WorkbenchFoundry/CraftButton");
+            Assert.Equal(1, Count(1001));
+            Type("click UI/GlobalUI/Bag/WorkbenchFoundry/UnlockButton", "click UI/GlobalUI/Bag/WorkbenchFoundry/CraftButton", "key Escape");
+            Assert.Equal(2, Count(1001));
+            Assert.Equal(5, Count(2));
+
+            Type("mouse 960 434", "key mouse1", "rclick " + Slot + "(2)", "key Escape", "mouse 860 634", "key mouse1",
+                "rclick " + Slot + "(6)", "rclick " + Slot + "(7)", "key Escape", "wait 200", "mouse 960 434", "key mouse1");
+            Assert.Contains("Button (1)/Image <402>", Screen("UI/GlobalUI/Bag/OneFoodTable/Panel"));
+            Type("key Escape", "mouse 860 634", "key mouse1");
+            Assert.Contains("Button (2)/Image <9601>", Screen("UI/GlobalUI/Bag/FurnaceTable/Panel"));
+        }
     }
 }

@@ -59,6 +59,8 @@ namespace Game.Tests
             Application.streamingAssetsPath = null;
             Config.SelectLanguage = LanguageType.English;
             Config.ResetLanguage(null);
+            Workshop.SubscripteMods.Clear();
+            Workshop.isLoaded = false;
             Directory.Delete(Dir, true);
         }
 
