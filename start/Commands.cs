@@ -93,6 +93,7 @@ namespace Start
                         SetKey(Key(arg), false);
                         break;
                     case "mouse":
+                        UiPointer.Leave();
                         Input.SetMousePosition(new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), float.Parse(rest, CultureInfo.InvariantCulture), 0f));
                         break;
                     case "wait":
@@ -250,7 +251,7 @@ namespace Start
 
         /// <summary>
         /// One line per active object that shows a text, a control or a picture: its path, the control and its
-        /// value, the picture's name and the text ("Name [Button] &lt;sprite&gt; 'label'"); a control's own "Text" label
+        /// value, the picture's name (a raw picture's size and shown pixels) and the text ("Name [Button] &lt;sprite&gt; 'label'"); a control's own "Text" label
         /// is shown on the control's line.
         /// </summary>
         public static string Print(string path = null)
@@ -332,6 +333,13 @@ namespace Start
             if (image != null && image.sprite != null)
             {
                 sb.Append(" <").Append(image.sprite.name).Append('>');
+            }
+            // A raw picture (the maps) by its size and how many of its pixels show (a tenth opaque or more).
+            var raw = go.GetComponent<RawImage>();
+            if (raw != null && raw.texture is Texture2D texture)
+            {
+                sb.Append(" <").Append(texture.width).Append('x').Append(texture.height).Append(": ")
+                    .Append(texture.GetPixels().Count(p => p.a >= 0.1f)).Append(" shown>");
             }
             string text = go.GetComponent<Text>()?.text ?? go.GetComponent<TextMeshProUGUI>()?.text;
             if (selectable != null && go.transform.Find("Text") != null)

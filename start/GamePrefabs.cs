@@ -22,15 +22,22 @@ namespace Start
         public static GameObject DropItem;
         public static GameObject NewItemTip;
         public static GameObject CraftListItem;
+        public static GameObject Bullet;
+        public static GameObject[] Explosions;
+        public static GameObject[] TrapEffects;
 
         /// <summary>Makes the templates, again after EngineLoop.Reset has dropped them.</summary>
         public static void Make()
         {
+            TileArt();
             if (Player != null)
             {
                 return;
             }
-            Weapons = new[] { Weapon("Fist", true, 0.6f), Weapon("Sword", false, 0.9f) };
+            Weapons = new[] { Weapon("Fist", true, 0.6f), Weapon("Sword", false, 0.9f), Weapon("Gun", false, 0.9f, "ShootOneBullet") };
+            Bullet = BulletPrefab();
+            Explosions = new[] { Explosion("Explode1X1", 1), Explosion("Explode2X2", 2), Explosion("Explode3X3", 3), Explosion("Explode4X4", 4) };
+            TrapEffects = Traps();
             TiledMap = Map();
             DropItem = Drop();
             Particles();
@@ -47,6 +54,9 @@ namespace Start
             Humanoid = CreaturePrefab("Humanoid", true);
             Animal = CreaturePrefab("Animal", false);
             PetPrefabs();
+            MapPrefabs();
+            NpcPrefabs();
+            LifePrefabs();
         }
 
         /// <summary>Kit.Fill, and blank sprites for the sprite fields.</summary>
@@ -109,7 +119,9 @@ namespace Start
                 model.parts[i] = new CharacterModelPart(part);
                 model.parts[i].BindNodes();
             }
-            var hand = Kit.Obj("handPos", model.ModelNode.transform);
+            // The hand is the creature's own child (CharacterModel finds "handPos" there): a monster's
+            // fist swing hides the Model node and shows the weapon in its place.
+            var hand = Kit.Obj("handPos", go.transform);
             model.hand = hand.transform;
             model.HandNode = new GameObject[4];
             model.HandWeapon = new GameObject[4];
@@ -146,7 +158,8 @@ namespace Start
             c.BodyMutexBox.AddComponent<CircleCollider2D>().radius = 0.2f;
             var warn = Kit.Obj("Warn", go.transform);
             warn.AddComponent<CircleCollider2D>().isTrigger = true;
-            c.Warn = warn.AddComponent<TargetRange>();
+            // A creature's warn range tells its AI who comes near (WarnRange); the player has no AI.
+            c.Warn = go.tag == "Player" ? warn.AddComponent<TargetRange>() : warn.AddComponent<WarnRange>();
             c.ParticleNode = Kit.Obj("ParticleNode", go.transform);
             c.CharInfoCanvase = Kit.Ui("CharInfoCanvase", go.transform);
             var hp = Kit.Ui("HpSlider", c.CharInfoCanvase.transform).AddComponent<CharacterHpSlider>();
@@ -194,6 +207,7 @@ namespace Start
             go.layer = Layer("Player");
             var c = Body(go, true);
             go.AddComponent<PlayerSync>();
+            go.AddComponent<PlayerHunger>();
             var controller = go.AddComponent<PlayerController>();
             controller.rigidBody = go.GetComponent<Rigidbody2D>();
             var flyLight = Kit.Obj("PlayerFlyLight", go.transform).AddComponent<FlyLight>();
@@ -202,9 +216,14 @@ namespace Start
             Fill(controller);
             var slider = go.AddComponent<SliderControler>();
             slider.character = c;
-            slider.PlayerModel = c.CharacterModel.gameObject;
+            slider.PlayerModel = c.CharacterModel.ModelNode;
             slider.CharShadow = c.Shadow;
-            Fill(slider, ("SleepDirection", 4), ("SleepBody", 4), ("SleepHair", 4), ("SleepBed", 4), ("ProgressColors", 4));
+            Fill(slider, ("SleepDirection", 5), ("SleepBody", 5), ("SleepHair", 5), ("SleepBed", 5), ("ProgressColors", 11));
+            Need<SpriteRenderer>(slider.SleepBody);
+            Need<SpriteRenderer>(slider.SleepHair);
+            Need<SpriteRenderer>(slider.SleepBed);
+            slider.SleepSlider.gameObject.SetActive(false);
+            slider.NormalSlider.gameObject.SetActive(false);
             return go;
         }
 
@@ -237,6 +256,10 @@ namespace Start
             go.AddComponent<CircleCollider2D>().isTrigger = true;
             go.AddComponent<Animator>();
             go.AddComponent<NetworkIdentity>();
+            // In a shared world the server spawns the drop and shows it to the players on its floor.
+            var aoi = go.AddComponent<KNetworkProximityChecker>();
+            aoi.GameObjects = new List<GameObject>();
+            aoi.Components = new List<Behaviour>();
             var drop = go.AddComponent<DropItem>();
             drop.deleteItem = 300;
             Fill(drop);
@@ -246,6 +269,46 @@ namespace Start
         }
 
         // ---- particles ----
+
+        private static Sprite tileArt;
+
+        /// <summary>
+        /// Blank art for the placements and walls the tile pieces load from Resources (texture,
+        /// texture/direction, texture/wall piece): as big as the placement's tiles (textureSize
+        /// times half a unit), so the hit boxes the game sizes from the sprites cover their own
+        /// tiles and not the neighbours'.
+        /// </summary>
+        private static void TileArt()
+        {
+            // Once the tables are loaded (the start menu's network manager loads them).
+            if (tileArt != null || DataBase.ConfigPlacement.Table.Count == 0)
+            {
+                return;
+            }
+            var texture = new Texture2D(4, 4);
+            foreach (int id in DataBase.ConfigPlacement.Table.Keys)
+            {
+                string path = DataBase.ConfigPlacement.getTexture(id);
+                int[] size = DataBase.ConfigPlacement.getTextureSize(id);
+                if (string.IsNullOrWhiteSpace(path) || size == null || size.Length < 2)
+                {
+                    continue;
+                }
+                path = path.Trim();
+                var rect = new Rect(0, 0, 50 * Math.Max(1, size[0]), 50 * Math.Max(1, size[1]));
+                for (int i = -1; i < 48; i++)
+                {
+                    var sprite = Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f));
+                    sprite.name = i < 0 ? path.Substring(path.LastIndexOf('/') + 1) : i.ToString();
+                    Kit.Resource(i < 0 ? path : path + "/" + i, sprite);
+                    tileArt = sprite;
+                }
+                // A switched-on trap's art ("-1").
+                var on = Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f));
+                on.name = path.Substring(path.LastIndexOf('/') + 1) + "-1";
+                Kit.Resource(path + "-1", on);
+            }
+        }
 
         /// <summary>
         /// The effect prefabs ParticleManager loads from Resources "Particle/Perferb/...": the names
@@ -272,8 +335,11 @@ namespace Start
 
         // ---- weapons ----
 
-        /// <summary>A weapon: its sprite, animator, sounds, gun point and the hit box that hits on trigger enter.</summary>
-        private static GameObject Weapon(string name, bool fist, float reach)
+        /// <summary>
+        /// A weapon: its sprite, animator, sounds, gun point and the hit box that hits on trigger
+        /// enter. A gun's attack clip fires (its shoot event) instead of swinging the box.
+        /// </summary>
+        private static GameObject Weapon(string name, bool fist, float reach, string shoot = null)
         {
             var go = Kit.Prefab(name);
             go.AddComponent<SpriteRenderer>();
@@ -285,14 +351,83 @@ namespace Start
             var w = go.AddComponent<Weapon>();
             w.Fist = fist;
             w.Animator = go.AddComponent<Animator>();
-            w.AttackSound = go.AddComponent<AudioSource>();
+            w.AttackSound = Kit.Obj("AttackSound", go.transform).AddComponent<AudioSource>();
             w.SpecialSound = Kit.Obj("SpecialSound", go.transform).AddComponent<AudioSource>();
             w.GunPoint = Kit.Obj("GunPoint", go.transform);
             var hit = go.AddComponent<WeaponHit>();
             hit.Weapon = w;
             hit.wa = new WeaponAttack();
             hit.HitEnemy = true;
-            go.AddComponent<WeaponClip>();
+            go.AddComponent<WeaponClip>().Shoot = shoot;
+            return go;
+        }
+
+        /// <summary>
+        /// The bullet BulletManager copies: it flies by its body's velocity (Bullet) and hits on
+        /// trigger enter (BulletHit); its blast goes off at "ExploedPos".
+        /// </summary>
+        private static GameObject BulletPrefab()
+        {
+            var go = Kit.Prefab("Bullet");
+            go.AddComponent<SpriteRenderer>();
+            var box = go.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2(0.15f, 0.15f);
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            var bullet = go.AddComponent<Bullet>();
+            bullet.LightArea = Kit.Obj("LightArea", go.transform);
+            bullet.LightArea.AddComponent<MeshRenderer>();
+            bullet.LightColor = Kit.Obj("LightColor", go.transform);
+            bullet.LightColor.AddComponent<SpriteRenderer>();
+            bullet.LightMaterialsList = new[] { new Material((Shader)null) };
+            var hit = go.AddComponent<BulletHit>();
+            hit.wa = new WeaponAttack();
+            hit.HitEnemy = true;
+            Kit.Obj("ExploedPos", go.transform);
+            return go;
+        }
+
+        /// <summary>
+        /// The effects a switched-on trap copies (Trap.TrapEffects, in TileType order from
+        /// TrapItem1): the spikes (TrapItem2 and its Ex kind) rise and fall with their clip and
+        /// hurt what stands on them (Trap2Effect). The other kinds have no data and no effect here.
+        /// </summary>
+        private static GameObject[] Traps()
+        {
+            var spikes = Kit.Prefab("Trap2");
+            var trap = spikes.AddComponent<Trap2Base>();
+            trap.Animator = spikes.AddComponent<Animator>();
+            var effect = Kit.Obj("Effect", spikes.transform);
+            var box = effect.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2(0.4f, 0.4f);
+            box.enabled = false;
+            trap.TrapEffect = effect.AddComponent<Trap2Effect>();
+            spikes.AddComponent<SpikeClip>();
+            var effects = new GameObject[TileType.TrapItem7Ex - TileType.TrapItem1 + 1];
+            effects[TileType.TrapItem2 - TileType.TrapItem1] = spikes;
+            effects[TileType.TrapItem2Ex - TileType.TrapItem1] = spikes;
+            return effects;
+        }
+
+        /// <summary>
+        /// A blast ExploedManager copies (type n: n tiles around its centre): its "Damage" box hits
+        /// what it covers when the blast goes off (ExploedHit), and "ExploedSound" plays.
+        /// </summary>
+        private static GameObject Explosion(string name, int tiles)
+        {
+            var go = Kit.Prefab(name);
+            go.AddComponent<ParticleSystem>();
+            var damage = Kit.Obj("Damage", go.transform);
+            var box = damage.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2((2 * tiles + 1) * 0.5f, (2 * tiles + 1) * 0.5f);
+            var hit = damage.AddComponent<ExploedHit>();
+            hit.wa = new WeaponAttack();
+            hit.HitEnemy = true;
+            hit.HitFriend = true;
+            damage.AddComponent<BlastClip>();
+            Kit.Obj("ExploedSound", go.transform).AddComponent<AudioSource>();
             return go;
         }
 
@@ -385,7 +520,11 @@ namespace Start
                 return go;
             }
             go.layer = Layer(name == "WallTile" ? "Wall" : "Placement");
-            go.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+            // The hit box (weapons, bullets and the mouse find the placement by it) does not block
+            // walking: the walk box below does, for the placements that stop a walker.
+            var hitBox = go.AddComponent<BoxCollider2D>();
+            hitBox.size = new Vector2(0.5f, 0.5f);
+            hitBox.isTrigger = true;
             var p = go.AddComponent<TilePlacement>();
             p.TiledObject = display;
             p.ani = go.AddComponent<Animator>();
@@ -412,7 +551,7 @@ namespace Start
             var door = go.AddComponent<Door>();
             door.DoorImage = go;
             go.AddComponent<Explosive>().curPlacement = p;
-            go.AddComponent<Trap>().TrapEffect = p.LightArea;
+            go.AddComponent<Trap>().TrapEffects = TrapEffects;
             var image = go.AddComponent<ChangeImage>();
             image.Ornaments = Kit.Obj("Ornaments", go.transform);
             image.Ornaments.AddComponent<SpriteRenderer>();
@@ -420,16 +559,23 @@ namespace Start
             image.Ornaments2.AddComponent<SpriteRenderer>();
             image.PlantImg = new Material((Shader)null);
             image.ItemIcon = new Material((Shader)null);
+            // The sounds are sources outside the display (as assets a prefab points to): a sound
+            // plays from a copy of its source's object (SoundsPublic.PlaySound), not of the display.
             var sounds = go.AddComponent<SoundsController>();
-            sounds.SpecialSound = go.AddComponent<AudioSource>();
-            sounds.HitSound = go.AddComponent<AudioSource>();
-            sounds.CreatureHitSound = go.AddComponent<AudioSource>();
-            sounds.DieSound = go.AddComponent<AudioSource>();
-            sounds.AttackSound = go.AddComponent<AudioSource>();
-            sounds.TriggerSoundOn = go.AddComponent<AudioSource>();
-            sounds.TriggerSoundOff = go.AddComponent<AudioSource>();
+            sounds.SpecialSound = Sound("SpecialSound");
+            sounds.HitSound = Sound("HitSound");
+            sounds.CreatureHitSound = Sound("CreatureHitSound");
+            sounds.DieSound = Sound("DieSound");
+            sounds.AttackSound = Sound("AttackSound");
+            sounds.TriggerSoundOn = Sound("TriggerSoundOn");
+            sounds.TriggerSoundOff = Sound("TriggerSoundOff");
             go.AddComponent<PlacementParticle>().ParticleObjs = new GameObject[0];
             return go;
+        }
+
+        private static AudioSource Sound(string name)
+        {
+            return Kit.Prefab(name).AddComponent<AudioSource>();
         }
     }
 }
@@ -445,17 +591,48 @@ namespace Start
     internal class WeaponClip : MonoBehaviour
     {
         private const float Swing = 0.5f;
+
+        /// <summary>A gun's clip event after the attack starts (the Weapon method that fires), instead of the swing's box.</summary>
+        public string Shoot;
         private Weapon weapon;
         private Collider2D box;
         private float lastStart = -1f;
         private float ends;
         private bool swinging;
 
+        private float reach;
+
         private void Awake()
         {
             weapon = GetComponent<Weapon>();
             box = GetComponent<Collider2D>();
+            reach = ((BoxCollider2D)box).size.y;
             box.enabled = false;
+        }
+
+        /// <summary>The swing sweeps toward the point attacked (Weapon.AttackTagPos): the box lies on that side of the hand.</summary>
+        private void Aim()
+        {
+            Vector3 d = weapon.AttackTagPos - transform.position;
+            if (Math.Abs(d.x) + Math.Abs(d.y) < 1e-3f)
+            {
+                return;
+            }
+            // Into the weapon's frame: d = u * X + v * Y over its local axes as the world sees them.
+            Vector3 o = transform.TransformPoint(Vector3.zero);
+            Vector3 x = transform.TransformPoint(new Vector3(1f, 0f, 0f)) - o;
+            Vector3 y = transform.TransformPoint(new Vector3(0f, 1f, 0f)) - o;
+            float det = x.x * y.y - x.y * y.x;
+            if (Math.Abs(det) < 1e-6f)
+            {
+                return;
+            }
+            var local = new Vector2((d.x * y.y - d.y * y.x) / det, (x.x * d.y - x.y * d.x) / det);
+            float size = (float)Math.Sqrt(local.x * local.x + local.y * local.y);
+            local = local / size;
+            var b = (BoxCollider2D)box;
+            b.size = new Vector2(reach, reach);
+            b.offset = local * (reach / 2f);
         }
 
         private void LateUpdate()
@@ -471,14 +648,70 @@ namespace Start
                 lastStart = start;
                 swinging = true;
                 ends = Time.time + Swing / Mathf.Max(0.1f, weapon.Master != null ? weapon.GetAttackSpeed() : 1f);
-                box.enabled = true;
                 weapon.StartAttack();
+                if (string.IsNullOrEmpty(Shoot))
+                {
+                    Aim();
+                    box.enabled = true;
+                }
+                else
+                {
+                    typeof(Weapon).GetMethod(Shoot).Invoke(weapon, null);
+                }
             }
             else if (swinging && Time.time >= ends)
             {
                 swinging = false;
                 box.enabled = false;
                 weapon.EndAttack();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The spikes' clip ("Trap2", played by Trap2Base from the world's time): the spikes are up,
+    /// their box on, for the first part of each round of the clip.
+    /// </summary>
+    internal class SpikeClip : MonoBehaviour
+    {
+        private const float Up = 0.3f;
+        private Animator animator;
+        private Collider2D spikes;
+
+        private void Awake()
+        {
+            animator = GetComponent<Animator>();
+            spikes = GetComponentInChildren<Trap2Effect>().GetComponent<Collider2D>();
+        }
+
+        private void Update()
+        {
+            var clips = animator.GetCurrentAnimatorClipInfo(0);
+            bool playing = clips.Length > 0 && clips[0].clip.name == "Trap2";
+            float t = animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+            spikes.enabled = playing && t - Mathf.Floor(t) < Up;
+        }
+    }
+
+    /// <summary>The blast's clip: its damage box is on for the first frames after it goes off, then off.</summary>
+    internal class BlastClip : MonoBehaviour
+    {
+        private const float Lasts = 0.2f;
+        private Collider2D box;
+        private float off;
+
+        private void OnEnable()
+        {
+            box = GetComponent<Collider2D>();
+            box.enabled = true;
+            off = Time.time + Lasts;
+        }
+
+        private void Update()
+        {
+            if (box.enabled && Time.time >= off)
+            {
+                box.enabled = false;
             }
         }
     }

@@ -52,7 +52,10 @@ namespace Start
             feed.PetFeedItem.itemCount = Kit.Ui("Count", slot.transform);
             feed.PetFeedItem.itemCount.AddComponent<TMPro.TextMeshProUGUI>();
             Kit.Fill(feed.PetFeedItem, ("PlatingImgs", 3));
+            // Empty: its picture and count show once an item is put in.
             feed.PetFeedItem.imageChoose.SetActive(false);
+            feed.PetFeedItem.selfImage.SetActive(false);
+            feed.PetFeedItem.itemCount.SetActive(false);
             Kit.Fill(feed);
 
             var levelUp = Kit.Ui("PetLevelUp", global).AddComponent<PetLevelUpUI>();
@@ -167,15 +170,15 @@ namespace Start
             var items = Kit.Ui("Items", panel).AddComponent<DebugItems>();
             items.itemObj = GamePrefabs.DebugItem;
             Kit.Fill(items);
-            Buttons(items.transform, ("Materials", items.ShowMaterials), ("Food", items.ShowFood), ("Weapon", items.ShowWeapon),
-                ("Armor", items.ShowArmor), ("Placement", items.ShowPlacement), ("HandUse", items.ShowHandUse),
-                ("Workbench", items.ShowWorkbench), ("Floor", items.ShowFloor));
+            Buttons(items.transform, ("ShowMaterials", items.ShowMaterials), ("ShowFood", items.ShowFood), ("ShowWeapon", items.ShowWeapon),
+                ("ShowArmor", items.ShowArmor), ("ShowPlacement", items.ShowPlacement), ("ShowHandUse", items.ShowHandUse),
+                ("ShowWorkbench", items.ShowWorkbench), ("ShowFloor", items.ShowFloor));
             debug.ItemNode = items.gameObject;
 
             var creatures = Kit.Ui("Creatures", panel).AddComponent<DebugCreateCharacter>();
             creatures.itemObj = GamePrefabs.DebugCreature;
             Kit.Fill(creatures);
-            Buttons(creatures.transform, ("Normal", creatures.ShowNormalCreature), ("Pet", creatures.ShowPetCreature));
+            Buttons(creatures.transform, ("ShowNormal", creatures.ShowNormalCreature), ("ShowPet", creatures.ShowPetCreature));
             debug.CreatureNode = creatures.gameObject;
 
             var drop = Kit.Add<DebugDropItem>(panel, "DropItem");
@@ -212,7 +215,10 @@ namespace Start
             Buttons(achievements.transform, ("ClearAchievements", achievements.ClearAllAchievements),
                 ("ClearWorldClues", achievements.ClearAllWorldClues), ("ClearGuidances", achievements.ClearAllGuidances));
             var help = Kit.Add<DebugAddHelpInfo>(panel, "HelpInfo");
-            Kit.Fill(help);
+            // The help id is typed into a field, which shows its text in its Text (InfoText), as the engine's does.
+            var helpId = Input(help.transform, "HelpId", null);
+            help.InfoText = Kit.Ui("Text", helpId.transform).AddComponent<Text>();
+            helpId.onValueChanged.AddListener(text => help.InfoText.text = text);
             Buttons(help.transform, ("AddHelpInfo", help.AddHelpInfo));
             var dnas = Kit.Add<DebugDNAs>(panel, "DNAs");
             dnas.ItemObj = GamePrefabs.DebugDNA;
@@ -227,8 +233,9 @@ namespace Start
             Kit.Fill(server);
             server.Panel.SetActive(false);
 
-            debug.CloseAllSecondNode();
-            debug.DebugUI.SetActive(false);
+            // The lists are made by their scripts' Start (Init), which finds the entries' labels on
+            // active objects only: the panel stays open until the scene's first frame has run them.
+            debug.gameObject.AddComponent<CloseDebugPanel>();
         }
 
         /// <summary>Buttons (blank, named) under the parent, each wired to its handler.</summary>
@@ -300,6 +307,21 @@ namespace Start
             card.BgImg = DebugDNA.AddComponent<Image>();
             Kit.Click(DebugDNA, card.OnClickDNA);
             card.Name = Kit.Obj("Text", DebugDNA.transform).AddComponent<Text>();
+        }
+    }
+
+    /// <summary>
+    /// Closes the debug panel at the end of the scene's first frame, after the Start of its lists
+    /// has run, as the scene keeps it (closed, its lists made).
+    /// </summary>
+    internal class CloseDebugPanel : MonoBehaviour
+    {
+        private void LateUpdate()
+        {
+            var debug = GetComponent<DebugFunc>();
+            debug.CloseAllSecondNode();
+            debug.DebugUI.SetActive(false);
+            Destroy(this);
         }
     }
 }

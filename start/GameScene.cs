@@ -59,12 +59,26 @@ namespace Start
             Kit.Set(mgrObj.GetComponent<SoundsPublic>(), "sceenName", "InGame");
             var pool = mgrObj.AddComponent<WeaponPool>();
             pool.Prefabs = GamePrefabs.Weapons;
+            // Bullets fly under their node; blasts sit under the particle node.
+            var bullets = mgrObj.AddComponent<BulletManager>();
+            bullets.Bullet = GamePrefabs.Bullet;
+            bullets.BulletNode = Kit.Obj("BulletNode", nodes.transform);
+            mgrObj.AddComponent<ExploedManager>().ExploedPrefabs = GamePrefabs.Explosions;
             mgrObj.AddComponent<Structure>();
             var spawn = mgrObj.AddComponent<MonsterSpawn>();
             spawn.CharacterCreator = mgrObj.GetComponent<CharacterCreator>();
             spawn.MonsterCaches = new MonsterCaches { Prefab = GamePrefabs.Monster, CreatureList = creatures };
             spawn.HumanoidCaches = new MonsterCaches { Prefab = GamePrefabs.Humanoid, CreatureList = creatures };
             spawn.AniamlCaches = new MonsterCaches { Prefab = GamePrefabs.Animal, CreatureList = creatures };
+            // Every five seconds a try to spawn, out of sight (beyond the disallowed box around the
+            // player) and within the active box (inside the kept box, MonsterActives.FreeRange); never
+            // close to the respawn point.
+            spawn.SpwanInterval = 250;
+            spawn.DisallowRangeX = 10f;
+            spawn.DisallowRangeY = 6f;
+            spawn.ActiveRangeX = 14f;
+            spawn.ActiveRangeY = 10f;
+            spawn.ReliveDisallowRange = 8f;
             Kit.Fill(spawn);
             // The kept node and this scene's spawner know each other (nothing in the code links them).
             spawn.Actives = creatures.GetComponent<MonsterActives>();
@@ -78,9 +92,8 @@ namespace Start
             NewItemTips(global.transform);
             Bag(global.transform, mgr);
             Panels(global.transform, mgr);
-            mgr.PortalUI = Panel<PortalUI>(global.transform, "PortalUI").gameObject;
-            mgrObj.AddComponent<PortalManager>().PortalUI = mgr.PortalUI;
-            MiniMap(global.transform, mgrObj);
+            LifePanels(mgr);
+            MapPanels(global.transform, mgr);
             DebugPanels(ui.transform, global, mgr);
             Kit.Fill(mgr);
 
@@ -266,11 +279,7 @@ namespace Start
             mgr.foodTableUI = Table(bag, "FoodTable", TileType.FoodTable, 3, true);
             mgr.oneFoodTableUI = Table(bag, "OneFoodTable", TileType.Compfire, 1, false);
             mgr.furnaceTableUI = Table(bag, "FurnaceTable", TileType.Furnace, 1, true);
-            mgr.chestUI = Panel<ChestUI>(bag, "Chest").gameObject;
-            mgr.smallChestUI = Panel<ChestUI>(bag, "SmallChest").gameObject;
-            mgr.BeeHiveUI = Panel<BeeHiveUI>(bag, "BeeHive").gameObject;
-            mgr.npcShopUI = Panel<NpcShop>(bag, "NpcShop").gameObject;
-            mgr.buyShopUI = Panel<BuyShop>(bag, "BuyShop").gameObject;
+            NpcPanels(bag, mgr);
             var unpack = Panel<UnPackItem>(bag, "UnPackItem");
             unpack.inputNumber.onValueChanged.AddListener(_ => unpack.OnValueChange());
             unpack.DecBtn.onClick.AddListener(unpack.DecNumber);
@@ -287,15 +296,15 @@ namespace Start
             mgr.itemShortInfo = ItemInfo(global, "ItemShortInfo");
             mgr.ItemShortInfoNoScale = ItemInfo(global, "ItemShortInfoNoScale");
             mgr.ConfirmUI = Panel<ConfirmUI>(global, "ConfirmUI").gameObject;
-            mgr.DeadUi = Panel<DeadUI>(global, "DeadUI").gameObject;
+            // The dead screen counts to its slider's end, then the player lives again.
+            var dead = Panel<DeadUI>(global, "DeadUI");
+            dead.DT.maxValue = 3f;
+            mgr.DeadUi = dead.gameObject;
             mgr.ForeverDeadUI = Panel<ForeverDead>(global, "ForeverDeadUI").gameObject;
             mgr.PetFunctionsUI = Pets(global, mgr);
-            mgr.AchievementUI = Panel<AchievementUI>(global, "AchievementUI").gameObject;
             mgr.ItemBrokenTipsUI = Panel<ItemBrokenTips>(global, "ItemBrokenTips").gameObject;
-            mgr.LiftUI = Panel<SimpleLift>(global, "LiftUI").gameObject;
-            mgr.DoctorUI = Panel<DoctorUI>(global, "DoctorUI").gameObject;
             mgr.BossVRiftUI = Panel<BossVRiftUI>(global, "BossVRiftUI").gameObject;
-            mgr.DNAEditUI = Panel<DNAEditUI>(global, "DNAEditUI").gameObject;
+            mgr.DNAEditUI = DNAEdit(global);
             mgr.selectPlacementImage = Kit.Ui("SelectPlacementImage", global);
             mgr.selectPlacementImage.SetActive(false);
             mgr.CloseUISound = Kit.Obj("CloseUISound", mgr.transform).AddComponent<AudioSource>();
@@ -489,21 +498,6 @@ namespace Start
             return foundry.gameObject;
         }
 
-        // ---- the mini map ----
-
-        /// <summary>The mini map in the corner (MiniMapGps) and the big map panel (MiniMapUI), with their manager.</summary>
-        private static void MiniMap(Transform global, GameObject mgrObj)
-        {
-            var manager = mgrObj.AddComponent<MiniMapManager>();
-            var gps = Kit.Ui("MiniMapGps", global).AddComponent<MiniMapGps>();
-            gps.rect = (RectTransform)gps.transform;
-            gps.rect.sizeDelta = new Vector2(144, 144);
-            Wire(gps);
-            manager.MiniMapGps = gps;
-            manager.MiniMapUI = Panel<MiniMapUI>(global, "MiniMapUI", ("DifficultImageList", 3), ("toggleList", 0));
-            manager.MaskMiniMap = Kit.Ui("MaskMiniMap", gps.transform).AddComponent<RawImage>();
-        }
-
         // ---- the bag ----
 
         /// <summary>
@@ -524,6 +518,7 @@ namespace Start
             {
                 bag.QuickItemButton[i] = Slot(bar.transform, "QuickButton (" + i + ")", i);
                 Kit.Ui("IndexNumber", bag.QuickItemButton[i].transform).AddComponent<Image>();
+                bag.QuickItemButton[i].AddComponent<Animator>();
                 Kit.Click(bag.QuickItemButton[i], bag.QuickItemButton[i].GetComponent<BagItem>().OnChooseQuickBar);
             }
             // The slots stay active while the window is closed: the code finds them by path then
@@ -597,7 +592,7 @@ namespace Start
             {
                 var corners = new Vector3[4];
                 rect.GetWorldCorners(corners);
-                Input.SetMousePosition((corners[0] + corners[2]) / 2f);
+                Input.SetMousePosition(CameraCanvas.ScreenPoint(go, (corners[0] + corners[2]) / 2f));
             }
             var data = Data(UnityEngine.EventSystems.PointerEventData.InputButton.Left);
             if (over != go)
@@ -616,6 +611,20 @@ namespace Start
                 }
             }
             return true;
+        }
+
+        /// <summary>The mouse moves off the object pointed at (to a point in the world): it gets OnPointerExit.</summary>
+        public static void Leave()
+        {
+            if (over != null)
+            {
+                var data = Data(UnityEngine.EventSystems.PointerEventData.InputButton.Left);
+                foreach (var h in over.GetComponents<UnityEngine.EventSystems.IPointerExitHandler>())
+                {
+                    h.OnPointerExit(data);
+                }
+                over = null;
+            }
         }
 
         /// <summary>Points at the object and clicks it with the button; false when it takes no pointer events.</summary>

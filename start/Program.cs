@@ -26,6 +26,8 @@ namespace Start
             }
             Application.Quit();
             EngineLoop.RunFrame(FrameTime);
+            // The engine's quit ends the process, and the game's background threads (LocalServer's) with it.
+            Environment.Exit(0);
             return 0;
         }
 
@@ -39,6 +41,8 @@ namespace Start
             {
                 registered = true;
                 NameLayers();
+                // The project's script execution order: the keyboard's hotkeys before the panels that close on the same keys.
+                EngineLoop.SetExecutionOrder(typeof(Quavora.KeyboardManager), -100);
                 StartScenes.Register();
                 GameScene.Register();
             }

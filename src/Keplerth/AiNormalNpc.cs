@@ -52,6 +52,9 @@ namespace Keplerth
                     isFound = ai.IsLocalPlayerInRange(1.0f);
                 }
 
+                // A player nearby sees the request with its give button; from afar the bubble
+                // shows the wanted item.
+                ai.onwer.CharacterMind.ShowMissionOrMind(isFound);
                 if (isFound)
                 {
                     ai.CurState = ActionStateType.ItemMission;

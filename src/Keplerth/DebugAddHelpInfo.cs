@@ -8,8 +8,8 @@ namespace Keplerth
         public Text InfoText;
         public void AddHelpInfo()
         {
-            // The parsed value is discarded. Non-numeric text throws FormatException.
-            int.Parse(InfoText.text);
+            // Non-numeric text throws FormatException.
+            Config.HelpInfomationScript.AddId(int.Parse(InfoText.text));
         }
     }
 }

@@ -482,6 +482,9 @@ namespace Keplerth
         /// <summary>
         /// A right click on a creature within reach: a player's pet that lies dying is saved (the
         /// saving bar, unless someone saves it already); another pet of a player opens its menu.
+        /// An NPC acts by its function (ConfigCreature functionType): a shop NPC opens its shop,
+        /// where the player sells to it, and a doctor the doctor's panel; the NPC is the operating
+        /// target while its panel is open.
         /// </summary>
         public void ClickCreature(Character target)
         {
@@ -501,6 +504,20 @@ namespace Keplerth
                     target.SavedByWho = Config.PlayerCharacter;
                     Config.PlayerObj.GetComponent<SliderControler>().BeginProgress(ProgressType.SavingPet);
                 }
+                return;
+            }
+            switch ((CreatureFunctionType)DataBase.ConfigCreature.getFunctionType(target.CreatureId))
+            {
+                case CreatureFunctionType.ShopNpc:
+                    UIManager.CloseAllUI();
+                    OperatingTarget = target.gameObject;
+                    Config.GlobalDataMgr.npcShopUI.GetComponent<NpcShop>().OnUIOpen();
+                    UiState = UIState.ShopUIOpen;
+                    break;
+                case CreatureFunctionType.Doctor:
+                    Config.GlobalDataMgr.DoctorUI.GetComponent<DoctorUI>().OpenUI();
+                    OperatingTarget = target.gameObject;
+                    break;
             }
         }
 

@@ -243,7 +243,14 @@ namespace Keplerth
         {
             // The new piece and the edges of its shown neighbours can now be drawn.
             if (floor == Config.FloorIndex)
+            {
                 needBuild = true;
+                // The creatures kept in the piece's tiles (placed by a structure, or saved there)
+                // come to life with it.
+                for (int y = 0; y < TiledPiece.Height; y++)
+                    for (int x = 0; x < TiledPiece.Width; x++)
+                        Structure.CreateCreature(indexX * TiledPiece.Width + x, indexY * TiledPiece.Height + y, floor);
+            }
         }
 
         private TiledPiece GetShownPiece(int x, int y, out int localX, out int localY)

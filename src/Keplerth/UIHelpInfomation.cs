@@ -8,24 +8,43 @@ using UnityEngine.UI;
 
 namespace Keplerth
 {
+    /// <summary>
+    /// The help log of the current world, kept in its WorldState: HelpInfoIds lists the entries in
+    /// the order the log shows them, ShowedHelpInfos every entry shown once.
+    /// </summary>
     [ProtoContract]
     public class HelpInfosData
     {
         public void AddId(int id)
         {
+            WorldState state = WorldStates.CurrentState();
+            if (state.HelpInfoIds == null)
+            {
+                state.HelpInfoIds = new List<int>();
+            }
+            state.HelpInfoIds.Add(id);
+            if (!state.ShowedHelpInfos.Contains(id))
+            {
+                state.ShowedHelpInfos.Add(id);
+            }
         }
 
         public void DeleteId(int index)
         {
+            List<int> ids = WorldStates.CurrentState().HelpInfoIds;
+            if (ids != null && index >= 0 && index < ids.Count)
+            {
+                ids.RemoveAt(index);
+            }
         }
 
         /// <summary>
         /// 判断是否已经提示过某提示信息
+        /// A repeatable entry (repeat 1) never counts as shown.
         /// </summary>
         public bool HasShowed(int id)
         {
-            // Always returns true, so AddId(int) currently never creates an item and returns null.
-            return true;
+            return DataBase.ConfigHelpInfos.getRepeat(id) == 0 && WorldStates.CurrentState().ShowedHelpInfos.Contains(id);
         }
     }
 

@@ -401,6 +401,15 @@ namespace UnityEngine
             }
         }
 
+        // The project's script execution order (its settings, kept across Reset): lower runs first, unlisted scripts at 0.
+        private static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
+
+        /// <summary>Sets a script's place in the execution order of Update and the other frame messages, as the project settings do.</summary>
+        public static void SetExecutionOrder(Type script, int order)
+        {
+            executionOrder[script] = order;
+        }
+
         private static void CallAll(string message)
         {
             var due = new List<Component>();
@@ -414,6 +423,18 @@ namespace UnityEngine
                     }
                 }
             }
+            if (executionOrder.Count > 0)
+            {
+                // A stable sort: scripts of the same order keep the hierarchy's order.
+                var keys = new long[due.Count];
+                for (int i = 0; i < keys.Length; i++)
+                {
+                    keys[i] = ((long)Order(due[i]) << 32) + i;
+                }
+                var sorted = due.ToArray();
+                Array.Sort(keys, sorted);
+                due = new List<Component>(sorted);
+            }
             foreach (var c in due)
             {
                 if (!c.destroyed && c.enabledCalled)
@@ -421,6 +442,12 @@ namespace UnityEngine
                     CallMessage(c, message);
                 }
             }
+        }
+
+        private static int Order(Component c)
+        {
+            int order;
+            return executionOrder.TryGetValue(c.GetType(), out order) ? order : 0;
         }
 
         private static object CallMessage(Component c, string message)

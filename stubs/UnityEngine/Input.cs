@@ -23,20 +23,26 @@ namespace UnityEngine
             get { return Pressed.Count > 0 || Array.IndexOf(MousePressed, true) >= 0; }
         }
 
+        /// <summary>The key codes Mouse0..Mouse6 read the mouse buttons, as in Unity.</summary>
         public static bool GetKey(KeyCode key)
         {
-            return Held.Contains(key);
+            return IsMouse(key) ? GetMouseButton(key - Mouse0) : Held.Contains(key);
         }
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return Pressed.Contains(key);
+            return IsMouse(key) ? GetMouseButtonDown(key - Mouse0) : Pressed.Contains(key);
         }
 
         public static bool GetKeyUp(KeyCode key)
         {
-            return Released.Contains(key);
+            return IsMouse(key) ? GetMouseButtonUp(key - Mouse0) : Released.Contains(key);
         }
+
+        // Unity's KeyCode.Mouse0 (the enum here names only Mouse5 and Mouse6).
+        private const KeyCode Mouse0 = (KeyCode)323;
+
+        private static bool IsMouse(KeyCode key) => key >= Mouse0 && key <= KeyCode.Mouse6;
 
         public static bool GetMouseButton(int button)
         {

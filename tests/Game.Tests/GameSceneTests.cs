@@ -1,4 +1,6 @@
+using System.Linq;
 using Keplerth;
+using Mirror;
 using Quavora;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,11 +16,11 @@ namespace Game.Tests
         const string Slot = "UI/GlobalUI/Bag/BigBag/Panel/Button ";
 
         /// <summary>A new character and world from the start menu, through the loading screen into the game.</summary>
-        void EnterNewWorld()
+        void EnterNewWorld(string seed = "")
         {
             Type("wait 110", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "CreateChar", "type Canvas/CreatCharUi/NameInput Ada",
                 "click Canvas/CreatCharUi/Next", "click " + Chars + "Start", "click " + Maps + "CreateMap",
-                "type Canvas/CreatMapUi/Name A", "click Canvas/CreatMapUi/Create", "click " + Maps + "Start", "wait 60");
+                "type Canvas/CreatMapUi/Name A", "type Canvas/CreatMapUi/Seed " + seed, "click Canvas/CreatMapUi/Create", "click " + Maps + "Start", "wait 60");
         }
 
         void SaveQuitAndEnterAgain()
@@ -28,6 +30,16 @@ namespace Game.Tests
         }
 
         static int Count(int itemId) => BaseBag.GetItemCountSum(0, itemId);
+
+        /// <summary>Runs frames one by one until the condition holds (at most the given frames).</summary>
+        bool Until(System.Func<bool> condition, int frames)
+        {
+            for (int i = 0; i < frames && !condition(); i++)
+            {
+                Type("wait 1");
+            }
+            return condition();
+        }
 
         [Fact]
         public void ThePlayerEntersTheWorldSavesAndComesBackWhereItLeft()
@@ -131,7 +143,8 @@ namespace Game.Tests
             EnterNewWorld();
             // The camp's tables around the player: workbench above, furnace up left, campfire
             // below, foundry down right (right-click opens them).
-            Type("mouse 960 634", "key mouse1", "rclick " + Slot + "(6)", "click UI/GlobalUI/Bag/Craft/CraftButton", "key Escape");
+            Type("mouse 960 634", "key mouse1", "rclick " + Slot + "(6)", "click UI/GlobalUI/Bag/Craft/CraftButton",
+                "rclick UI/GlobalUI/Bag/Craft/BaseItems/BaseItemButton (0)", "key Escape");
             Assert.Equal(24, Count(2007));
 
             Type("mouse 1060 434", "key mouse1", "click UI/GlobalUI/Bag/WorkbenchFoundry/CraftButton");
@@ -145,6 +158,114 @@ namespace Game.Tests
             Assert.Contains("Button (1)/Image <402>", Screen("UI/GlobalUI/Bag/OneFoodTable/Panel"));
             Type("key Escape", "mouse 860 634", "key mouse1");
             Assert.Contains("Button (2)/Image <9601>", Screen("UI/GlobalUI/Bag/FurnaceTable/Panel"));
+        }
+
+        [Fact]
+        public void TheSwordKillsAMonsterThatDropsItsLoot()
+        {
+            EnterNewWorld();
+            Character monster = Config.MonsterSpawn.CreateCreature(Config.PlayerObj.transform.position + new Vector3(0.7f, 0f, 0f), 201);
+            Type("mouse 1030 540", "key mouse0", "wait 26");
+            Assert.Equal(900, monster.Hp);
+
+            Type("key mouse0", "wait 26", "key mouse0", "wait 26", "key mouse0", "wait 60", "hold D", "wait 10", "release D");
+            Assert.False(monster.Alive);
+            Assert.Equal(1, Count(9002));
+            Assert.True(PlayerStates.CurrentState().Money >= 5, "money dropped and picked up");
+        }
+
+        [Fact]
+        public void CreaturesSpawnAroundThePlayerAndAMonsterChasesAndHitsIt()
+        {
+            EnterNewWorld("12345");
+            // The spawner tries every five seconds, by chance (and out of sight).
+            // (The camp's villagers are humanoids; the spawner's creatures are animals and monsters.)
+            System.Func<bool> spawned = () => Object.FindObjectsOfType<Character>().Any(c => c.type == CharacterType.Animal || c.type == CharacterType.Monster);
+            for (int i = 0; i < 20 && !spawned(); i++)
+            {
+                Type("wait 50");
+            }
+            Assert.True(spawned());
+
+            Character monster = Config.MonsterSpawn.CreateCreature(Config.PlayerObj.transform.position + new Vector3(1.2f, 0f, 0f), 201);
+            Type("wait 40");
+            Assert.True(Vector3.Distance(monster.transform.position, Config.PlayerObj.transform.position) < 0.8f);
+            Assert.True(Config.PlayerCharacter.Hp < Config.PlayerCharacter.MaxHp);
+
+            // An animal hit by the sword runs away.
+            Character animal = Config.MonsterSpawn.CreateCreature(Config.PlayerObj.transform.position + new Vector3(-0.7f, 0f, 0f), 101);
+            Type("mouse 890 540", "key mouse0", "wait 26");
+            Assert.Equal(ActionStateType.Escape, animal.aiCon.CurState);
+            Type("wait 30");
+            Assert.True(Vector3.Distance(animal.transform.position, Config.PlayerObj.transform.position) > 1.2f);
+        }
+    
+        [Fact]
+        public void TheGunShootsABulletThatHurtsAMonsterAndUsesARound()
+        {
+            EnterNewWorld();
+            BaseBag.GetBagItems(0)[8] = new ItemData(1101, 1);
+            BaseBag.GetBagItems(0)[20] = new ItemData(1601, 30);
+            Character monster = Config.MonsterSpawn.CreateCreature(Config.PlayerObj.transform.position + new Vector3(1.2f, 0f, 0f), 201);
+            // Aimed at the monster's body where it stands (the player is at the screen's centre, 100 pixels a unit).
+            Type("key Alpha9");
+            Vector3 d = monster.transform.position - Config.PlayerObj.transform.position;
+            Type("mouse " + (int)(960 + d.x * 100) + " " + (int)(540 + (d.y + 0.2f) * 100), "key mouse0", "wait 20");
+            Assert.Equal(1050, monster.Hp);
+            Assert.Equal(29, Count(1601));
+        }
+
+        [Fact]
+        public void ALitBarrelBlowsUpAndHurtsThePlayerBesideIt()
+        {
+            EnterNewWorld();
+            BaseBag.GetBagItems(0)[8] = new ItemData(5001, 1);
+            Type("key Alpha9", "mouse 1010 534", "key mouse0", "wait 2", "key mouse1");
+            Assert.Equal(5001, Config.TiledMap.GetPlacementTile(114, 110).PlacementId);
+
+            // Three seconds later it is gone, and the blast (one tile around it) reaches the player.
+            Assert.True(Until(() => Config.TiledMap.GetPlacementTile(114, 110).PlacementId == 0, 200));
+            Assert.True(Until(() => Config.PlayerCharacter.Hp < Config.PlayerCharacter.MaxHp, 5));
+        }
+
+        [Fact]
+        public void SwitchedOnSpikesHurtThePlayerStandingOnThem()
+        {
+            EnterNewWorld();
+            BaseBag.GetBagItems(0)[8] = new ItemData(5002, 1);
+            // The spikes go on the tile below the player (113, 109), which walks down onto them
+            // (the campfire below stops it there).
+            Type("key Alpha9", "mouse 960 484", "key mouse0", "wait 2", "key mouse1", "hold S", "wait 10", "release S");
+            Assert.True(Config.TiledMap.GetPlacementTile(113, 109).StateSwtich);
+            Assert.True(Until(() => Config.PlayerCharacter.Hp < Config.PlayerCharacter.MaxHp, 150));
+        }
+    
+        [Fact]
+        public void InAHostGameTheChestAndTheDugWallsDropGoThroughTheServer()
+        {
+            Type("wait 110", "click Canvas/StartUi/MultiPlayer", "click Canvas/MultiPlayerUi/SelectMutiTypeUi/Host", "click " + Chars + "CreateChar",
+                "type Canvas/CreatCharUi/NameInput Ada", "click Canvas/CreatCharUi/Next", "click " + Chars + "Start", "click " + Maps + "CreateMap",
+                "type Canvas/CreatMapUi/Name A", "click Canvas/CreatMapUi/Create", "click " + Maps + "Start", "wait 60");
+            Assert.True(NetworkServer.active && KNetworkManager.IsMultiple());
+
+            // The camp's chest opens by the server's answer (CmdOpenChest marks it in use and sends
+            // its items, TargetOpenChestData) and closing sends its items back (CmdCloseChest).
+            Type("mouse 1110 534", "key mouse1");
+            int chestId = Config.TiledMap.GetPlacementTile(116, 110).ChestId;
+            int before = BaseBag.GetItemCountSum(chestId, 401);
+            Assert.NotEqual(int.MaxValue, Structure.GetOneTileData(116, 110, Config.FloorIndex).UsingChestConnId);
+            Assert.Equal(chestId, BaseBag.CurOpenBag.Id);
+            Type("rclick " + Slot + "(2)", "key Escape");
+            Assert.Equal(int.MaxValue, Structure.GetOneTileData(116, 110, Config.FloorIndex).UsingChestConnId);
+            Assert.Equal(before + 5, BaseBag.GetItemCountSum(chestId, 401));
+
+            // The dug wall's drop is spawned by the server (CmdSetDropItem); picking it up removes
+            // it there (CmdCollectDropItem).
+            Type("key Alpha5", "mouse 1010 534", "key mouse0", "key Alpha1", "key mouse0", "wait 30", "key mouse0", "wait 30", "key mouse0", "wait 30");
+            Assert.Contains(Object.FindObjectsOfType<DropItem>(), d => d.itemInfo.id == 2007 && d.GetComponent<NetworkIdentity>().netId != 0);
+            Type("hold D", "wait 10", "release D");
+            Assert.Equal(20, Count(2007));
+            Assert.DoesNotContain(Object.FindObjectsOfType<DropItem>(), d => d.itemInfo.id == 2007);
         }
     }
 }
