@@ -198,6 +198,7 @@ namespace UnityEngine
                 MarkDestroyed(go);
             }
             roots.Clear();
+            HierarchyChanged();
             prefabs.Clear();
             destroyQueue.Clear();
             delayedDestroys.Clear();
@@ -228,6 +229,7 @@ namespace UnityEngine
                 return;
             }
             roots.Add(go);
+            HierarchyChanged();
         }
 
         internal static void RemoveRoot(GameObject go)
@@ -236,6 +238,7 @@ namespace UnityEngine
             {
                 prefabs.Remove(go);
             }
+            HierarchyChanged();
         }
 
         internal static int RootIndex(GameObject go) => go.isPrefabAsset ? 0 : roots.IndexOf(go);
@@ -247,37 +250,71 @@ namespace UnityEngine
                 return;
             }
             roots.Insert(Math.Max(0, Math.Min(index, roots.Count)), go);
+            HierarchyChanged();
         }
 
         internal static GameObject[] RootsSnapshot() => roots.ToArray();
 
-        internal static IEnumerable<T> FindActive<T>() where T : Object
+        // The active objects and the objects found by type, kept until the hierarchy next changes (an object made,
+        // moved, (de)activated or destroyed, a component added or destroyed): the frame's messages and the scripts'
+        // FindObjectsOfType read them many times a frame.
+        private static int hierarchyVersion;
+        private static int activeVersion = -1;
+        private static List<GameObject> activeObjects;
+        private static int foundVersion = -1;
+        private static readonly Dictionary<Type, Array> found = new Dictionary<Type, Array>();
+
+        internal static void HierarchyChanged()
         {
-            foreach (var go in ActiveObjects())
-            {
-                if (go is T g)
-                {
-                    yield return g;
-                }
-                foreach (var c in go.components.ToArray())
-                {
-                    if (c is T found && !c.destroyed)
-                    {
-                        yield return found;
-                    }
-                }
-            }
+            hierarchyVersion++;
         }
 
-        /// <summary>Every GameObject active in the hierarchy, depth first, root order.</summary>
+        /// <summary>The active objects of type T (game objects and live components), in hierarchy order; callers do not change the array.</summary>
+        internal static T[] FindAllActive<T>() where T : Object
+        {
+            if (foundVersion != hierarchyVersion)
+            {
+                found.Clear();
+                foundVersion = hierarchyVersion;
+            }
+            Array cached;
+            if (!found.TryGetValue(typeof(T), out cached))
+            {
+                var result = new List<T>();
+                foreach (var go in ActiveObjects())
+                {
+                    if (go is T g)
+                    {
+                        result.Add(g);
+                    }
+                    foreach (var c in go.components)
+                    {
+                        if (c is T one && !c.destroyed)
+                        {
+                            result.Add(one);
+                        }
+                    }
+                }
+                cached = result.ToArray();
+                found[typeof(T)] = cached;
+            }
+            return (T[])cached;
+        }
+
+        /// <summary>Every GameObject active in the hierarchy, depth first, root order (a list nobody changes).</summary>
         private static List<GameObject> ActiveObjects()
         {
-            var result = new List<GameObject>();
-            foreach (var root in roots.ToArray())
+            if (activeVersion != hierarchyVersion)
             {
-                CollectActive(root, result);
+                var result = new List<GameObject>();
+                foreach (var root in roots.ToArray())
+                {
+                    CollectActive(root, result);
+                }
+                activeObjects = result;
+                activeVersion = hierarchyVersion;
             }
-            return result;
+            return activeObjects;
         }
 
         private static void CollectActive(GameObject go, List<GameObject> result)
@@ -591,6 +628,7 @@ namespace UnityEngine
                     break;
                 default:
                     obj.destroyed = true;
+                    HierarchyChanged();
                     break;
             }
         }
@@ -613,6 +651,7 @@ namespace UnityEngine
             }
             c.owner?.components.Remove(c);
             c.destroyed = true;
+            HierarchyChanged();
         }
 
         private static void DestroyGameObject(GameObject go)
@@ -654,6 +693,7 @@ namespace UnityEngine
             {
                 go.tr.parentTr.children.Remove(go.tr);
                 go.tr.parentTr = null;
+                HierarchyChanged();
             }
             else
             {
@@ -688,6 +728,7 @@ namespace UnityEngine
                 }
                 g.destroyed = true;
             }
+            HierarchyChanged();
         }
 
         /// <summary>Destroys every scene root not kept with DontDestroyOnLoad (for SceneManager).</summary>

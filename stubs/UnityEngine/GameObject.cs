@@ -83,6 +83,7 @@ namespace UnityEngine
             }
             bool was = activeInHierarchy;
             activeSelfFlag = value;
+            EngineLoop.HierarchyChanged();
             if (was != activeInHierarchy)
             {
                 EngineLoop.SyncTree(this);
@@ -134,6 +135,7 @@ namespace UnityEngine
             }
             component.owner = this;
             components.Add(component);
+            EngineLoop.HierarchyChanged();
             return component;
         }
 
@@ -187,6 +189,7 @@ namespace UnityEngine
             components[0] = rect;
             tr = rect;
             old.destroyed = true;
+            EngineLoop.HierarchyChanged();
         }
 
         public T GetComponent<T>()

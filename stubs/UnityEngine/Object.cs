@@ -129,16 +129,13 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (T found in EngineLoop.FindActive<T>())
-            {
-                return found;
-            }
-            return null;
+            T[] all = EngineLoop.FindAllActive<T>();
+            return all.Length > 0 ? all[0] : null;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return new List<T>(EngineLoop.FindActive<T>()).ToArray();
+            return (T[])EngineLoop.FindAllActive<T>().Clone();
         }
     }
 }

@@ -87,7 +87,7 @@ namespace UnityEngine
         internal static List<Collider2D> Colliders(int layerMask)
         {
             var list = new List<Collider2D>();
-            foreach (var c in Object.FindObjectsOfType<Collider2D>())
+            foreach (var c in EngineLoop.FindAllActive<Collider2D>())
             {
                 if (c.IsLive && (layerMask & (1 << c.gameObject.layer)) != 0)
                 {
@@ -111,7 +111,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate(float dt)
         {
-            var bodies = Object.FindObjectsOfType<Rigidbody2D>();
+            var bodies = EngineLoop.FindAllActive<Rigidbody2D>();
             foreach (var body in bodies)
             {
                 body.Integrate(dt);

@@ -97,6 +97,7 @@ namespace UnityEngine
             if (p != null)
             {
                 p.children.Add(this);
+                EngineLoop.HierarchyChanged();
             }
             else
             {
@@ -173,6 +174,7 @@ namespace UnityEngine
             var list = parentTr.children;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
+            EngineLoop.HierarchyChanged();
         }
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);

@@ -87,7 +87,7 @@ namespace UnityEngine.EventSystems
         {
             Graphic hit = null;
             Vector3[] corners = new Vector3[4];
-            foreach (Graphic g in Object.FindObjectsOfType<Graphic>())
+            foreach (Graphic g in EngineLoop.FindAllActive<Graphic>())
             {
                 if (!g.raycastTarget || !g.IsActive())
                 {
