@@ -9,27 +9,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The jobs in the world (the game scene), run through the start's scenes, the frame loop and typed lines.</summary>
-    public class GameSceneTests : StartFixture
+    public class GameSceneTests : WorldFixture
     {
-        const string Chars = "Canvas/ReadCharSavesUi/CharSavesNormal/";
-        const string Maps = "Canvas/ReadMapsUi/MapSavesNormal/";
         const string Slot = "UI/GlobalUI/Bag/BigBag/Panel/Button ";
-
-        /// <summary>A new character and world from the start menu, through the loading screen into the game.</summary>
-        void EnterNewWorld(string seed = "")
-        {
-            Type("wait 110", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "CreateChar", "type Canvas/CreatCharUi/NameInput Ada",
-                "click Canvas/CreatCharUi/Next", "click " + Chars + "Start", "click " + Maps + "CreateMap",
-                "type Canvas/CreatMapUi/Name A", "type Canvas/CreatMapUi/Seed " + seed, "click Canvas/CreatMapUi/Create", "click " + Maps + "Start", "wait 60");
-        }
-
-        void SaveQuitAndEnterAgain()
-        {
-            Type("key Escape", "click UI/EscUI/EscBg/SaveToMain", "wait 3", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "Start",
-                "click " + Maps + "Start", "wait 60");
-        }
-
-        static int Count(int itemId) => BaseBag.GetItemCountSum(0, itemId);
 
         /// <summary>Runs frames one by one until the condition holds (at most the given frames).</summary>
         bool Until(System.Func<bool> condition, int frames)
@@ -243,9 +225,7 @@ namespace Game.Tests
         [Fact]
         public void InAHostGameTheChestAndTheDugWallsDropGoThroughTheServer()
         {
-            Type("wait 110", "click Canvas/StartUi/MultiPlayer", "click Canvas/MultiPlayerUi/SelectMutiTypeUi/Host", "click " + Chars + "CreateChar",
-                "type Canvas/CreatCharUi/NameInput Ada", "click Canvas/CreatCharUi/Next", "click " + Chars + "Start", "click " + Maps + "CreateMap",
-                "type Canvas/CreatMapUi/Name A", "click Canvas/CreatMapUi/Create", "click " + Maps + "Start", "wait 60");
+            EnterNewWorld(host: true);
             Assert.True(NetworkServer.active && KNetworkManager.IsMultiple());
 
             // The camp's chest opens by the server's answer (CmdOpenChest marks it in use and sends

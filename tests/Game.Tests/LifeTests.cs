@@ -9,7 +9,7 @@ namespace Game.Tests
     /// Eating, hunger, buffs, death and respawn, and the DNA cards, run through the start's scenes, the frame loop and
     /// typed lines. Hp and hunger count in hundredths: the new character has 10000 Hp and 36000 hunger.
     /// </summary>
-    public class LifeTests : StartFixture
+    public class LifeTests : WorldFixture
     {
         const string Quick = "UI/GlobalUI/Bag/ItemBar/QuickButton ";
         const string Dna = "UI/GlobalUI/DNAEditUI/ScalePanel/";
@@ -17,22 +17,12 @@ namespace Game.Tests
 
         static Character Player => Config.PlayerCharacter;
 
-        void EnterNewWorld()
-        {
-            Type("wait 110", "click Canvas/StartUi/SinglePlayer", "click Canvas/ReadCharSavesUi/CharSavesNormal/CreateChar",
-                "type Canvas/CreatCharUi/NameInput Ada", "click Canvas/CreatCharUi/Next", "click Canvas/ReadCharSavesUi/CharSavesNormal/Start",
-                "click Canvas/ReadMapsUi/MapSavesNormal/CreateMap", "type Canvas/CreatMapUi/Name A", "click Canvas/CreatMapUi/Create",
-                "click Canvas/ReadMapsUi/MapSavesNormal/Start", "wait 60");
-        }
-
         /// <summary>Unlocks card 2 (five of item 1) and drops it on the master grid's slot 20 (a drag: press, wait, point, drop).</summary>
         void UnlockAndPlaceCard()
         {
             Type("key G", "click " + LockedCard, "click " + LockedCard + "/MaterialsPanel/UnlockBtn",
                 "click " + LockedCard, "wait 30", "click " + Dna + "Master/Slot (20)", "wait 10", "click " + Dna + "Master/Slot (20)");
         }
-
-        static int Count(int itemId) => BaseBag.GetItemCountSum(0, itemId);
 
         // ---- job 7: eating, buffs, death and respawn ----
 

@@ -11,10 +11,8 @@ namespace Game.Tests
     /// The mini map, portals and the lift (issue 12, job 12); achievements, world clues, guidance and help (job 13):
     /// through the start's scenes, the frame loop and typed lines.
     /// </summary>
-    public class MapTests : StartFixture
+    public class MapTests : WorldFixture
     {
-        const string Chars = "Canvas/ReadCharSavesUi/CharSavesNormal/";
-        const string Maps = "Canvas/ReadMapsUi/MapSavesNormal/";
         const string BigMap = "UI/GlobalUI/MiniMapUI/";
         const string Lift = "UI/GlobalUI/LiftUI/";
 
@@ -23,20 +21,6 @@ namespace Game.Tests
         {
             WorldClueTip.IsShow = false;
             AchievementTip.IsShow = false;
-        }
-
-        /// <summary>A new character and world from the start menu, into the game (the player stands at tile 113,110).</summary>
-        void EnterNewWorld()
-        {
-            Type("wait 110", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "CreateChar", "type Canvas/CreatCharUi/NameInput Ada",
-                "click Canvas/CreatCharUi/Next", "click " + Chars + "Start", "click " + Maps + "CreateMap",
-                "type Canvas/CreatMapUi/Name A", "click Canvas/CreatMapUi/Create", "click " + Maps + "Start", "wait 60");
-        }
-
-        void SaveQuitAndEnterAgain()
-        {
-            Type("key Escape", "click UI/EscUI/EscBg/SaveToMain", "wait 3", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "Start",
-                "click " + Maps + "Start", "wait 60");
         }
 
         /// <summary>Puts the items in bag slot 5 (quick bar key 6), places one at each screen point, takes the axe again.</summary>

@@ -13,43 +13,17 @@ namespace Game.Tests
     /// scenes, the frame loop and typed lines. The camp of a new world (structure 999) holds the trader, the doctor,
     /// a shop table, the broken robot WM69 and a chest with a bee hive and flowers.
     /// </summary>
-    public class NpcTests : StartFixture
+    public class NpcTests : WorldFixture
     {
-        const string Chars = "Canvas/ReadCharSavesUi/CharSavesNormal/";
-        const string Maps = "Canvas/ReadMapsUi/MapSavesNormal/";
         const string Bag = "UI/GlobalUI/Bag/";
         const int Trader = 2401, Doctor = 2402, Hive = 3911, Flower = 121, Nectar = 4;
-
-        void EnterNewWorld()
-        {
-            Type("wait 110", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "CreateChar", "type Canvas/CreatCharUi/NameInput Ada",
-                "click Canvas/CreatCharUi/Next", "click " + Chars + "Start", "click " + Maps + "CreateMap",
-                "type Canvas/CreatMapUi/Name A", "click Canvas/CreatMapUi/Create", "click " + Maps + "Start", "wait 60");
-        }
-
-        void SaveQuitAndEnterAgain()
-        {
-            Type("key Escape", "click UI/EscUI/EscBg/SaveToMain", "wait 3", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "Start",
-                "click " + Maps + "Start", "wait 60");
-            Assert.DoesNotContain("no active object", Output.ToString());
-        }
 
         /// <summary>Walks with the key held for the frames.</summary>
         void Walk(string key, int frames) => Type("hold " + key, "wait " + frames, "release " + key);
 
         static Character Npc(int id) => UnityEngine.Object.FindObjectsOfType<Character>().First(c => c.CreatureId == id);
 
-        static string At(Vector3 world)
-        {
-            Vector3 v = Camera.main.WorldToViewportPoint(world);
-            return FormattableString.Invariant($"mouse {v.x * UnityEngine.Screen.width:0} {v.y * UnityEngine.Screen.height:0}");
-        }
-
-        static string At(Character c) => At(c.transform.position + new Vector3(0f, 0.2f, 0f));
-
         static string AtTile(int x, int y) => At(new Vector3(x / 2f + 0.25f, y / 2f + 0.25f, 0f));
-
-        static int Count(int itemId, int bag = 0) => BaseBag.GetItemCountSum(bag, itemId);
 
         static int Money => PlayerStates.CurrentState().Money;
 

@@ -14,22 +14,10 @@ namespace Game.Tests
     /// debug panels, run through the start's scenes, the frame loop and typed lines. Creature 102 is a horse that
     /// a collar (item 6301) always tames into the pet 20102.
     /// </summary>
-    public class PetTests : StartFixture
+    public class PetTests : WorldFixture
     {
         const string Menu = "UI/GlobalUI/PetFunctionsUI/FunctionsList/";
         const string Debug = "UI/Debug/DebugUI/";
-
-        void EnterNewWorld(string mode = "SinglePlayer")
-        {
-            Type("wait 110", "click Canvas/StartUi/" + mode);
-            if (mode == "MultiPlayer")
-            {
-                Type("click Canvas/MultiPlayerUi/SelectMutiTypeUi/Host");
-            }
-            Type("click Canvas/ReadCharSavesUi/CharSavesNormal/CreateChar", "type Canvas/CreatCharUi/NameInput Ada", "click Canvas/CreatCharUi/Next",
-                "click Canvas/ReadCharSavesUi/CharSavesNormal/Start", "click Canvas/ReadMapsUi/MapSavesNormal/CreateMap",
-                "type Canvas/CreatMapUi/Name A", "click Canvas/CreatMapUi/Create", "click Canvas/ReadMapsUi/MapSavesNormal/Start", "wait 60");
-        }
 
         /// <summary>
         /// A wild creature half a unit left of the player, and a collar in the last quick slot (key 0). The player
@@ -59,13 +47,6 @@ namespace Game.Tests
                 Type("click " + Menu + "Manager");
             }
             Type("click " + Menu + entry);
-        }
-
-        /// <summary>The mouse on the creature's body (its box stands 0.2 above its feet).</summary>
-        static string At(Character c)
-        {
-            Vector3 v = Camera.main.WorldToViewportPoint(c.transform.position + new Vector3(0f, 0.2f, 0f));
-            return FormattableString.Invariant($"mouse {v.x * UnityEngine.Screen.width:0} {v.y * UnityEngine.Screen.height:0}");
         }
 
         /// <summary>The path of the list entry with this label, as print shows it.</summary>
@@ -127,7 +108,7 @@ namespace Game.Tests
         [Fact]
         public void InAHostGameTamingAndRidingBindThePetAndTheHorseOnTheServer()
         {
-            EnterNewWorld("MultiPlayer");
+            EnterNewWorld(host: true);
             Character pet = TamedHorse();
             var player = Config.PlayerCharacter.GetComponent<CreatureSync>();
             Assert.True(NetworkServer.active && pet.netId != 0);
