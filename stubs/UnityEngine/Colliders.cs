@@ -190,14 +190,27 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
 
+        // The world shape, kept while no transform, size or offset changes (physics asks for it many times a step).
+        [NonSerialized] private Vector2[][] polygons;
+        [NonSerialized] private int polygonsAt;
+        [NonSerialized] private Vector2 polygonsSize, polygonsOffset;
+
         internal override Vector2[][] WorldPolygons()
         {
+            if (polygons != null && polygonsAt == Transform.changes && polygonsSize == size && polygonsOffset == offset)
+            {
+                return polygons;
+            }
             float hx = size.x / 2f;
             float hy = size.y / 2f;
-            return new[]
+            polygons = new[]
             {
                 new[] { WorldPoint(new Vector2(-hx, -hy)), WorldPoint(new Vector2(hx, -hy)), WorldPoint(new Vector2(hx, hy)), WorldPoint(new Vector2(-hx, hy)) }
             };
+            polygonsAt = Transform.changes;
+            polygonsSize = size;
+            polygonsOffset = offset;
+            return polygons;
         }
     }
 

@@ -8,9 +8,31 @@ namespace UnityEngine
     {
         internal Transform parentTr;
         internal readonly List<Transform> children = new List<Transform>();
-        internal Vector3 localPos = new Vector3(0f, 0f, 0f);
-        internal Quaternion localRot = new Quaternion(0f, 0f, 0f, 1f);
-        internal Vector3 localScl = new Vector3(1f, 1f, 1f);
+        private Vector3 localPosValue = new Vector3(0f, 0f, 0f);
+        private Quaternion localRotValue = new Quaternion(0f, 0f, 0f, 1f);
+        private Vector3 localSclValue = new Vector3(1f, 1f, 1f);
+
+        // Counts every change of a transform's place, turn, scale or parent: what is worked out of world positions
+        // (a collider's world shape) holds until it changes.
+        internal static int changes;
+
+        internal Vector3 localPos
+        {
+            get { return localPosValue; }
+            set { localPosValue = value; changes++; }
+        }
+
+        internal Quaternion localRot
+        {
+            get { return localRotValue; }
+            set { localRotValue = value; changes++; }
+        }
+
+        internal Vector3 localScl
+        {
+            get { return localSclValue; }
+            set { localSclValue = value; changes++; }
+        }
 
         public Vector3 localPosition
         {
@@ -94,6 +116,7 @@ namespace UnityEngine
                 EngineLoop.RemoveRoot(go);
             }
             parentTr = p;
+            changes++;
             if (p != null)
             {
                 p.children.Add(this);
