@@ -528,7 +528,7 @@ namespace Start
             bag.BigBagButtonList = new GameObject[bag.MaxBagCount];
             for (int i = 0; i < bag.MaxBagCount; i++)
             {
-                bag.BigBagButtonList[i] = Slot(panel.transform, "Button (" + i + ")", i);
+                bag.BigBagButtonList[i] = Slot(panel.transform, "Button (" + i + ")", i, true);
             }
             Slot(big.transform, "Button (-1)", -1);
             Kit.Ui("MoveButton", big.transform);
@@ -548,12 +548,12 @@ namespace Start
             Kit.Toggle(craftToggle, isOn => Config.MouseManagerScript.ClickCraftButton(isOn));
         }
 
-        /// <summary>An item slot: BagItem with its icon, count, highlight, durability and cooldown parts.</summary>
-        private static GameObject Slot(Transform parent, string name, int index)
+        /// <summary>An item slot: BagItem (BigBagItem in the big bag) with its icon, count, highlight, durability and cooldown parts.</summary>
+        private static GameObject Slot(Transform parent, string name, int index, bool big = false)
         {
             var go = Kit.Ui(name, parent);
             go.AddComponent<Image>();
-            var item = go.AddComponent<BagItem>();
+            var item = big ? go.AddComponent<BigBagItem>() : go.AddComponent<BagItem>();
             item.index = index;
             item.selfImage = Kit.Ui("Image", go.transform);
             item.selfImage.AddComponent<Image>();
