@@ -447,6 +447,7 @@ namespace Start
             create.createMap = Generators();
             create.mapType = new[] { 1, 2, 3, 4, 5, 6, 7, 8 };
             go.AddComponent<TiledMap>();
+            placementModules = PlacementModules();
             var sprites = Kit.Obj("TileSprites", go.transform).AddComponent<TileSprites>();
             sprites.TerrainObj = Kit.Obj("Terrain", sprites.transform).transform;
             sprites.PalcementObj = Kit.Obj("Placement", sprites.transform).transform;
@@ -569,8 +570,35 @@ namespace Start
             sounds.AttackSound = Sound("AttackSound");
             sounds.TriggerSoundOn = Sound("TriggerSoundOn");
             sounds.TriggerSoundOff = Sound("TriggerSoundOff");
-            go.AddComponent<PlacementParticle>().ParticleObjs = new GameObject[0];
+            go.AddComponent<PlacementParticle>().ParticleObjs = placementModules;
             return go;
+        }
+
+        private static GameObject[] placementModules;
+
+        /// <summary>
+        /// The placements' extra modules (PlacementParticle.ParticleObjs; a placement's exMods are
+        /// 1-based indexes into it): 1 is the black boss door's (placement 8040), with the two
+        /// bosses' animators and the two doors. The black boss's start-fight clip closes the doors
+        /// at once and, at its end, wakes the boss (BossDoorBlack relays both events to BossDoor).
+        /// </summary>
+        private static GameObject[] PlacementModules()
+        {
+            var go = Kit.Prefab("BossDoor");
+            var door = go.AddComponent<BossDoor>();
+            var black = Kit.Obj("BlackBoss", go.transform);
+            black.AddComponent<SpriteRenderer>();
+            door.BlackBossAni = black.AddComponent<Animator>();
+            black.AddComponent<BossDoorBlack>().BossDoorScript = door;
+            black.AddComponent<ClipEvents>().Add("StartFight", 0f, "CreatBlackBoss").Add("StartFight", 1f, "ActiveBlackManBoss");
+            var white = Kit.Obj("WhiteBoss", go.transform);
+            white.AddComponent<SpriteRenderer>();
+            door.WhiteBossAni = white.AddComponent<Animator>();
+            door.Door0 = Kit.Obj("Door0", go.transform);
+            door.Door0.AddComponent<SpriteRenderer>();
+            door.Door1 = Kit.Obj("Door1", go.transform);
+            door.Door1.AddComponent<SpriteRenderer>();
+            return new[] { go };
         }
 
         private static AudioSource Sound(string name)

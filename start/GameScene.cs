@@ -374,6 +374,10 @@ namespace Start
             repair.MainUI = Kit.Ui("MainUI", repair.transform);
             repair.Equip = Slot(repair.MainUI.transform, "Equip", RepairSlot);
             Kit.Fill(repair);
+            foreach (Component part in new Component[] { repair.CostLabel, repair.CostMoneyCount, repair.HasMoneyCount, repair.SuccessRateText, repair.RepairBtn })
+            {
+                part.transform.SetParent(repair.MainUI.transform, false);
+            }
             repair.RepairBtn.onClick.AddListener(repair.OnClickRepair);
             repair.MainUI.SetActive(false);
         }

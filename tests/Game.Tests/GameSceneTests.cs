@@ -183,6 +183,25 @@ namespace Game.Tests
         }
     
         [Fact]
+        public void TheBossDoorUsedWakesItsBossOnce()
+        {
+            EnterNewWorld();
+            BaseBag.GetBagItems(0)[8] = new ItemData(8040, 1);
+            // Placed, then used once the empty hand's swing is over: the door's progress bar, then
+            // its start-fight clip, whose end wakes the boss below the door.
+            Type("key Alpha9", "mouse 1010 534", "key mouse0", "wait 60", "key mouse1");
+            System.Func<int> bosses = () => Object.FindObjectsOfType<Character>().Count(c => c.CreatureId == 5009 && c.IsBoss);
+            Assert.True(Until(() => bosses() == 1, 200));
+
+            // The door is claimed: used again (above the boss standing below it), its clip plays to
+            // the end but wakes no second boss.
+            Animator clip = Config.TiledMap.GetPlacementGameObject(114, 110).GetComponent<PlacementParticle>().ExMods[0].GetComponent<BossDoor>().BlackBossAni;
+            Type("mouse 1010 554", "key mouse1", "wait 150");
+            Assert.InRange(clip.GetCurrentAnimatorStateInfo(0).normalizedTime, 1f, 2f);
+            Assert.Equal(1, bosses());
+        }
+
+        [Fact]
         public void TheGunShootsABulletThatHurtsAMonsterAndUsesARound()
         {
             EnterNewWorld();

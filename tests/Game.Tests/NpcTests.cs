@@ -123,6 +123,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRobotsToolsRepairAWornSwordForMoney()
+        {
+            EnterNewWorld();
+            PutTheWornSwordInTheRobotsRepair(15);
+            Assert.Equal("10", Get<Text>(Bag + "Repair/MainUI/CostMoneyCount").text);
+            // The repair succeeds 60% of the time; this seed's first draw is 0.24.
+            UnityEngine.Random.InitState(4);
+            Type("click " + Bag + "Repair/MainUI/RepairBtn", "key Escape");
+            Assert.Equal(200, BaseBag.GetBagItems(0)[0].curDurability);
+            Assert.Equal(5, Money);
+        }
+
+        [Fact]
         public void TheCampChestKeepsWhatIsPutInAcrossSaveAndLoad()
         {
             EnterNewWorld();
@@ -228,6 +241,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TooLittleMoneyRepairsNothing()
+        {
+            EnterNewWorld();
+            PutTheWornSwordInTheRobotsRepair(9);
+            Assert.False(Get<Button>(Bag + "Repair/MainUI/RepairBtn").interactable);
+            Type("click " + Bag + "Repair/MainUI/RepairBtn");
+            Assert.Equal(100, BaseBag.GetBagItems(0)[120].curDurability);
+            Assert.Equal(9, Money);
+        }
+
+        [Fact]
         public void AFullBagLeavesTheChestsItemInTheChest()
         {
             EnterNewWorld();
@@ -239,6 +263,19 @@ namespace Game.Tests
             TakeFromChest(chestId, Hive);
             Assert.Equal(1, Count(Hive, chestId));
             Assert.Equal(0, Count(Hive));
+        }
+
+        /// <summary>
+        /// Leaves the sword (bag slot 0) at half its durability and the player the money, asks the broken robot to mend the gear
+        /// (the repair screen opens) and puts the sword in the repair slot.
+        /// </summary>
+        void PutTheWornSwordInTheRobotsRepair(int money)
+        {
+            BaseBag.GetBagItems(0)[0].curDurability = 100;
+            PlayerStates.CurrentState().Money = money;
+            Walk("D", 20);
+            Type(AtTile(118, 110), "key mouse1", "wait 85", "click UI/Dialogue/DialogueNode/TaklPanel", "wait 2",
+                "click UI/Dialogue/DialogueNode/ChoosePanel/ChooseItem (1)", "wait 2", "rclick " + Bag + "BigBag/Panel/Button (0)");
         }
 
         /// <summary>

@@ -21,6 +21,8 @@ namespace Game.Tests
             CopyTree(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), Path.Combine(Dir, "StreamingAssets"));
             Application.streamingAssetsPath = Path.Combine(Dir, "StreamingAssets");
             Application.persistentDataPath = Path.Combine(Dir, "data");
+            // The same draws each run (a world made without a seed draws its seed), so that a test sees the same world every time.
+            UnityEngine.Random.InitState(2);
             Restart();
         }
 
