@@ -477,14 +477,7 @@ namespace Start
             go.AddComponent<Image>();
             var item = go.AddComponent<CraftFoodItem>();
             item.craftThing = table;
-            item.index = index;
-            item.selfImage = Kit.Ui("Image", go.transform);
-            item.selfImage.AddComponent<Image>();
-            item.selfImage.SetActive(false);
-            item.itemCount = Kit.Ui("Count", go.transform);
-            item.itemCount.AddComponent<TMPro.TextMeshProUGUI>();
-            item.itemCount.SetActive(false);
-            Kit.Fill(item, ("PlatingImgs", 3));
+            SlotParts(item, index);
             return item;
         }
 
@@ -558,16 +551,22 @@ namespace Start
             var go = Kit.Ui(name, parent);
             go.AddComponent<Image>();
             var item = big ? go.AddComponent<BigBagItem>() : go.AddComponent<BagItem>();
+            SlotParts(item, index);
+            item.imageChoose.SetActive(false);
+            return go;
+        }
+
+        /// <summary>A slot's index and its parts: the hidden icon and count, then the other fields blank.</summary>
+        private static void SlotParts(BagItem item, int index)
+        {
             item.index = index;
-            item.selfImage = Kit.Ui("Image", go.transform);
+            item.selfImage = Kit.Ui("Image", item.transform);
             item.selfImage.AddComponent<Image>();
             item.selfImage.SetActive(false);
-            item.itemCount = Kit.Ui("Count", go.transform);
+            item.itemCount = Kit.Ui("Count", item.transform);
             item.itemCount.AddComponent<TMPro.TextMeshProUGUI>();
             item.itemCount.SetActive(false);
             Kit.Fill(item, ("PlatingImgs", 3));
-            item.imageChoose.SetActive(false);
-            return go;
         }
     }
 }
