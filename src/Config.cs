@@ -9,6 +9,8 @@ using Quavora;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
+namespace Keplerth;
+
 /// <summary>
 /// Shared state of the running game: data and save folders, the settings kept in PlayerPrefs, the
 /// language texts, the scene's managers, layer masks and the world's clocks.

@@ -305,7 +305,7 @@ namespace DataBase{
 			// This clears the old dictionary object, but the deserializer then assigns a new one.
 			// Anything holding a reference to the old Table sees it empty.
 			Table.Clear();
-			WWW filestring = new WWW (Config.filepath + "Config/ConfigCreatureSkill.json");
+			WWW filestring = new WWW (Keplerth.Config.filepath + "Config/ConfigCreatureSkill.json");
 			//等待资源读取完成
 			while (true) {
 				if (filestring.isDone == true) {

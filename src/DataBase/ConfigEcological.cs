@@ -808,7 +808,7 @@ namespace DataBase{
 			// Table is reassigned by the deserializer below. Clear only empties the previous
 			// dictionary instance.
 			Table.Clear();
-			WWW filestring = new WWW (Config.filepath + "Config/ConfigEcological.json");
+			WWW filestring = new WWW (Keplerth.Config.filepath + "Config/ConfigEcological.json");
 			//等待资源读取完成
 			while (true) {
 				if (filestring.isDone == true) {

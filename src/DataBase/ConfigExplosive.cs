@@ -287,7 +287,7 @@ namespace DataBase{
 			// Deserialization below swaps in a new dictionary. Clearing only affects the old
 			// instance.
 			Table.Clear();
-			WWW filestring = new WWW (Config.filepath + "Config/ConfigExplosive.json");
+			WWW filestring = new WWW (Keplerth.Config.filepath + "Config/ConfigExplosive.json");
 			//等待资源读取完成
 			while (true) {
 				if (filestring.isDone == true) {

@@ -40,7 +40,7 @@ public class ConfigMonsterBodyTextureInfo : DBBase
         TextAsset text = Resources.Load("Config/ConfigMonsterBodyTextureInfo", typeof(TextAsset)) as TextAsset;
         Table = JsonConvert.DeserializeObject<Dictionary<int, ConfigMonsterBodyTextureInfo>>(text.text);
 #else
-        WWW www = new WWW (Config.filepath + "Config/ConfigMonsterBodyTextureInfo.json");
+        WWW www = new WWW (Keplerth.Config.filepath + "Config/ConfigMonsterBodyTextureInfo.json");
         while (!www.isDone);
         Table = JsonConvert.DeserializeObject<Dictionary<int, ConfigMonsterBodyTextureInfo>>(www.text);
         www.Dispose();

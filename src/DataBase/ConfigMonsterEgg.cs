@@ -136,7 +136,7 @@ public class ConfigMonsterEgg : DBBase
         TextAsset text = Resources.Load("Config/ConfigMonsterEgg", typeof(TextAsset)) as TextAsset;
         Table = JsonConvert.DeserializeObject<Dictionary<int, ConfigMonsterEgg>>(text.text);
 #else
-        WWW www = new WWW (Config.filepath + "Config/ConfigMonsterEgg.json");
+        WWW www = new WWW (Keplerth.Config.filepath + "Config/ConfigMonsterEgg.json");
         while (!www.isDone);
         Table = JsonConvert.DeserializeObject<Dictionary<int, ConfigMonsterEgg>>(www.text);
         www.Dispose();

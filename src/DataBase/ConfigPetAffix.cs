@@ -76,7 +76,7 @@ public class ConfigPetAffix : DBBase
         TextAsset text = Resources.Load("Config/ConfigPetAffix", typeof(TextAsset)) as TextAsset;
         Table = JsonConvert.DeserializeObject<Dictionary<int, ConfigPetAffix>>(text.text);
 #else
-        WWW www = new WWW (Config.filepath + "Config/ConfigPetAffix.json");
+        WWW www = new WWW (Keplerth.Config.filepath + "Config/ConfigPetAffix.json");
         while (!www.isDone);
         Table = JsonConvert.DeserializeObject<Dictionary<int, ConfigPetAffix>>(www.text);
         www.Dispose();

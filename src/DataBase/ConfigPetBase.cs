@@ -141,7 +141,7 @@ public class ConfigPetBase : DBBase
         TextAsset text = Resources.Load("Config/ConfigPetBase", typeof(TextAsset)) as TextAsset;
         Table = JsonConvert.DeserializeObject<Dictionary<int, ConfigPetBase>>(text.text);
 #else
-        WWW www = new WWW (Config.filepath + "Config/ConfigPetBase.json");
+        WWW www = new WWW (Keplerth.Config.filepath + "Config/ConfigPetBase.json");
         while (!www.isDone);
         Table = JsonConvert.DeserializeObject<Dictionary<int, ConfigPetBase>>(www.text);
         www.Dispose();

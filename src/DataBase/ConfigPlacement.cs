@@ -814,9 +814,9 @@ namespace DataBase
         {
             Table.Clear();
             
-                // The path is built from Config.filepath plus the fixed relative name
+                // The path is built from Keplerth.Config.filepath plus the fixed relative name
                 // "Config/ConfigPlacement.json".
-                WWW www = new WWW(Config.filepath + "Config/ConfigPlacement.json");
+                WWW www = new WWW(Keplerth.Config.filepath + "Config/ConfigPlacement.json");
                 // Spins until the request completes, blocking the calling thread. The text must be
                 // fully loaded before deserializing.
                 while (!www.isDone) { }

@@ -398,7 +398,7 @@ namespace DataBase
             // Deserialization assigns a new dictionary to Table, so this Clear only empties the
             // old instance. Anyone still holding a reference to that old instance sees it empty.
             Table.Clear();
-            var www = new WWW(Config.filepath+"Config/ConfigVillage.json");
+            var www = new WWW(Keplerth.Config.filepath+"Config/ConfigVillage.json");
             // Spins on the calling thread until the load completes, so initData blocks until the
             // file has been read.
             while (!www.isDone) { }

@@ -1033,7 +1033,7 @@ public class ConfigWeapon : DBBase {
     	// Clears the old dictionary before it is replaced, so anyone still holding that instance
     	// sees an empty table rather than stale entries.
     	Table.Clear();
-    	UnityEngine.WWW www = new UnityEngine.WWW(Config.filepath+"Config/ConfigWeapon.json");
+    	UnityEngine.WWW www = new UnityEngine.WWW(Keplerth.Config.filepath+"Config/ConfigWeapon.json");
         while (!(www.isDone)) {} //do nothing
     	// Json.NET fills the protected fields; any field missing from a JSON object keeps its
     	// initializer, int.MaxValue or null, and so reads as the default. If the file text is

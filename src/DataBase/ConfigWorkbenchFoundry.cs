@@ -317,7 +317,7 @@ public class ConfigWorkbenchFoundry : DBBase {
 	/// </summary>
 	public static void initData() {
 		Table.Clear();
-		UnityEngine.WWW www = new UnityEngine.WWW(Config.filepath+"Config/ConfigWorkbenchFoundry.json");
+		UnityEngine.WWW www = new UnityEngine.WWW(Keplerth.Config.filepath+"Config/ConfigWorkbenchFoundry.json");
 		while (!(www.isDone)) {} //do nothing
 		Table = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<int, ConfigWorkbenchFoundry>>(www.text);
 		www.Dispose();

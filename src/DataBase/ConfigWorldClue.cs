@@ -76,7 +76,7 @@ namespace DataBase
         {
             Table.Clear();
             // The busy-wait below blocks the calling thread until the file has been read.
-            WWW www = new WWW(Config.filepath + "Config/ConfigWorldClue.json");
+            WWW www = new WWW(Keplerth.Config.filepath + "Config/ConfigWorldClue.json");
 
             while (!www.isDone) { }
 

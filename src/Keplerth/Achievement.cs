@@ -148,14 +148,14 @@ namespace Keplerth
         // 加载成就数据
         public static void LoadData()
         {
-            Achievements = Keplerth.Data.LoadFromGlobal<Dictionary<KeyValuePair<int, long>, ulong>>(Config.AchievementDataFileName);
+            Achievements = Keplerth.Data.LoadFromGlobal<Dictionary<KeyValuePair<int, long>, ulong>>(Keplerth.Config.AchievementDataFileName);
             if (Achievements == null) Achievements = new Dictionary<KeyValuePair<int, long>, ulong>();
-            WorldClueDatas = Keplerth.Data.LoadFromGlobal<Dictionary<int, bool>>(Config.WorldClueDataFileName);
+            WorldClueDatas = Keplerth.Data.LoadFromGlobal<Dictionary<int, bool>>(Keplerth.Config.WorldClueDataFileName);
             if (WorldClueDatas == null) WorldClueDatas = new Dictionary<int, bool>();
-            AchievementDatas = Keplerth.Data.LoadFromGlobal<Dictionary<int, bool>>(Config.AchievementData2FileName);
+            AchievementDatas = Keplerth.Data.LoadFromGlobal<Dictionary<int, bool>>(Keplerth.Config.AchievementData2FileName);
             if (AchievementDatas == null) AchievementDatas = new Dictionary<int, bool>();
             // The world's backup flag picks which copy is read.
-            SelfAchievements = Keplerth.Data.LoadFromMap<Dictionary<KeyValuePair<int, long>, ulong>>(Config.AchievementDataFileName, WorldStates.CurrentState().IsLoadFromBackup);
+            SelfAchievements = Keplerth.Data.LoadFromMap<Dictionary<KeyValuePair<int, long>, ulong>>(Keplerth.Config.AchievementDataFileName, WorldStates.CurrentState().IsLoadFromBackup);
             if (SelfAchievements == null) SelfAchievements = new Dictionary<KeyValuePair<int, long>, ulong>();
 
             // Worlds at version 7 or below get one GatherItem count on 8003 if they have none, so

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Quavora;
 using UnityEngine;
 using Keplerth;
-using static Config;
+using static Keplerth.Config;
 
 namespace Quavora {
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Keplerth;
-using static Config;
+using static Keplerth.Config;
 
 namespace Quavora {
     /// <summary>
