@@ -58,31 +58,31 @@ namespace Start
             ((RectTransform)go.transform).sizeDelta = new Vector2(240f, 300f);
             item.Icon = Kit.Ui("Icon", go.transform).AddComponent<Image>();
             item.Icon.rectTransform.sizeDelta = new Vector2(50f, 58f);
-            item.CardName = Kit.Ui("CardName", go.transform).AddComponent<Text>();
-            item.CardDesc = Kit.Ui("CardDesc", go.transform).AddComponent<Text>();
+            item.CardName = Kit.Label(Kit.Ui("CardName", go.transform).AddComponent<Text>());
+            item.CardDesc = Kit.Label(Kit.Ui("CardDesc", go.transform).AddComponent<Text>());
             item.CardDesc.fontSize = 14;
             item.CardDescTip = item.CardDesc.gameObject.AddComponent<CustomTip>();
             item.CardSetTexts = new Text[3];
             for (int i = 0; i < item.CardSetTexts.Length; i++)
             {
-                item.CardSetTexts[i] = Kit.Ui("Set (" + i + ")", go.transform).AddComponent<Text>();
+                item.CardSetTexts[i] = Kit.Label(Kit.Ui("Set (" + i + ")", go.transform).AddComponent<Text>());
             }
             item.InSlotPanel = Kit.Ui("InSlotPanel", go.transform);
-            item.InSlotTxt = Kit.Ui("InSlotTxt", item.InSlotPanel.transform).AddComponent<Text>();
+            item.InSlotTxt = Kit.Label(Kit.Ui("InSlotTxt", item.InSlotPanel.transform).AddComponent<Text>());
             item.InactivePanel = Kit.Ui("InactivePanel", go.transform);
-            item.InactiveTxt = Kit.Ui("InactiveTxt", item.InactivePanel.transform).AddComponent<Text>();
+            item.InactiveTxt = Kit.Label(Kit.Ui("InactiveTxt", item.InactivePanel.transform).AddComponent<Text>());
             item.MaterialsPanel = Kit.Ui("MaterialsPanel", go.transform);
             item.Materials = new DNAMaterial[4];
             for (int i = 0; i < item.Materials.Length; i++)
             {
                 var material = Kit.Ui("Material (" + i + ")", item.MaterialsPanel.transform).AddComponent<DNAMaterial>();
                 material.Icon = Kit.Ui("Icon", material.transform).AddComponent<Image>();
-                material.Num = Kit.Ui("Num", material.transform).AddComponent<Text>();
+                material.Num = Kit.Label(Kit.Ui("Num", material.transform).AddComponent<Text>());
                 Kit.Fill(material);
                 item.Materials[i] = material;
             }
             item.UnlockBtn = Kit.Click(Kit.Ui("UnlockBtn", item.MaterialsPanel.transform), item.ClickUnlockButton);
-            item.UnlockBtnTxt = Kit.Ui("Text", item.UnlockBtn.transform).AddComponent<Text>();
+            item.UnlockBtnTxt = Kit.Label(Kit.Ui("Text", item.UnlockBtn.transform).AddComponent<Text>());
             Fill(item);
             return go;
         }
@@ -94,18 +94,18 @@ namespace Start
             var page = go.GetComponent<Quavora.DNAPage>();
             page.PanelDefault = Kit.Ui("Default", go.transform);
             Kit.Click(page.PanelDefault, page.OnClick);
-            page.TxtDefault = Kit.Ui("Text", page.PanelDefault.transform).AddComponent<Text>();
+            page.TxtDefault = Kit.Label(Kit.Ui("Text", page.PanelDefault.transform).AddComponent<Text>());
             page.PanelSelected = Kit.Ui("Selected", go.transform);
-            page.TxtSelected = Kit.Ui("Name", page.PanelSelected.transform).AddComponent<Text>();
+            page.TxtSelected = Kit.Label(Kit.Ui("Name", page.PanelSelected.transform).AddComponent<Text>());
             page.BtnSelected = Kit.Ui("Edit", page.PanelSelected.transform);
             Kit.Click(page.BtnSelected, page.OnClickEdit);
             page.PanelEdit = Kit.Ui("Editing", go.transform);
             page.EditInputField = Kit.Ui("Name", page.PanelEdit.transform).AddComponent<InputField>();
-            page.TxtEditPlaceHold = Kit.Ui("Placeholder", page.EditInputField.transform).AddComponent<Text>();
+            page.TxtEditPlaceHold = Kit.Label(Kit.Ui("Placeholder", page.EditInputField.transform).AddComponent<Text>());
             Kit.Click(Kit.Ui("Save", page.PanelEdit.transform), page.OnClickEditSave);
             Kit.Click(Kit.Ui("Delete", page.PanelEdit.transform), page.OnClickEditDelete);
             page.PanelDelete = Kit.Ui("Deleting", go.transform);
-            page.TxtDelete = Kit.Ui("Question", page.PanelDelete.transform).AddComponent<Text>();
+            page.TxtDelete = Kit.Label(Kit.Ui("Question", page.PanelDelete.transform).AddComponent<Text>());
             Kit.Click(Kit.Ui("OK", page.PanelDelete.transform), page.OnClickDeleteOK);
             Kit.Click(Kit.Ui("Cancel", page.PanelDelete.transform), page.OnClickDeleteCancel);
             return go;
@@ -120,7 +120,7 @@ namespace Start
             var deadText = mgr.DeadUi.GetComponent<DeadUIanguage>() ?? mgr.DeadUi.AddComponent<DeadUIanguage>();
             if (deadText.DeadText == null)
             {
-                deadText.DeadText = Kit.Ui("DeadText", mgr.DeadUi.transform).AddComponent<Text>();
+                deadText.DeadText = Kit.Label(Kit.Ui("DeadText", mgr.DeadUi.transform).AddComponent<Text>());
             }
             // On the hardest level the dead screen is for good; its button goes back to the start menu.
             var forever = mgr.ForeverDeadUI.GetComponent<ForeverDead>();
@@ -188,8 +188,8 @@ namespace Start
             for (int i = 0; i < 10; i++)
             {
                 var row = At(Kit.Ui("Row (" + i + ")", edit.Properties.transform), 0f, -30f * i);
-                edit.Properties.PropertiesName[i] = Kit.Ui("Name", row.transform).AddComponent<Text>();
-                edit.Properties.PropertiesValue[i] = Kit.Ui("Value", row.transform).AddComponent<Text>();
+                edit.Properties.PropertiesName[i] = Kit.Label(Kit.Ui("Name", row.transform).AddComponent<Text>());
+                edit.Properties.PropertiesValue[i] = Kit.Label(Kit.Ui("Value", row.transform).AddComponent<Text>());
             }
 
             edit.DNAQuickItemPanel = DNAQuickItems(panel);
@@ -230,7 +230,7 @@ namespace Start
         private static DNADropDownMenu DNAUnlockMenu(Transform parent)
         {
             var menu = Kit.Ui("Unlock", parent).AddComponent<DNADropDownMenu>();
-            menu.Title = Kit.Ui("Title", menu.transform).AddComponent<Text>();
+            menu.Title = Kit.Label(Kit.Ui("Title", menu.transform).AddComponent<Text>());
             Kit.Fill(menu);
             Kit.Click(menu.gameObject, menu.OnClick);
             string[] names = { "All", "Locked", "Unlocked", "Unlockable" };
@@ -238,7 +238,7 @@ namespace Start
             {
                 var entry = Kit.Ui(names[i], menu.MenuPanel.transform).AddComponent<DNADropDownItem>();
                 entry.DNAUnlockType = i - 1;
-                entry.text = Kit.Ui("Text", entry.transform).AddComponent<Text>();
+                entry.text = Kit.Label(Kit.Ui("Text", entry.transform).AddComponent<Text>());
                 Kit.Fill(entry);
                 Kit.Click(entry.gameObject, entry.OnClick);
             }
@@ -275,7 +275,7 @@ namespace Start
                     }
                 }
             }
-            panel.Capacity = At(Kit.Ui("Capacity", panel.transform), 0f, 40f).AddComponent<Text>();
+            panel.Capacity = Kit.Label(At(Kit.Ui("Capacity", panel.transform), 0f, 40f).AddComponent<Text>());
             panel.DNAImageContainer = Kit.Ui("Cards", panel.transform);
             panel.DNAImagePrefeb = GamePrefabs.DNAPlacedCard;
             return panel;
@@ -285,10 +285,10 @@ namespace Start
         private static DNAQuickItemPanel DNAQuickItems(Transform parent)
         {
             var quick = At(Kit.Ui("QuickItems", parent), 700f, -100f).AddComponent<DNAQuickItemPanel>();
-            quick.Title = Kit.Ui("Title", quick.transform).AddComponent<Text>();
+            quick.Title = Kit.Label(Kit.Ui("Title", quick.transform).AddComponent<Text>());
             quick.CleanUpButton = Kit.Ui("Clean", quick.transform).AddComponent<CustomButton>();
             quick.CleanUpButton.onClick.AddPersistentListener(quick.CleanAllItems);
-            quick.ButtonTxt = Kit.Ui("Text", quick.CleanUpButton.transform).AddComponent<Text>();
+            quick.ButtonTxt = Kit.Label(Kit.Ui("Text", quick.CleanUpButton.transform).AddComponent<Text>());
             for (int i = 0; i < 6; i++)
             {
                 var cell = At(Kit.Ui("QuickItem (" + i + ")", quick.transform), 80f * i, -60f).AddComponent<DNAQuickItem>();

@@ -54,7 +54,7 @@ namespace Start
 
         private static Text MapLabel(Transform parent, string name)
         {
-            return Kit.Ui(name, parent).AddComponent<Text>();
+            return Kit.Label(Kit.Ui(name, parent).AddComponent<Text>());
         }
 
         private static GameObject MapButton(Transform parent, string name, UnityAction handler)
@@ -370,7 +370,7 @@ namespace Start
             }
             cover.SetActive(false);
             cover.AddComponent<Image>();
-            cover.AddComponent<FakeLoading>().loadingText = Kit.Obj("Text", cover.transform).AddComponent<Text>();
+            cover.AddComponent<FakeLoading>().loadingText = Kit.Label(Kit.Obj("Text", cover.transform).AddComponent<Text>());
         }
 
         // ---- achievements, world clues, guidance and help ----
@@ -546,14 +546,14 @@ namespace Start
 
             // A marker (PointMark with six colours, a chosen and a plain sprite each) and its row.
             PointMark = Kit.Prefab("PointMark", typeof(RectTransform));
-            var name = Kit.Obj("Name", PointMark.transform).AddComponent<Text>();
+            var name = Kit.Label(Kit.Obj("Name", PointMark.transform).AddComponent<Text>());
             var pointMark = PointMark.AddComponent<PointMark>();
             pointMark.Name = name;
             pointMark.Icon = PointMark.AddComponent<Image>();
             Fill(pointMark, ("colors", 12));
-            PointMark.AddComponent<MiniMapMark>().Floor = Kit.Obj("Floor", PointMark.transform).AddComponent<Text>();
+            PointMark.AddComponent<MiniMapMark>().Floor = Kit.Label(Kit.Obj("Floor", PointMark.transform).AddComponent<Text>());
             PointItem = Kit.Prefab("PointItem", typeof(RectTransform));
-            var pointName = Kit.Obj("PointName", PointItem.transform).AddComponent<Text>();
+            var pointName = Kit.Label(Kit.Obj("PointName", PointItem.transform).AddComponent<Text>());
             var pointItem = PointItem.AddComponent<PointItem>();
             pointItem.PointName = pointName;
             Fill(pointItem, ("colors", 6));
@@ -592,7 +592,7 @@ namespace Start
             var icon = Kit.Obj("Icon", IconMark.transform).AddComponent<Image>();
             var mark = IconMark.AddComponent<MiniMapMark>();
             mark.Icon = icon;
-            mark.Name = Kit.Obj("Name", IconMark.transform).AddComponent<Text>();
+            mark.Name = Kit.Label(Kit.Obj("Name", IconMark.transform).AddComponent<Text>());
             mark.Name.gameObject.SetActive(false);
             IconMark.AddComponent<MiniMapToggleMark>().Icon = icon;
 
@@ -604,10 +604,10 @@ namespace Start
             var portal = PortalItem.AddComponent<PortalItem>();
             portal.DisplayBox = display;
             portal.InputBox = input;
-            portal.TxtName = Kit.Obj("TxtName", display.transform).AddComponent<Text>();
-            portal.TxtPoint = Kit.Obj("TxtPoint", display.transform).AddComponent<Text>();
-            portal.TxtLevel = Kit.Obj("TxtLevel", display.transform).AddComponent<Text>();
-            portal.TxtDungeon = Kit.Obj("TxtDungeon", display.transform).AddComponent<Text>();
+            portal.TxtName = Kit.Label(Kit.Obj("TxtName", display.transform).AddComponent<Text>());
+            portal.TxtPoint = Kit.Label(Kit.Obj("TxtPoint", display.transform).AddComponent<Text>());
+            portal.TxtLevel = Kit.Label(Kit.Obj("TxtLevel", display.transform).AddComponent<Text>());
+            portal.TxtDungeon = Kit.Label(Kit.Obj("TxtDungeon", display.transform).AddComponent<Text>());
             portal.Edit = Kit.Obj("Edit", display.transform);
             portal.InputName = Kit.Obj("InputName", input.transform).AddComponent<InputField>();
             portal.Ok = Kit.Obj("Ok", input.transform);
@@ -641,7 +641,7 @@ namespace Start
             var row = prefab.AddComponent<MiniMapItem>();
             row.Name = name;
             row.Bg = prefab.GetComponent<Image>() ?? prefab.AddComponent<Image>();
-            row.Floor = Kit.Obj("Floor", prefab.transform).AddComponent<Text>();
+            row.Floor = Kit.Label(Kit.Obj("Floor", prefab.transform).AddComponent<Text>());
             Fill(row, ("bgList", 2));
             Kit.Click(prefab, row.OnClick);
             return row;

@@ -66,7 +66,7 @@ namespace Start
 
         private static Text NpcText(Transform parent, string name)
         {
-            return Kit.Ui(name, parent).AddComponent<Text>();
+            return Kit.Label(Kit.Ui(name, parent).AddComponent<Text>());
         }
 
         /// <summary>An item slot of a container panel (T: ChestItem or CraftFoodItem), as the bag's.</summary>
@@ -270,9 +270,9 @@ namespace Start
                 choice.DialogueScript = dialogue;
                 choice.ItemImage = choice.gameObject.AddComponent<Image>();
                 choice.DefaultTextNode = Kit.Ui("Default", choice.transform);
-                choice.DefaultText = choice.DefaultTextNode.AddComponent<Text>();
+                choice.DefaultText = Kit.Label(choice.DefaultTextNode.AddComponent<Text>());
                 choice.ChooseTextNode = Kit.Ui("Choose", choice.transform);
-                choice.ChooseText = choice.ChooseTextNode.AddComponent<Text>();
+                choice.ChooseText = Kit.Label(choice.ChooseTextNode.AddComponent<Text>());
                 dialogue.ChooseItems.Add(choice.gameObject);
             }
             dialogue.AnimationPanel = Kit.Ui("AnimationPanel", node);
@@ -312,11 +312,11 @@ namespace Start
             var row = NpcShopRow.GetComponent<NpcShopListItem>();
             Transform t = row.transform;
             row.Icon = Kit.Ui("Icon", t).AddComponent<Image>();
-            row.Name = Kit.Ui("Name", t).AddComponent<Text>();
-            row.CountText = Kit.Ui("Count", t).AddComponent<Text>();
+            row.Name = Kit.Label(Kit.Ui("Name", t).AddComponent<Text>());
+            row.CountText = Kit.Label(Kit.Ui("Count", t).AddComponent<Text>());
             row.PriceNode = Kit.Ui("PriceNode", t);
-            row.PerPriceText = Kit.Ui("PerPrice", row.PriceNode.transform).AddComponent<Text>();
-            row.Discount = Kit.Ui("Discount", row.PriceNode.transform).AddComponent<Text>();
+            row.PerPriceText = Kit.Label(Kit.Ui("PerPrice", row.PriceNode.transform).AddComponent<Text>());
+            row.Discount = Kit.Label(Kit.Ui("Discount", row.PriceNode.transform).AddComponent<Text>());
             row.Durability = Kit.Ui("Durability", t).AddComponent<Slider>();
             row.CanSellItem = Kit.Ui("CanSellItem", t);
             Kit.Click(Kit.Ui("Sub", row.CanSellItem.transform), row.Sub);
@@ -324,9 +324,9 @@ namespace Start
             row.SellCountText.onEndEdit.AddPersistentListener(row.CountChange);
             Kit.Click(Kit.Ui("Add", row.CanSellItem.transform), row.Add);
             row.MoneyIcon2 = Kit.Ui("MoneyIcon", row.CanSellItem.transform).AddComponent<Image>();
-            row.SumPriceText = Kit.Ui("SumPrice", row.CanSellItem.transform).AddComponent<Text>();
+            row.SumPriceText = Kit.Label(Kit.Ui("SumPrice", row.CanSellItem.transform).AddComponent<Text>());
             row.CannotSellItem = Kit.Ui("CannotSellItem", t);
-            row.CannotSellItem.AddComponent<Text>();
+            Kit.Label(row.CannotSellItem.AddComponent<Text>());
 
             foreach (var creature in new[] { Player, Monster, Humanoid, Animal })
             {

@@ -90,7 +90,7 @@ namespace Start
             Label(list, "Stand", menu.OnClickStand, out menu.StandBtnText);
             var manager = Kit.Ui("Manager", list).AddComponent<PetShowManagerUI>();
             manager.gameObject.AddComponent<Image>();
-            menu.ManagerBtnText = Kit.Ui("Text", manager.transform).AddComponent<Text>();
+            menu.ManagerBtnText = Kit.Label(Kit.Ui("Text", manager.transform).AddComponent<Text>());
             manager.ManagerUI = Kit.Ui("ManagerUI", manager.transform);
             menu.PetManagerUI = manager.ManagerUI;
             Transform sub = manager.ManagerUI.transform;
@@ -217,7 +217,7 @@ namespace Start
             var help = Kit.Add<DebugAddHelpInfo>(panel, "HelpInfo");
             // The help id is typed into a field, which shows its text in its Text (InfoText), as the engine's does.
             var helpId = Input(help.transform, "HelpId", null);
-            help.InfoText = Kit.Ui("Text", helpId.transform).AddComponent<Text>();
+            help.InfoText = Kit.Label(Kit.Ui("Text", helpId.transform).AddComponent<Text>());
             helpId.onValueChanged.AddListener(text => help.InfoText.text = text);
             Buttons(help.transform, ("AddHelpInfo", help.AddHelpInfo));
             var dnas = Kit.Add<DebugDNAs>(panel, "DNAs");
@@ -276,7 +276,7 @@ namespace Start
             var go = Kit.Ui(name, parent);
             go.AddComponent<Image>();
             Kit.Click(go, handler);
-            label = Kit.Ui("Text", go.transform).AddComponent<Text>();
+            label = Kit.Label(Kit.Ui("Text", go.transform).AddComponent<Text>());
             return go;
         }
     }
@@ -298,15 +298,15 @@ namespace Start
             Need<PetHunger>(Monster, Humanoid, Animal);
             DebugItem = Kit.Prefab("DebugItem", typeof(RectTransform), typeof(Image), typeof(DebugClickGetItem));
             Kit.Click(DebugItem, DebugItem.GetComponent<DebugClickGetItem>().OnClick);
-            Kit.Obj("Text", DebugItem.transform).AddComponent<Text>();
+            Kit.Label(Kit.Obj("Text", DebugItem.transform).AddComponent<Text>());
             DebugCreature = Kit.Prefab("DebugCreature", typeof(RectTransform), typeof(Image), typeof(DebugClickCreateCreature));
             Kit.Click(DebugCreature, DebugCreature.GetComponent<DebugClickCreateCreature>().OnClick);
-            Kit.Obj("Text", DebugCreature.transform).AddComponent<Text>();
+            Kit.Label(Kit.Obj("Text", DebugCreature.transform).AddComponent<Text>());
             DebugDNA = Kit.Prefab("DebugDNA", typeof(RectTransform), typeof(DebugClickDNA));
             var card = DebugDNA.GetComponent<DebugClickDNA>();
             card.BgImg = DebugDNA.AddComponent<Image>();
             Kit.Click(DebugDNA, card.OnClickDNA);
-            card.Name = Kit.Obj("Text", DebugDNA.transform).AddComponent<Text>();
+            card.Name = Kit.Label(Kit.Obj("Text", DebugDNA.transform).AddComponent<Text>());
         }
     }
 

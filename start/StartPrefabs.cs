@@ -66,7 +66,7 @@ namespace Start
             }
             foreach (var text in new[] { item.Name, item.TimeAll, item.LastLogin, item.Difficult, item.AliveDay })
             {
-                text.AddComponent<Text>();
+                Kit.Label(text.AddComponent<Text>());
             }
             Kit.Toggle(CharItem, item.OnLeftClickItem);
 
@@ -77,6 +77,8 @@ namespace Start
 
             FontFamilyItem = Kit.Prefab("FontFamilyItem", typeof(RectTransform), typeof(Image), typeof(FontFamilyItem));
             var font = FontFamilyItem.GetComponent<FontFamilyItem>();
+            // The entry shows its font's name in that font (SetFont), so its label has no CustomText.
+            font.TxtFontName = Kit.Obj("TxtFontName", FontFamilyItem.transform).AddComponent<Text>();
             Kit.Fill(font);
             Kit.Click(FontFamilyItem, font.OnClick);
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Screen and Resolution: window size and full-screen state that SetResolution changes (default 1920x1080 full screen).
+// Stand-in for the Unity engine's Screen and Resolution: window size and full-screen state that SetResolution changes (default 1920x1080 full screen),
+// kept in PlayerPrefs as the engine keeps them between runs.
 using System;
 
 namespace UnityEngine
@@ -13,10 +14,14 @@ namespace UnityEngine
     {
         private static Resolution monitor = new Resolution { width = 1920, height = 1080 };
 
-        /// <summary>Window size in pixels.</summary>
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; private set; } = true;
+        private const string WidthKey = "Screen.width";
+        private const string HeightKey = "Screen.height";
+        private const string FullScreenKey = "Screen.fullScreen";
+
+        /// <summary>Window size in pixels: the last one set, in this run or an earlier one.</summary>
+        public static int width => PlayerPrefs.GetInt(WidthKey, 1920);
+        public static int height => PlayerPrefs.GetInt(HeightKey, 1080);
+        public static bool fullScreen => PlayerPrefs.GetInt(FullScreenKey, 1) == 1;
 
         /// <summary>The display's own mode (not the window's).</summary>
         public static Resolution currentResolution
@@ -48,9 +53,9 @@ namespace UnityEngine
             {
                 throw new ArgumentOutOfRangeException(nameof(width), "Screen size must be positive: " + width + "x" + height);
             }
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
+            PlayerPrefs.SetInt(WidthKey, width);
+            PlayerPrefs.SetInt(HeightKey, height);
+            PlayerPrefs.SetInt(FullScreenKey, fullscreen ? 1 : 0);
         }
 
         /// <summary>Sets the display mode that currentResolution reports and resolutions fit (for the start or tests).</summary>

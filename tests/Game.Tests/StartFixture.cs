@@ -26,13 +26,14 @@ namespace Game.Tests
             Restart();
         }
 
-        /// <summary>What a new run of the program starts from: the engine and the loaded mods, not the files.</summary>
+        /// <summary>What a new run of the program starts from: the engine, the loaded mods and the font, not the files.</summary>
         protected void Restart()
         {
             EngineLoop.Reset();
             Input.ResetAll();
             Workshop.isLoaded = false;
             Program.Boot();
+            ResourceConfig.resourceConfig.LoadFont();
         }
 
         protected void Type(params string[] lines)

@@ -66,6 +66,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheChosenFontReachesTheLabelsAtOnceAndAfterARestart()
+        {
+            Type("wait 110", "click Canvas/StartUi/Setting");
+            var label = Get<Text>(Set + "OK/Text");
+            Assert.Equal("Arial", label.font.name);
+
+            Type("click " + Set + "Font", "click Canvas/EscUI/FontFamilyBg/Scroll/Viewport/Content/FontFamilyItem(Clone)[1]");
+            Assert.Equal("Pixel", label.font.name);
+            Type("click Canvas/EscUI/FontFamilyBg/Apply", "click Canvas/EscUI/FontFamilyBg/Back", "click " + Set + "OK");
+            Restart();
+            Type("wait 110");
+            Assert.Equal("Pixel", Get<Text>("Canvas/StartUi/Setting/Text").font.name);
+        }
+
+        [Fact]
+        public void AWindowedSizeIsKeptAfterARestart()
+        {
+            Type("wait 110", "click Canvas/StartUi/Setting", "click " + Set + "FullScreen", "choose " + Set + "Resolution 1280 X 720",
+                "click " + Set + "OK");
+            Restart();
+            Type("wait 110", "click Canvas/StartUi/Setting");
+
+            Assert.Contains(Set + "FullScreen [Button] 'Off'", Screen(Set + "FullScreen"));
+            Assert.Contains("'1280 X 720'", Screen(Set + "Resolution"));
+            Assert.Equal(720 / 1080f, Get<CanvasScaler>("Canvas").scaleFactor, 3);
+        }
+
+        [Fact]
         public void ACharacterIsCreatedListedAndDeleted()
         {
             Type("wait 110", "click Canvas/StartUi/SinglePlayer", "click " + Chars + "CharSavesNormal/CreateChar",
