@@ -43,7 +43,7 @@ namespace Start
             Particles();
             // A category of the craft panel's list: its toggle opens the category.
             CraftListItem = Kit.Prefab("itemBase", typeof(RectTransform), typeof(Image), typeof(Toggle), typeof(CraftListItem));
-            Kit.Obj("Text", CraftListItem.transform).AddComponent<Text>();
+            Kit.Label(Kit.Obj("Text", CraftListItem.transform).AddComponent<Text>());
             CraftListItem.GetComponent<Toggle>().onValueChanged.AddPersistentListener(CraftListItem.GetComponent<CraftListItem>().OnClick);
             NewItemTip = Kit.Prefab("GetNewItemInBagUI", typeof(RectTransform), typeof(Animator), typeof(OneNewItemTips));
             Fill(NewItemTip.GetComponent<OneNewItemTips>());
@@ -210,6 +210,8 @@ namespace Start
             go.AddComponent<PlayerHunger>();
             var controller = go.AddComponent<PlayerController>();
             controller.rigidBody = go.GetComponent<Rigidbody2D>();
+            // Move leaves the velocity alone when no key is held: the drag stops the player.
+            controller.rigidBody.drag = 30f;
             var flyLight = Kit.Obj("PlayerFlyLight", go.transform).AddComponent<FlyLight>();
             Fill(flyLight);
             controller.PlayerFlyLight = flyLight;
@@ -263,7 +265,7 @@ namespace Start
             var drop = go.AddComponent<DropItem>();
             drop.deleteItem = 300;
             Fill(drop);
-            drop.NumberText.AddComponent<Text>();
+            Kit.Label(drop.NumberText.AddComponent<Text>());
             drop.HighLightEffect.AddComponent<SpriteRenderer>();
             return go;
         }

@@ -290,7 +290,7 @@ namespace Start
 
             var pick = Kit.Ui("PickItem", global);
             pick.AddComponent<Image>();
-            Kit.Ui("Count", pick.transform).AddComponent<Text>();
+            Kit.Label(Kit.Ui("Count", pick.transform).AddComponent<Text>());
             pick.SetActive(false);
             mgr.pickItemObj = pick;
             mgr.itemShortInfo = ItemInfo(global, "ItemShortInfo");
@@ -339,7 +339,8 @@ namespace Start
             for (int i = 0; i < chat.SingleMessageList.Length; i++)
             {
                 var line = Kit.Ui("SingleMessage (" + i + ")", chat.MessageContent.transform);
-                Wire(line.AddComponent<SingleMessage>());
+                // The ":" after a player's name; the script colours its Text.
+                Kit.Label(Wire(line.AddComponent<SingleMessage>()).Symbol.AddComponent<Text>()).text = ":";
                 chat.SingleMessageList[i] = line;
             }
         }
@@ -400,7 +401,7 @@ namespace Start
             craft.listGroup = Kit.Path(craft.itemsList.transform, "Scroll View/Viewport/Content").AddComponent<ToggleGroup>();
             craft.itemBase = GamePrefabs.CraftListItem;
             craft.CraftTips = Kit.Ui("CraftTips", craftObj.transform);
-            craft.CraftTips.AddComponent<Text>();
+            Kit.Label(craft.CraftTips.AddComponent<Text>());
             var baseItems = Kit.Ui("BaseItems", craftObj.transform);
             craft.baseItemButtons = new GameObject[bagInfo.MainMaterialCount];
             for (int i = 0; i < craft.baseItemButtons.Length; i++)
@@ -418,9 +419,9 @@ namespace Start
                 bagInfo.handCraftResultImg[i].AddComponent<Image>();
             }
             bagInfo.CraftResultNumber = Kit.Ui("ResultNumber", result.transform);
-            bagInfo.CraftResultNumber.AddComponent<Text>();
+            Kit.Label(bagInfo.CraftResultNumber.AddComponent<Text>());
             bagInfo.handCraftResultText = Kit.Ui("ResultName", result.transform);
-            bagInfo.handCraftResultText.AddComponent<Text>();
+            Kit.Label(bagInfo.handCraftResultText.AddComponent<Text>());
             bagInfo.countText = Kit.Ui("Count", craftObj.transform).AddComponent<InputField>();
             bagInfo.countText.text = "1";
             bagInfo.countText.onValueChanged.AddListener(_ => bagInfo.OnCraftCountValueChange());
@@ -464,7 +465,7 @@ namespace Start
             table.baseItemButtons = slots.GetRange(0, slots.Count - 1).ToArray();
             table.foodProcesser = Kit.Ui("FoodProcesser", go.transform).AddComponent<Slider>();
             table.fuelProcesser = Kit.Ui("FuelProcesser", go.transform).AddComponent<Slider>();
-            table.curCraftCount = Kit.Ui("CraftCount", go.transform).AddComponent<Text>();
+            table.curCraftCount = Kit.Label(Kit.Ui("CraftCount", go.transform).AddComponent<Text>());
             Kit.Click(Kit.Ui("Close", go.transform), table.OnClickClose);
             Kit.Fill(table);
             go.SetActive(false);
@@ -486,7 +487,7 @@ namespace Start
         {
             var foundry = Panel<WorkbenchFoundryUI>(bag, "WorkbenchFoundry", ("MaterialIcons", 4), ("MaterialTexts", 4));
             foundry.RecipeListContent = Kit.Path(foundry.transform, "Recipes/Viewport/Content").transform;
-            Kit.Ui("Name", foundry.RecipeTemplate.transform).AddComponent<Text>();
+            Kit.Label(Kit.Ui("Name", foundry.RecipeTemplate.transform).AddComponent<Text>());
             Kit.Ui("Icon", foundry.RecipeTemplate.transform).AddComponent<Image>();
             foundry.RecipeTemplate.gameObject.SetActive(false);
             foundry.CraftButton.onClick.AddListener(foundry.OnClickCraft);
@@ -528,7 +529,8 @@ namespace Start
                 bag.BigBagButtonList[i] = Slot(panel.transform, "Button (" + i + ")", i, true);
             }
             Slot(big.transform, "Button (-1)", -1);
-            Kit.Ui("MoveButton", big.transform);
+            // Drops the held item on the ground (the drops are kept across scenes, found through Config).
+            Kit.Click(Kit.Ui("MoveButton", big.transform), () => Config.DropItems.DropBagItem());
             var window = Kit.Ui("Window", big.transform);
             Kit.Click(Kit.Ui("Sort", window.transform), bag.SortBag);
             Kit.Click(Kit.Ui("MoveToChests", window.transform), bag.MoveBagToChests);

@@ -467,6 +467,17 @@ namespace Keplerth
             {
                 return;
             }
+            // A player's bag-ammo gun with no rounds looks in the bag again (it looked when chosen)
+            // and does not fire without them.
+            bool bagAmmoWeapon = Weapon.Type == 2 || Weapon.Type == 3 || Weapon.Type == 7 || Weapon.Type == 11 || Weapon.Type == 12;
+            if (IsPlayer && bagAmmoWeapon && Weapon.BulletId == 0)
+            {
+                Weapon.GetBulletInBag();
+                if (Weapon.BulletId == 0)
+                {
+                    return;
+                }
+            }
             if (isFaceTarget)
             {
                 CharacterModel.FaceAttack(targetPos);

@@ -721,10 +721,11 @@ namespace Keplerth
             SetToggle("ButtonCraft", true);
         }
 
-        /// <summary>Closes the craft panel; the big bag stays as it is.</summary>
+        /// <summary>Closes the craft panel, its materials back in the bag; the big bag stays as it is.</summary>
         public void ClickCloseCraftUI()
         {
             GlobalDataManger mgr = Config.GlobalDataMgr;
+            Config.BagInfoScript.PutAllCraftItemsBack();
             mgr.craftUI.SetActive(false);
             mgr.CurTable = null;
             Config.CraftInfoScript.IsPlacementUIOpen = false;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Rigidbody2D with RigidbodyType2D and RigidbodyConstraints2D: velocity, mass, forces and constraints, moved by Physics2D's step (no gravity or drag).
+// Stand-in for the Unity engine's Rigidbody2D with RigidbodyType2D and RigidbodyConstraints2D: velocity, mass, forces and constraints, moved by Physics2D's step, slowed by linear drag (no gravity).
 using System;
 
 namespace UnityEngine
@@ -56,6 +56,9 @@ namespace UnityEngine
 
         public RigidbodyConstraints2D constraints { get; set; }
 
+        /// <summary>Linear drag: after each step's move the velocity is multiplied by 1 / (1 + dt * drag).</summary>
+        public float drag { get; set; }
+
         /// <summary>A continuous force (Unity's ForceMode2D.Force): applied to a dynamic body's velocity in the next step as force / mass * dt.</summary>
         public void AddForce(Vector2 force)
         {
@@ -92,6 +95,7 @@ namespace UnityEngine
                 var p = transform.position;
                 transform.position = new Vector3(p.x + velocityValue.x * dt, p.y + velocityValue.y * dt, p.z);
             }
+            velocityValue = velocityValue * (1f / (1f + dt * drag));
         }
 
         /// <summary>Moves the body out of an obstacle (frozen axes stay) and drops the velocity that points into it.</summary>

@@ -39,6 +39,19 @@ namespace Game.Tests
             Assert.True(back.x > born.x + 0.3f, "moved right and came back there: " + back);
             Assert.Equal(1, PlayerStates.CurrentState().LogTimes);
         }
+
+        [Fact]
+        public void ThePlayerWalksAtItsSpeedAndStopsSoonAfterTheKeyIsReleased()
+        {
+            EnterNewWorld();
+            Vector3 born = Config.PlayerObj.transform.position;
+            Type("hold A", "wait 20", "release A", "wait 20");
+            Vector3 stopped = Config.PlayerObj.transform.position;
+            Type("wait 30");
+            // 20 steps at the walking speed (MoveSpeed 2.625 * 1.414 units a second), then the drag's short slide.
+            Assert.InRange(born.x - stopped.x, 1.55f, 1.7f);
+            Assert.Equal(stopped.x, Config.PlayerObj.transform.position.x, 3);
+        }
     
         [Fact]
         public void BuildModePlacesAChestAndAWallTheWallIsDugBackAndTheMapKeepsIt()
@@ -92,6 +105,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeldItemDroppedByTheMoveButtonLandsOnTheGroundAndIsPickedUpAgain()
+        {
+            EnterNewWorld();
+            // The mouse up right of the player: the item lands 0.5 to 1.3 units up right of it.
+            Type("click UI/GlobalUI/Bag/ButtonBag", "click " + Slot + "(3)", "mouse 1060 640", "click UI/GlobalUI/Bag/BigBag/MoveButton");
+            Assert.Equal(0, Count(1));
+            Assert.Equal(10, Assert.Single(Object.FindObjectsOfType<DropItem>()).itemInfo.count);
+
+            Type("hold D", "hold W", "wait 25", "release D", "release W");
+            Assert.Equal(10, Count(1));
+            Assert.Empty(Object.FindObjectsOfType<DropItem>());
+        }
+
+        [Fact]
         public void ArmourWornRaisesDefenceAndTheSwordWearsDownOnAWall()
         {
             EnterNewWorld();
@@ -107,7 +134,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HandCraftingTurnsTenWoodIntoAChestAndRefusesWallBlocks()
+        public void HandCraftingTurnsTenWoodIntoAChestWoodAndStoneIntoASwordAndRefusesWallBlocks()
         {
             EnterNewWorld();
             Type("click UI/GlobalUI/Bag/ButtonCraft", "rclick " + Slot + "(4)", "click UI/GlobalUI/Bag/Craft/CraftButton");
@@ -117,6 +144,11 @@ namespace Game.Tests
             Type("rclick UI/GlobalUI/Bag/Craft/BaseItems/BaseItemButton (0)", "rclick " + Slot + "(3)", "click UI/GlobalUI/Bag/Craft/CraftButton");
             Assert.Equal(21, Count(3001));
             Assert.Equal(0, Count(1));
+
+            // The sword's two materials go in the row's two slots.
+            BaseBag.GetBagItems(0)[8] = new ItemData(1, 3);
+            Type("rclick " + Slot + "(8)", "rclick " + Slot + "(6)", "click UI/GlobalUI/Bag/Craft/CraftButton");
+            Assert.Equal(2, Count(1001));
         }
 
         [Fact]
@@ -124,10 +156,11 @@ namespace Game.Tests
         {
             EnterNewWorld();
             // The camp's tables around the player: workbench above, furnace up left, campfire
-            // below, foundry down right (right-click opens them).
-            Type("mouse 960 634", "key mouse1", "rclick " + Slot + "(6)", "click UI/GlobalUI/Bag/Craft/CraftButton",
-                "rclick UI/GlobalUI/Bag/Craft/BaseItems/BaseItemButton (0)", "key Escape");
+            // below, foundry down right (right-click opens them). Closing the workbench's panel puts
+            // the unused stone back in the bag.
+            Type("mouse 960 634", "key mouse1", "rclick " + Slot + "(6)", "click UI/GlobalUI/Bag/Craft/CraftButton", "key Escape");
             Assert.Equal(24, Count(2007));
+            Assert.Equal(10, BaseBag.GetBagItems(0)[6].count);
 
             Type("mouse 1060 434", "key mouse1", "click UI/GlobalUI/Bag/WorkbenchFoundry/CraftButton");
             Assert.Equal(1, Count(1001));
@@ -202,14 +235,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheGunShootsABulletThatHurtsAMonsterAndUsesARound()
+        public void TheGunFiresNothingWithoutRoundsThenShootsABulletThatHurtsAMonsterAndUsesARound()
         {
             EnterNewWorld();
             BaseBag.GetBagItems(0)[8] = new ItemData(1101, 1);
+            // Chosen with no rounds in the bag, it does not fire; it finds the rounds that come later.
+            Type("key Alpha9", "mouse 1100 540", "key mouse0", "wait 20");
+            Assert.Empty(EngineLoop.Errors);
             BaseBag.GetBagItems(0)[20] = new ItemData(1601, 30);
             Character monster = Config.MonsterSpawn.CreateCreature(Config.PlayerObj.transform.position + new Vector3(1.2f, 0f, 0f), 201);
             // Aimed at the monster's body where it stands (the player is at the screen's centre, 100 pixels a unit).
-            Type("key Alpha9");
             Vector3 d = monster.transform.position - Config.PlayerObj.transform.position;
             Type("mouse " + (int)(960 + d.x * 100) + " " + (int)(540 + (d.y + 0.2f) * 100), "key mouse0", "wait 20");
             Assert.Equal(1050, monster.Hp);
@@ -265,6 +300,17 @@ namespace Game.Tests
             Type("hold D", "wait 10", "release D");
             Assert.Equal(20, Count(2007));
             Assert.DoesNotContain(Object.FindObjectsOfType<DropItem>(), d => d.itemInfo.id == 2007);
+        }
+
+        [Fact]
+        public void InAHostGameTheChatShowsEachNewMessageOnTop()
+        {
+            EnterNewWorld(host: true);
+            Type("key Return", "type UI/GlobalUI/Message/InputField hello", "key Return", "key Return", "type UI/GlobalUI/Message/InputField again", "key Return", "wait 5");
+            string chat = Screen("UI/GlobalUI/Message");
+            Assert.Contains("SingleMessage (0)/MessageText 'again'", chat);
+            Assert.Contains("SingleMessage (1)/MessageText 'hello'", chat);
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 }
