@@ -84,16 +84,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALiftIsBuiltDownToFloorOneAndTakesThePlayerThere()
+        public void TheStoryPortalAndTheSpaceHomeTakeThePlayerToTheirOwnPortals()
         {
             EnterNewWorld();
+            Config.PortalManager.AddStoryPortal(2, 12, -1, 997);
+            Place(3322, "1060 484");
+            Use("1060 484", 110);
+            Type("click " + PortalRow("Dungeon Entrance"), "click UI/GlobalUI/PortalUI/Teleport", "wait 100");
+            Assert.Equal(-1, Config.FloorIndex);
+
+            // The dungeon entry's portal stands at the story portal's tile (2, 12), the space home's at (3, 11).
+            Type(At(new Vector3(1.25f, 6.25f, 0f)), "key mouse1", "wait 111");
+            Type("click " + PortalRow("Space Home"), "click UI/GlobalUI/PortalUI/Teleport", "wait 40");
+            Assert.Equal(PlayerSpace.SpaceMinFloorIndex, Config.FloorIndex);
+            Assert.Equal(3322, Config.TiledMap.GetPlacementTile(3, 11).PlacementId);
+        }
+
+        [Fact]
+        public void ALiftIsBuiltDownToFloorTwoForCopperBarsAndTakesThePlayerThere()
+        {
+            EnterNewWorld();
+            BaseBag.GetBagItems(0)[12] = new ItemData(9011, 4);
             Place(3372, "1010 484");
             Use("1010 484");
-            Type("click " + Lift + "SelectFloor/Floor (1)/Unactive", "click " + Lift + "Build/BuildButton",
-                "click " + Lift + "SelectFloor/Floor (1)/Active", "wait 40");
+            Type("click " + Lift + "SelectFloor/Floor (2)/Unactive");
+            Assert.Contains("Cost (0)/Icon <9011>", Screen(Lift));
+            Type("click " + Lift + "Build/BuildButton", "click " + Lift + "SelectFloor/Floor (2)/Active", "wait 40");
 
-            Assert.Equal(1, Config.FloorIndex);
-            Assert.Equal(1, Config.PlayerCharacter.CurFloor);
+            Assert.Equal(2, Config.FloorIndex);
+            Assert.Equal(2, Config.PlayerCharacter.CurFloor);
+            Assert.Equal(0, Count(9011));
             Assert.Equal(3372, Config.TiledMap.GetPlacementTile(114, 109).PlacementId);
         }
 

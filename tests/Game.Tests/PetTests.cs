@@ -95,7 +95,7 @@ namespace Game.Tests
             Assert.Contains(Object.FindObjectsOfType<DropItem>(), d => d.itemInfo.id == 9601 && d.itemInfo.count == 9999);
 
             Type("click " + Debug + "Creature");
-            Type("click " + Entry(Debug + "Creatures", "CreatureName102"));
+            Type("click " + Entry(Debug + "Creatures", "Wild Horse"));
             Assert.Contains(Object.FindObjectsOfType<Character>(), c => c.CreatureId == 102);
 
             Type("type " + Debug + "DropItem/ItemId 6301", "hold D", "wait 3", "release D");
