@@ -96,6 +96,8 @@ namespace Start
         {
             var body = go.AddComponent<Rigidbody2D>();
             body.constraints = RigidbodyConstraints2D.FreezeRotation;
+            // A push, knock-back or ride leaves a velocity that the drag stops; a walk written every frame keeps its speed.
+            body.drag = 30f;
             go.AddComponent<NetworkIdentity>();
             go.AddComponent<NetworkTransform>();
             go.AddComponent<BuffControl>();
@@ -210,8 +212,6 @@ namespace Start
             go.AddComponent<PlayerHunger>();
             var controller = go.AddComponent<PlayerController>();
             controller.rigidBody = go.GetComponent<Rigidbody2D>();
-            // Move leaves the velocity alone when no key is held: the drag stops the player.
-            controller.rigidBody.drag = 30f;
             var flyLight = Kit.Obj("PlayerFlyLight", go.transform).AddComponent<FlyLight>();
             Fill(flyLight);
             controller.PlayerFlyLight = flyLight;

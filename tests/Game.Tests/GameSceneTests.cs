@@ -235,14 +235,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheGunFiresNothingWithoutRoundsThenShootsABulletThatHurtsAMonsterAndUsesARound()
+        public void TheGunFiresNothingWithoutRoundsThenShootsABulletThatHurtsAMonsterAndUsesARoundMovedInTheBag()
         {
             EnterNewWorld();
             BaseBag.GetBagItems(0)[8] = new ItemData(1101, 1);
             // Chosen with no rounds in the bag, it does not fire; it finds the rounds that come later.
             Type("key Alpha9", "mouse 1100 540", "key mouse0", "wait 20");
             Assert.Empty(EngineLoop.Errors);
-            BaseBag.GetBagItems(0)[20] = new ItemData(1601, 30);
+            BaseBag.GetBagItems(0)[10] = new ItemData(1601, 30);
+            // The rounds are picked up and put down whole in another slot.
+            Type("click UI/GlobalUI/Bag/ButtonBag", "click " + Slot + "(10)", "click " + Slot + "(12)", "click UI/GlobalUI/Bag/ButtonBag");
+            Assert.Equal(30, BaseBag.GetBagItems(0)[12].count);
             Character monster = Config.MonsterSpawn.CreateCreature(Config.PlayerObj.transform.position + new Vector3(1.2f, 0f, 0f), 201);
             // Aimed at the monster's body where it stands (the player is at the screen's centre, 100 pixels a unit).
             Vector3 d = monster.transform.position - Config.PlayerObj.transform.position;

@@ -181,21 +181,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ARiddenHorseRunsFasterByItsPetSpeedWhileItIsNotHungry()
+        public void ARiddenHorseRunsFasterByItsPetSpeedWhileItIsNotHungryAndStopsWithNoKeyHeld()
         {
             EnterNewWorld();
             Character pet = TamedHorse();
             PetMenu(pet, "Horse");
-            var body = pet.GetComponent<Rigidbody2D>();
+            // The speed is the step's move: the drag slows the velocity after it.
             Type("hold D", "wait 1");
-            float riding = body.velocity.x;
+            float x = pet.transform.position.x;
+            Type("wait 1");
+            float riding = (pet.transform.position.x - x) / Time.deltaTime;
             pet.AnimalData.SelfAnimalData.CurHunger = 0;
-            Type("wait 1", "release D");
-            float hungry = body.velocity.x;
-
+            x = pet.transform.position.x;
+            Type("wait 1");
+            float hungry = (pet.transform.position.x - x) / Time.deltaTime;
             float onFoot = Config.PlayerCharacter.MoveSpeed * 1.414f;
             Assert.Equal(onFoot * (1f + pet.AnimalData.SelfAnimalData.Speed / 100f), riding, 3);
             Assert.Equal(onFoot, hungry, 3);
+
+            // With no key held the horse comes to a stop.
+            Type("release D", "wait 10");
+            Vector3 stopped = pet.transform.position;
+            Type("wait 250");
+            Assert.True(Vector3.Distance(stopped, pet.transform.position) < 0.01f);
         }
 
         // ---- the error paths ----
