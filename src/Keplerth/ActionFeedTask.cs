@@ -211,7 +211,10 @@ namespace Keplerth
             }
             int FeedAnimalHunger = DataBase.ConfigFood.getFeedAnimalHunger(itemId);
             // Hunger can go past the maximum; the full check only runs before eating.
-            ai.onwer.AnimalData.Hunger += FeedAnimalHunger;
+            if (ai.onwer.AnimalData != null)
+            {
+                ai.onwer.AnimalData.Hunger += FeedAnimalHunger;
+            }
             if (KNetworkManager.IsMultiple() && ai.onwer.hasAuthority)
             {
                 ai.onwer.GetComponent<CreatureSync>().CmdFeedParticle();
