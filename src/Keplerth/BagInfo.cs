@@ -517,8 +517,8 @@ namespace Keplerth
                 int itemId = DataBase.ConfigCraftCell.getCraftItem(craftCellId);
                 int itemNum = DataBase.ConfigCraftCell.getCraftNum(craftCellId);
                 int maxCount = DataBase.ConfigItem.getMaxCount(itemId);
-                // GetCraftCount also spends the materials when the requested count is within
-                // maxCraftCount. Calling it in any other place would consume materials again.
+                // GetCraftCount also spends the materials for the clamped count. Calling it in
+                // any other place would consume materials again.
                 int totalCount = GetCraftCount() * itemNum;
                 // The result is split into full stacks plus a remainder. Take 23 items with a
                 // stack limit of 10: that gives 2 stacks of 10 and then 1 of 3.
@@ -556,8 +556,8 @@ namespace Keplerth
         }
 
         /// <summary>
-        /// Returns the requested count clamped to maxCraftCount. Materials are only spent in the
-        /// branch where the request fits.
+        /// Returns the requested count clamped to maxCraftCount. Materials are spent for the
+        /// returned count.
         /// </summary>
         private int GetCraftCount()
         {
@@ -569,6 +569,7 @@ namespace Keplerth
             else
             {
                 getC = maxCraftCount;
+                DoCraftItem(getC);
             }
 
             return getC;
@@ -864,14 +865,13 @@ namespace Keplerth
             bool isCanCraft = true;
             maxCraftCount = 999;
             int getCount = int.Parse(countText.text);
-            for (int key = 0; key < curCraftItems.Count; key++)
+            for (int key = 0; key < MainMaterialCount; key++)
             {
                 int targetCount = 0;
                 var Meterial = Config.CraftInfoScript.baseItemButtons[key].GetComponent<BagItem>();
                 ItemData item;
-                // These lookups read bag 0 directly, not Id. An empty material slot aborts with
-                // false.
-                if (!GetBagItems(0).TryGetValue(Meterial.index, out item)) return false;
+                // These lookups read bag 0 directly, not Id. An empty material slot is skipped.
+                if (!GetBagItems(0).TryGetValue(Meterial.index, out item)) continue;
                 if (resultId > 0)
                 {
                     var cell = DataBase.ConfigCraftCell.get(resultId);
@@ -939,11 +939,11 @@ namespace Keplerth
 
         private void SetCraftItemNum(int curCount)
         {
-            for (int i = 0; i < curCraftItems.Count; i++)
+            for (int i = 0; i < MainMaterialCount; i++)
             {
                 var Meterial = Config.CraftInfoScript.baseItemButtons[i].GetComponent<BagItem>();
                 ItemData item = null;
-                if (!GetBagItems(0).TryGetValue(Meterial.index, out item)) return;
+                if (!GetBagItems(0).TryGetValue(Meterial.index, out item)) continue;
                 Meterial.itemCount.GetComponent<TextMeshProUGUI>().text = item.count + "/" + (curCount * Meterial.craftSpendCount);
             }
         }
