@@ -194,7 +194,11 @@ namespace Keplerth
             bool isCanMove = true;
             if (MouseOnBagIndex == 1)
             {
+                // The fit is checked against the target slot, so the index is set to it for the check.
+                int selfIndex = index;
+                index = curIndex;
                 IsCanPutEquipIn(out isCanMove, BaseBag.PickItem.id);
+                index = selfIndex;
             }
             if (isCanMove)
             {
