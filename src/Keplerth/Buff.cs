@@ -63,8 +63,8 @@ namespace Keplerth
             this.TypeIndex = indexType;
             DataBase.ConfigBuff bc = DataBase.ConfigBuff.get(id);
             // Duration scales with the bonus. For example, 10 s with 0.2 gives 12 s, and a config
-            // value of -1 with no bonus gives the permanent -1 that Update checks for.
-            MaxTime = (float)bc.DurationTime * (1 + addTimePercent);
+            // value of -1 stays the permanent -1 that Update checks for, whatever the bonus.
+            MaxTime = bc.DurationTime == -1 ? -1f : (float)bc.DurationTime * (1 + addTimePercent);
             LeftTime = MaxTime;
             EffectTime = 0;
             this.IsFirstGet = true;
