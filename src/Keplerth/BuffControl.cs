@@ -319,6 +319,7 @@ namespace Keplerth
         {
             for (int i = Buffs.Count - 1; i >= 0; i--)
             {
+                if (i >= Buffs.Count) continue;
                 if (isOnHit && DataBase.ConfigBuff.getDetachOnHit(Buffs[i].Id) == 1)
                 {
                     // Passes typeIndex 0, which matches only the entries with TypeIndex 0.
