@@ -18,7 +18,7 @@ namespace Keplerth
         {
             UnityEngine.UI.LayoutRebuilder.ForceRebuildLayoutImmediate(BuffNode.GetComponent<RectTransform>());
             List<Buff> Buffs = Config.PlayerObj.GetComponent<BuffControl>().Buffs;
-            int len = bufflist.Count;
+            int len = Mathf.Min(bufflist.Count, buffCell.Count);
             // Cells are indexed by buff position here, while UpdateBuffUI fills them in display
             // order, so the two only match when no buffs were skipped.
             for (int i = 0; i < len; i++)
@@ -57,9 +57,8 @@ namespace Keplerth
             for (int i = 0; i < len; i++)
             {
                 // Only consecutive duplicate ids are merged; the same id split by another buff
-                // gets a second cell. More visible buffs than MaxBuffCount would index past the
-                // cell list.
-                if (temp != bufflist[i].Id && bufflist[i].Visable)
+                // gets a second cell. Visible buffs beyond MaxBuffCount are not shown.
+                if (temp != bufflist[i].Id && bufflist[i].Visable && id < count)
                 {
                     temp = bufflist[i].Id;
                     buffCell[id].SetActive(true);
