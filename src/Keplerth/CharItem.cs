@@ -169,8 +169,7 @@ namespace Keplerth
                 }
             }
 
-            // The hat name is looked up from the third part id, but the hat path comes from the
-            // armor id.
+            // The hat name and the hat path both come from the third part id, the hat part.
             int hat_name = DataBase.ConfigArmour.getHatTextureName(Eye_);
             if (hat_name == 0)
             {
@@ -178,7 +177,7 @@ namespace Keplerth
             }
             else
             {
-                sp = CustomResources.Load<Sprite>(DataBase.ConfigArmour.getHatTexturePath(Armor_) + hat_name + "-" + 1);
+                sp = CustomResources.Load<Sprite>(DataBase.ConfigArmour.getHatTexturePath(Eye_) + hat_name + "-" + 1);
                 Hat.GetComponent<Image>().sprite = sp;
                 Hat.SetActive(true);
             }
