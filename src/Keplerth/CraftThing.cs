@@ -324,13 +324,23 @@ namespace Keplerth
                 {
                     Achievement.SetAchievement(resultId, AchievementType.GetItemFromStove, resultCount);
                 }
-                // Each craft uses one consume amount from every filled input slot.
+                // Each craft uses one consume amount from every filled input slot; the craft stops
+                // once a used slot no longer holds enough for another craft.
+                bool isInputShort = false;
                 for (int i = 0; i < MaxBagCount; i++)
                 {
                     if (GetBagItems(Id, int.MaxValue).TryGetValue(i, out ItemData data))
                     {
                         OnlyConsumeItem(i, i, 1);
+                        if (!GetBagItems(Id, int.MaxValue).TryGetValue(i, out data) || data.count < DataBase.ConfigItem.getSmeltConsume(data.id))
+                        {
+                            isInputShort = true;
+                        }
                     }
+                }
+                if (isInputShort)
+                {
+                    CancelCraft();
                 }
             }
         }
