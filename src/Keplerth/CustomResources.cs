@@ -105,10 +105,10 @@ namespace Keplerth
         }
 
         /// <summary>
-        /// The type argument is never used; every asset under the path is returned.
+        /// Returns every asset of the given type under the path.
         /// </summary>
         public static UnityEngine.Object[] LoadAll(string path, System.Type systemTypeInstance) {
-            return Resources.LoadAll(path);
+            return Resources.LoadAll(path, systemTypeInstance);
         }
 
         public static T[] LoadAll<T>(string path) where T : UnityEngine.Object {

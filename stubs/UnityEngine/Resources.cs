@@ -47,6 +47,11 @@ namespace UnityEngine
             return FindAll(path, typeof(Object)).ToArray();
         }
 
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            return FindAll(path, systemTypeInstance).ToArray();
+        }
+
         public static T[] LoadAll<T>(string path) where T : Object
         {
             List<T> found = FindAll(path, typeof(T)).Cast<T>().ToList();
