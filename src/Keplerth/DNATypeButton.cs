@@ -25,7 +25,7 @@ namespace Keplerth
 
         void OnEnable()
         {
-            GetComponent<CustomTip>().Content = Config.GetLangText(GetTipContent());
+            GetComponent<CustomTip>().Content = GetTipContent();
             // Tween jumps straight to its final value on enable, so reopening the screen plays no
             // animation.
             Tween = DNAEditUI.This.SelectedDNAType == DNAType && DNAEditUI.This.SelectedDNACount == PointCount ? 1 : 0;
@@ -38,7 +38,7 @@ namespace Keplerth
         }
 
         /// <summary>
-        /// Returns a language key, which OnEnable passes through GetLangText again.
+        /// Returns the translated tip text, which OnEnable assigns to the tip directly.
         /// </summary>
         string GetTipContent()
         {
