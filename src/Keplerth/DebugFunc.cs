@@ -101,8 +101,9 @@ namespace Keplerth
         }
 
         /// <summary>
-        /// The result goes back through the refs. terrain, placement and floor are never assigned
-        /// here, so callers get back the values they passed in.
+        /// The result goes back through the refs. terrain, placement and floor are set from the
+        /// looked-up structure, placement and floor ids (GetMapData writes the tile's floor into
+        /// wallId; floorId is the ecology id).
         /// </summary>
         public void ShowTerrialMap(int x, int y, int version,int floorIndex, ref int terrain, ref int placement, ref int floor)
         {
@@ -133,6 +134,10 @@ namespace Keplerth
                 ref runtimer,
                 ref departSide,
                 ref lightTop);
+
+            terrain = (int)structureId;
+            placement = (int)placementId;
+            floor = (int)wallId;
         }
 
         public void ClickItem()
