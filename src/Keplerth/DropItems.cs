@@ -71,7 +71,7 @@ namespace Keplerth
 		public void LoadData() {
 			Init();
 			Dictionary<int, ItemData> pdictionary = Data.LoadFromCharacter<Dictionary<int, ItemData>>(PlayerStates.CurrentState().Key, Config.PlayerSpaceDropItemsDataFileName, PlayerStates.CurrentState().IsLoadFromBackup);
-			if(pdictionary == null)return;
+			if(pdictionary != null)
 			foreach(KeyValuePair<int, ItemData> kv in pdictionary){
 				if(kv.Value.dropItemData != null)
 					DoSetDropItem(kv.Value, new Vector3(kv.Value.dropItemData.PosX, kv.Value.dropItemData.PosY, 0), DropType.None);
