@@ -81,10 +81,9 @@ namespace Keplerth
 
         private void Start()
         {
-            // The rect starts at -400 so the sprite covers the texture area around its centre
-            // pivot.
+            // The rect covers the whole texture and the sprite is centred on its pivot.
             DungeonBg.sprite =
-                Sprite.Create(new Texture2D(800, 800), new Rect(-400f, -400f, 800f, 800f), new Vector2(0.5f, 0.5f));
+                Sprite.Create(new Texture2D(800, 800), new Rect(0f, 0f, 800f, 800f), new Vector2(0.5f, 0.5f));
         }
 
         /// <summary>
