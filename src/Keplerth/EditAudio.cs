@@ -34,6 +34,7 @@ namespace Keplerth
         {
             // The slider value is also the normalized animation start, so animation and audio
             // begin at the same fraction.
+            aniNode.GetComponent<Animator>().enabled = true;
             aniNode.GetComponent<Animator>().Play("AI-DialogBoxAni",0,slider.value);
             audio.time = slider.value * 18;
             // Play when the source is not playing, UnPause otherwise.
@@ -50,7 +51,7 @@ namespace Keplerth
 
         public void StopAni()
         {
-            aniNode.GetComponent<Animator>().StopRecording();
+            aniNode.GetComponent<Animator>().enabled = false;
             audio.Pause();
         }
     }
