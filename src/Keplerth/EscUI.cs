@@ -50,7 +50,7 @@ namespace Keplerth
         {
             // Escape cancels the settings only while both dropdowns are closed. isNormal is false
             // while a list is open, because EscUIResolutionList sets it.
-            if (Input.GetKeyDown(KeyCode.Escape) && this.SettingBg.activeSelf && !this.LanguageNode.isNormal && !this.ResolutionNode.isNormal)
+            if (Input.GetKeyDown(KeyCode.Escape) && this.SettingBg.activeSelf && this.LanguageNode.isNormal && this.ResolutionNode.isNormal)
             {
                 this.CancelButtonOnClick();
             }
