@@ -566,7 +566,7 @@ namespace Keplerth
 
             if (DBText.GetComponent<BagItem>().EquipBrokenImage != null)
             {
-                if (_DurabilityBar.gameObject.activeSelf && _DurabilityBar.value < 0.25f)
+                if (_DurabilityBar.gameObject.activeSelf && (float)curDurability / maxDurability < 0.25f)
                 {
                     DBText.GetComponent<BagItem>().EquipBrokenImage.SetActive(true);
                 }
