@@ -149,7 +149,7 @@ namespace Keplerth
                     // ChangeFrame frames the mask alpha falls from MaskAlpha.a to 0.
                     CurState = LightState.ToLight;
                     float t = (CurFrames - ToLightFrames) / ChangeFrame;
-                    BlackMask.color = MaskAlpha - new Color(0, 0, 0, MaskAlpha.a * t);          // 全黑覆盖颜色
+                    BlackMask.color = new Color(0, 0, 0, MaskAlpha.a * (1 - Mathf.Clamp01(t)));          // 全黑覆盖颜色
                 }
                 else if(CurFrames <= ToDarkFrames)
                 {

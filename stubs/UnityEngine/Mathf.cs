@@ -28,7 +28,7 @@ namespace UnityEngine
         public static float Cos(float f) => (float)Math.Cos(f);
 
         internal static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        internal static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
+        public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
