@@ -51,19 +51,27 @@ namespace Keplerth
                 byte[] asmb;
                 // The file bytes are loaded rather than the path, so the file is not held open
                 // after loading.
-                using (FileStream fileStream = new FileStream(dllPaths[i], FileMode.Open))
+                using (FileStream fileStream = new FileStream(dllPaths[i], FileMode.Open, FileAccess.Read))
                 {
                     asmb = new byte[fileStream.Length];
                     fileStream.Read(asmb, 0, asmb.Length);
                 }
-                // GetTypes throws if a type cannot be resolved, and that stops any further
-                // libraries in this folder from loading.
-                Type[] types = Assembly.Load(asmb).GetTypes();
+                // GetTypes throws if a type cannot be resolved; the types that did load are
+                // still used.
+                Type[] types;
+                try
+                {
+                    types = Assembly.Load(asmb).GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
                 for (int k = 0; k < types.Length; k++)
                 {
                     // Only classes marked StaticConstructorOnStartup have their static constructor
                     // run, once, at load time.
-                    if (types[k].GetCustomAttribute(typeFromHandle, false) != null)
+                    if (types[k] != null && types[k].GetCustomAttribute(typeFromHandle, false) != null)
                     {
                         RuntimeHelpers.RunClassConstructor(types[k].TypeHandle);
                     }
