@@ -74,6 +74,7 @@ namespace Keplerth
                         SetLoadingPercentage(displayProgress);
                         yield return new WaitForEndOfFrame();
                     }
+                    yield return null;
                 }
                 ///如果加载进度大于等于0.9
                 toProgress = 95;
