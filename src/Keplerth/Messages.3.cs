@@ -511,7 +511,7 @@ namespace Keplerth
 			if (data != null)
 			{
 				ItemDatas dataFromClient = Deserialize<ItemDatas>(data);
-				SetBagData(chestId, dataFromClient);
+				SetBagData(tileData.ChestId, dataFromClient);
 				SendChestData(floor, x, y, data, tileData);
 			}
 			// 如果箱子也在当前地图上，那么也显示没有使用箱子状态
@@ -533,8 +533,8 @@ namespace Keplerth
 			if (data != null)
 			{
 				ItemDatas dataFromClient = Deserialize<ItemDatas>(data);
-				SetBagData(chestId, dataFromClient);
 				OneTileData tileData = Structure.GetOneTileData(x, y, floor);
+				SetBagData(tileData.ChestId, dataFromClient);
 				SendChestData(floor, x, y, data, tileData);
 			}
 		}
