@@ -37,9 +37,10 @@ namespace Keplerth
             {
                 if (isDyingInvoke)
                 {
-                    // CancelInvoke leaves isDyingInvoke true, so a later dying state starts no new
+                    // Clearing isDyingInvoke lets a later dying state start a new
                     // timer.
                     CancelInvoke();
+                    isDyingInvoke = false;
                 }
             }else
             {
