@@ -22,6 +22,7 @@ namespace Keplerth
         /// This field has the same name as its type. The handler is created in Start.
         /// </summary>
         CallResult<DownloadItemResult_t> DownloadItemResult_t;
+        Callback<DownloadItemResult_t> m_DownloadItemCallback;
 
         public bool IsDefaultItem;
         public static ModItem LastCheckedItem = null;
@@ -30,6 +31,13 @@ namespace Keplerth
         void Start()
         {
             DownloadItemResult_t = CallResult<DownloadItemResult_t>.Create(OnDownloadItemResult);
+            m_DownloadItemCallback = Callback<DownloadItemResult_t>.Create(p =>
+            {
+                if (p.m_nPublishedFileId == PublishedFileId)
+                {
+                    OnDownloadItemResult(p, false);
+                }
+            });
         }
         public string GetWorkShopPage()
         {
