@@ -59,11 +59,11 @@ namespace Keplerth
         {
             if (isShowhair)
             {
-                // This loop writes hair sprites into the body renderers and bounds itself by
-                // body.Length.
-                for (int i = 0; i < body.Length; i++)
+                // This loop writes hair sprites into the hair renderers and bounds itself by
+                // hair.Length.
+                for (int i = 0; i < hair.Length; i++)
                 {
-                    SpriteRenderer modelSprite = body[i].GetComponent<SpriteRenderer>();
+                    SpriteRenderer modelSprite = hair[i].GetComponent<SpriteRenderer>();
                     int curIndex = i;
                     if (i == 0)
                     {
