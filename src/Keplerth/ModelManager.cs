@@ -57,11 +57,11 @@ namespace Keplerth
         {
             if (isShowhair)
             {
-                // Hair sprites are written into the body renderers, and the loop is bounded by
-                // body.Length.
-                for (int i = 0; i < body.Length; i++)
+                // Hair sprites are written into the hair renderers, and the loop is bounded by
+                // hair.Length.
+                for (int i = 0; i < hair.Length; i++)
                 {
-                    SpriteRenderer modelSprite = body[i].GetComponent<SpriteRenderer>();
+                    SpriteRenderer modelSprite = hair[i].GetComponent<SpriteRenderer>();
                     int curIndex = i;
                     if (i == 0)
                     {
