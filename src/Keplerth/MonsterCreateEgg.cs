@@ -22,7 +22,7 @@ namespace Keplerth
         }
 
         /// <summary>
-        /// Called on every render update; each valid call starts another spawn coroutine and a
+        /// Called on every render update; each valid call restarts the spawn coroutine and the
         /// repeating timer, while any other type cancels the timers.
         /// </summary>
         private void Active()
@@ -32,6 +32,8 @@ namespace Keplerth
             if (tileInfo != null && (tileInfo.Type == 24 || tileInfo.Type == 23))
             {
                 Range.GetComponent<MonsterEggRange>().GetComponent<CircleCollider2D>().radius = ConfigMonsterEgg.getRefreshArea(placementId);
+                StopAllCoroutines();
+                CancelInvoke();
                 StartCoroutine(StartCreate());
                 InvokeRepeating("UpdateGrowTime", 1, 1);
             }
