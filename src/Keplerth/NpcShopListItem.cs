@@ -62,6 +62,10 @@ namespace Keplerth
                 {
                     number = SumCount;
                 }
+                if (number < 0)
+                {
+                    number = 0;
+                }
                 SellCount = number;
             }
             else
