@@ -160,9 +160,9 @@ namespace Keplerth
             }
             else
             {
-                // The name comes from the hat part's id, but the path is looked up by ArmorId.
+                // The name and the path both come from the hat part's id.
                 NewBodySprite1 =
-                    CustomResources.Load<Sprite>(DataBase.ConfigArmour.getHatTexturePath(ArmorId) +
+                    CustomResources.Load<Sprite>(DataBase.ConfigArmour.getHatTexturePath(hatid) +
                                                  hatTextureName + "-1");
 
                 Hat.GetComponent<Image>().sprite = NewBodySprite1;
