@@ -352,13 +352,14 @@ namespace Keplerth
             if (ParticleHitTarget == "Particle/Perferb/HitParticle/IronMan4")
             {
                 // The IronMan4 effect is attached to the target at its attack-range centre instead
-                // of at the hit point. hitPos then holds a local position, which is also passed on
+                // of at the hit point. hitPos then takes its world position, which is also passed on
                 // below.
                 GameObject range = target.GetComponent<Character>().AttackRange;
                 hitPos = range.transform.localPosition;
                 hitPos.y += range.GetComponent<CircleCollider2D>().offset.y;
                 HitParticle.transform.SetParent(target.transform);
                 HitParticle.transform.localPosition = hitPos;
+                hitPos = HitParticle.transform.position;
             }
             else
             {
