@@ -44,9 +44,6 @@ namespace Keplerth
             MouseManager.UiState = UIState.BagAndPetUIOpen;
             Pet = pet;
 			SelfAnimalData data = pet.AnimalData.SelfAnimalData;
-            // Pet levels start at 1, so level n uses sprite n-1; a level of 0 or one past the list
-            // throws.
-            LevelImage.sprite = BaseProperty.LevelImageList[DataBase.ConfigPetBase.getLevel(data.PetBaseDataId) - 1];
             AtkText.text = data.Attack.ToString();
             int petBase = data.PetBaseDataId;
             // A PetBaseDataId of 0 falls back to the creature's configured pet base.
@@ -55,6 +52,9 @@ namespace Keplerth
                 petBase = DataBase.ConfigCreature.getPetBase(pet.CreatureId);
             }
             DataBase.ConfigPetBase.get(petBase);
+            // Pet levels start at 1, so level n uses sprite n-1; a level of 0 or one past the list
+            // throws.
+            LevelImage.sprite = BaseProperty.LevelImageList[DataBase.ConfigPetBase.getLevel(petBase) - 1];
             // Zero attack is greyed instead of coloured by its bonus.
             if (data.Attack == 0)
             {
