@@ -335,6 +335,10 @@ namespace Keplerth
             {
                 Armor.gameObject.SetActive(false);
                 ArmorEffect.gameObject.SetActive(false);
+                Body.GetComponent<SpriteRenderer>().enabled = true;
+                BodyEffect.enabled = true;
+                Hair.GetComponent<SpriteRenderer>().enabled = true;
+                HairEffect.enabled = true;
             }
             else
             {
