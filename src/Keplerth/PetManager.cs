@@ -93,7 +93,7 @@ namespace Keplerth
 			Pet.PetModelUI.SetActive(false);
 
 			//重置生命值
-			int Hp = DataBase.ConfigPetBase.getHp(Pet.CreatureId);
+			int Hp = DataBase.ConfigPetBase.getHp(Pet.AnimalData.SelfAnimalData.PetBaseDataId);
 			Pet.MaxHp = Hp;
 			Pet.Hp = Hp;
 			SetPetInfoOld(Pet);
