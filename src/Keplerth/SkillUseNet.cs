@@ -33,6 +33,11 @@ namespace Keplerth
             // BeginFly is called.
             if (isCanFly)
             {
+                if (Target == null)
+                {
+                    Destroy(gameObject);
+                    return;
+                }
                  this.transform.position = Vector3.MoveTowards(this.transform.position, Target.transform.position, flySpeed * Time.deltaTime);
 
                 if (Vector3.Distance(this.transform.position, Target.transform.position) < 0.05f)
