@@ -128,7 +128,8 @@ namespace Keplerth
                             // sleeper.
                             if (EndAction != null)
                                 if (!KNetworkManager.IsMultiple() || character.hasAuthority) EndAction();
-                            CancleProgress(false);
+                            if (!KNetworkManager.IsMultiple() || character.hasAuthority) CancleProgress(false);
+                            else RpcCancelProgress();
                         }
                     }
                     else
@@ -147,7 +148,8 @@ namespace Keplerth
                         {
                             if (EndAction != null)
                                 if (!KNetworkManager.IsMultiple() || character.hasAuthority) EndAction();
-                            CancleProgress(false);
+                            if (!KNetworkManager.IsMultiple() || character.hasAuthority) CancleProgress(false);
+                            else RpcCancelProgress();
                         }
                     }
                     else
@@ -251,6 +253,7 @@ namespace Keplerth
                         // one drop interval. For example, 1.6 * 4 / 8 = 0.8s before any speed
                         // bonus.
                         progressTimeSecs /= 8f;//设计时，煤矿机产出时间为96秒，分为8分，12秒，这里再除以8，进度条12秒读完，煤矿机掉落一次
+                        CancelInvoke("HarvesterInvoke");
                         int gatheringNum = DropItems.GetBatPlacementGathingNum(MouseManager.GatheringItem);
                         if (gatheringNum > 1)
                         {
