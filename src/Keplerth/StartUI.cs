@@ -471,12 +471,17 @@ namespace Keplerth
             JoinWithRoomIDUi.SetActive(false);
             WaitingForConnectUi.SetActive(true);
             ConnectingTargetText.text = Config.GetLangText("UIStartGame127");
-            // Convert.ToUInt64 throws FormatException for empty or non-numeric text, and
-            // OverflowException for negative values or values above ulong's range. ServerUserId is
-            // set before StartClient so the client has its target.
+            // Empty, non-numeric, negative or out-of-range text is shown as a failed connection.
+            // ServerUserId is set before StartClient so the client has its target.
             KNetworkManager.singleton.networkAddress = RoomIDInputField.text.ToString();
+            ulong roomId;
+            if (!ulong.TryParse(KNetworkManager.singleton.networkAddress, out roomId))
+            {
+                ConnectFailed();
+                return;
+            }
             var manager = KNetworkManager.singleton as KNetworkManager;
-            SteamNetworking.ServerUserId = new Steamworks.CSteamID(System.Convert.ToUInt64(KNetworkManager.singleton.networkAddress));
+            SteamNetworking.ServerUserId = new Steamworks.CSteamID(roomId);
             manager.StartClient();
         }
 
