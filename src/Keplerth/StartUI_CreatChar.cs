@@ -201,10 +201,10 @@ namespace Keplerth
       modelId = k[Random.Range(0, k.Length)];
 
       // The sex read back from the chosen model replaces the one picked above, and the model is
-      // then re-chosen from the list by that sex. Sex 0 takes k[0], sex 1 takes k[1], anything
-      // higher takes k[0].
+      // then re-chosen from the list by that sex. Sex 0 takes k[0], sex 1 takes k[1] when the list
+      // has it, anything else takes k[0].
       sex = DataBase.ConfigModel.getSex(modelId);
-      if (sex <= 1)
+      if (sex <= 1 && sex < k.Length)
       {
         modelId = k[sex];
       }
