@@ -104,11 +104,10 @@ namespace Keplerth
         public void UpdateMoneyInfo()
         {
             int money = PlayerStates.CurrentState().Money;
-            // A balance of zero or less leaves the old text and width unchanged. This also avoids
+            // A balance of zero or less uses the one-digit width. This also avoids
             // Log10(0), which would be negative infinity.
-            if (money <= 0) return;
             MoneyCount.text = money.ToString();
-            float value = Mathf.Log10(money);
+            float value = money > 0 ? Mathf.Log10(money) : 0f;
             // Width grows with the number of digits: for example, 1000 money gives log 3, so the
             // width is 80 + 21 = 101.
             MoneyBack.GetComponent<RectTransform>().sizeDelta = new Vector2(80 + value * 7, 26);
