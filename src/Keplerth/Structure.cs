@@ -317,7 +317,7 @@ namespace Keplerth
                         SetPlacementData(x, y, 0, data, 0, isServerChange);
                     }
                     // Clearing a placement also resets the HideSurvey value of the tile.
-                    SetData(x, y, 0, StructureType.HideSurvey);
+                    SetData(curData.left + x, curData.botton + y, 0, StructureType.HideSurvey, curData.FloorIndex, isServerChange);
                 }
             }
             SetPlacementData(x, y, id, curData, 0, isServerChange);
@@ -686,15 +686,15 @@ namespace Keplerth
         // 地图上只保留九格玩家的数据
         public static void CreateArea(int playerBaseX, int playerBaseY)
         {
-            // Starts one area width below the base so that the nearPos offsets cover the 3x3 block
-            // of areas around it.
-            structureX = GetStructurePos(playerBaseX - StructureArea.width, StructureArea.width);
-            structureY = GetStructurePos(playerBaseY - StructureArea.height, StructureArea.height);
+            // Takes the area holding the base as the centre so that the nearPos offsets cover the
+            // 3x3 block of areas around it.
+            structureX = GetStructurePos(playerBaseX, StructureArea.width);
+            structureY = GetStructurePos(playerBaseY, StructureArea.height);
             for (int i = 0; i < nearPos.Length / 2; i++)
             {
                 int newX = nearPos[i, 0] + structureX;
                 int newY = nearPos[i, 1] + structureY;
-                StructureData(newX, newY, Config.FloorIndex);
+                GetAreaByStructurePos(newX, newY, Config.FloorIndex);
             }
         }
 
@@ -994,8 +994,8 @@ namespace Keplerth
             }
             for (int i = -homeRange; i <= 0; i++)
             {
-                int tempX = baseX - i;
-                int tempY = baseY + i;
+                int tempX = baseX + i;
+                int tempY = baseY - i;
                 if (HasWall(ref tempX, ref tempY))
                 {
                     return true;
@@ -1186,7 +1186,7 @@ namespace Keplerth
             {
                 for (int j = beginyy; j <= endyy; j++)
                 {
-                    StructureDatas.Remove(GetStructureAreaKey(x, y, floor));
+                    StructureDatas.Remove(GetStructureAreaKey(i, j, floor));
                     StructureArea data = GetAreaByStructurePos(i, j, floor);
                     int postmpX = data.left;
                     // In the first column or row, writing starts at the template origin. In the
