@@ -453,7 +453,10 @@ namespace Keplerth
                 {
                     Tiles.Add(TiledObject.Tile.Type, new List<GameObject>());
                 }
-                Tiles[TiledObject.Tile.Type].Add(gameObject);
+                if (!Tiles[TiledObject.Tile.Type].Contains(gameObject))
+                {
+                    Tiles[TiledObject.Tile.Type].Add(gameObject);
+                }
             }
         }
 
