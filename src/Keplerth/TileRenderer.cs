@@ -109,7 +109,7 @@ namespace Keplerth
             {
                 this._renderTerrain();
             }
-            else
+            else if (FogDisplay == null)
             {
                 this.renderFog();
             }
