@@ -193,7 +193,7 @@ namespace Keplerth
 
         public bool SetFloor(int x, int y, Tile tile)
         {
-            if (tile.Type != TileType.Floor || (object)tile != (object)Tile.Empty)
+            if (tile.Type != TileType.Floor && (object)tile != (object)Tile.Empty)
                 throw new System.ArgumentException("不能在地板层设置其他瓷贴");
             ulong key = TileUtil.KeyPieceIndexOf(x, y, out _, out _);
             if (GetPieces().TryGetValue(key, out TiledPieceData pieceToSet))
