@@ -442,9 +442,9 @@ namespace Keplerth
 
         public Tile GetFurniture(uint placementId, int direction)
         {
-            // The combined check is 0 only for placement 0 with direction 1, so placement 0 with
-            // any other direction still looks up config 0.
-            if (placementId + direction - 1 == 0) { return Tile.Empty; }
+            // Placement 0 always gives back the shared Empty, as does any pair whose combined
+            // check is 0.
+            if (placementId == 0 || placementId + direction - 1 == 0) { return Tile.Empty; }
             var config = ConfigPlacement.get((int)placementId);
             var tile = createTileFromConfig(config);
             tile.Direction = direction;
