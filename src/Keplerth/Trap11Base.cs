@@ -35,7 +35,7 @@ namespace Keplerth
         }
 
         /// <summary>
-        /// This effect has no X or Y set, so CreatExploed clears the placement at 0,0.
+        /// This effect takes the trap's tile coordinates, so CreatExploed clears the trap's own placement.
         /// </summary>
         public void ExploedHit()
         {
@@ -43,6 +43,8 @@ namespace Keplerth
             GameObject effect = Instantiate(AnimPrefeb);
             effect.transform.position = placement.transform.position;
             effect.GetComponent<Trap11CreatExploed>().PlacementId = placementId;
+            effect.GetComponent<Trap11CreatExploed>().X = placement.GetComponent<TilePlacement>().TiledObject.X;
+            effect.GetComponent<Trap11CreatExploed>().Y = placement.GetComponent<TilePlacement>().TiledObject.Y;
             effect.GetComponent<Trap11CreatExploed>().CreatExploed();
         }
     } 
