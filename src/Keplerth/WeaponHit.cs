@@ -90,13 +90,13 @@ namespace Keplerth
             IsRemoteAttack = false;
 
             //打的目标不能是自己
-            if (target.transform.gameObject == Weapon.Master.transform.gameObject)
+            if (Weapon.Master != null && target.transform.gameObject == Weapon.Master.transform.gameObject)
             {
                 return;
             }
 
             //Weapon为当前击打武器，Master为武器持有者
-            if (Weapon.Master.FriendlyForce.Contains(target.Force) == true)
+            if (Weapon.Master != null && Weapon.Master.FriendlyForce.Contains(target.Force) == true)
             {
                 return;
             }
