@@ -210,8 +210,15 @@ namespace Keplerth
                 Debug.Log("武器为空 Weapon Create2 " + weapon.id);
             }
 
-            // For a non-weapon item t stays null, so Build dereferences a null config.
-            Build(weapon, t, w);
+            // For a non-weapon item t stays null, so the fist is built from weapon id 0.
+            if (t == null)
+            {
+                Build(0, DataBase.ConfigWeapon.get(0), w);
+            }
+            else
+            {
+                Build(weapon, t, w);
+            }
 
             return w;
         }
