@@ -532,18 +532,17 @@ namespace Keplerth
                         // ignored.
                         if (item2.Value.Length == 2)
                         {
-                            // Keys are looked up without BaseDir. Because local mods prefix their
-                            // texture keys, these lookups find nothing for them.
-                            if (Textures.ContainsKey(item2.Key))
+                            // Keys are looked up with BaseDir, matching how texture keys are stored.
+                            if (Textures.ContainsKey(BaseDir + item2.Key))
                             {
-                                Textures[item2.Key].Pivot = new Vector2(item2.Value[0], item2.Value[1]);
+                                Textures[BaseDir + item2.Key].Pivot = new Vector2(item2.Value[0], item2.Value[1]);
                             }
                             else if (item2.Key.EndsWith("/"))
                             {
                                 string[] childTexturePngs = Directory.GetFiles(ModPath + "/" + item2.Key, "*.png", SearchOption.TopDirectoryOnly);
                                 foreach (var childTex in childTexturePngs)
                                 {
-                                    string texName = GetPngFileName(childTex);
+                                    string texName = BaseDir + GetPngFileName(childTex);
                                     if (Textures.ContainsKey(texName))
                                     {
                                         Textures[texName].Pivot = new Vector2(item2.Value[0], item2.Value[1]);
