@@ -53,6 +53,9 @@ namespace Mirror
 
             foreach(var a in plist)
             {
+                if(a == null)
+                    continue;
+
                 if(a.GetComponent<Character>().isLocalPlayer)
                     continue;
 
@@ -128,6 +131,9 @@ namespace Mirror
                     plist.RemoveAt(i);
                     continue;
                 }
+
+                if(forceHidden)
+                    continue;
 
                 var ps = obj.GetComponent<PlayerSync>();
                 if(ps == null)
