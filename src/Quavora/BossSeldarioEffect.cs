@@ -22,6 +22,7 @@ namespace Quavora
         public GameObject BallPrefeb;
         public GameObject ChargePrefeb;
         public bool IsEffect = true;
+        private bool IsDying = false;
 
         /// <summary>
         /// Triggers are ignored for the first 5 seconds, until Init sets IsInit.
@@ -72,7 +73,7 @@ namespace Quavora
             // Both sprite arrays are indexed by the master's face index, so each needs an entry
             // for every face.
             SelfSprite.sprite = BodySprites[Master.CurFaceIndex];
-            BodyRenderer.sprite = Sprites[Master.CurFaceIndex];
+            BodyRenderer.sprite = IsDying ? BodySprites[Master.CurFaceIndex] : Sprites[Master.CurFaceIndex];
             // The hit box follows the visible body, so the disguised boss cannot be hit.
             BoxCollider.enabled = SelfSprite.enabled;
         }
@@ -108,6 +109,7 @@ namespace Quavora
         public void BossDieStart()
         {
             CancelInvoke("StartEffect");
+            IsDying = true;
             BodyRenderer.sprite = BodySprites[Master.CurFaceIndex];
             BodyRenderer.material = SelfSprite.material;
             BodyRenderer.enabled = true;
