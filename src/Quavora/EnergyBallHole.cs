@@ -28,9 +28,9 @@ namespace Quavora
             }
             // Holes are offset by 0.4 s each, starting 3.3 s after the fight begins. At 50 ticks
             // per second that is ticks 165, 185 and 205, then every 200 ticks, or 4 s. Ticks
-            // before the offset give a negative remainder, so nothing fires then.
+            // before the offset are skipped, so nothing fires then.
             long pos = ControlCenter.StartFightTicks + (long)((3.3f + 0.4f * HoleIndex) * 50f);
-            if ((Config.WorldTicks - pos) % 200 == 0)
+            if (Config.WorldTicks >= pos && (Config.WorldTicks - pos) % 200 == 0)
             {
                 // Seeding with the world tick lets every client roll the same skill for the same
                 // opening.
