@@ -148,7 +148,7 @@ namespace Quavora
                 }
             }
             // 死亡判断
-            if (Master.Hp == 2 && BaseImage.sprite != DieSpr)
+            if (Master.Hp <= 0 && BaseImage.sprite != DieSpr)
             {
                 PlayDie();
                 if (Master.hasAuthority)
