@@ -103,7 +103,7 @@ namespace Quavora
         /// <param name="exHitType"></param>
         public static void CreatExploed(Vector3 pos, int explosiveId, Character master, HitTypeExtEnum exHitType = HitTypeExtEnum.None)
         {
-            // Unlike the other overload, this one does not reset BuffList, ExploedDamage or
+            // Unlike the other overload, this one does not reset ExploedDamage or
             // ExploedType on the pooled hit.
             ConfigExplosive conExplosive = ConfigExplosive.get(explosiveId);
             GameObject ExploedObj = Config.GlobalDataMgr.GetComponent<ExploedManager>().GetExploed(conExplosive.ExploedType);
@@ -116,6 +116,7 @@ namespace Quavora
             explodeDamage.wa.KnockBack = conExplosive.KnockBack;
             explodeDamage.wa.DestroyLevel = conExplosive.DestroyLevel;
             explodeDamage.master = master;
+            explodeDamage.BuffList = new List<int>();
             if (exHitType != HitTypeExtEnum.None) {
                 explodeDamage.hitTypeExt = HitTypeExt.AddHitTypeExt(explodeDamage.hitTypeExt, exHitType);
             }
