@@ -961,8 +961,8 @@ namespace Quavora
 
         public bool IsMapFog(int floor, int X, int Y)
         {
-            int left = Structure.GetStructurePos(X, StructureArea.width);
-            int botton = Structure.GetStructurePos(Y, StructureArea.height);
+            int left = Structure.GetStructurePos(X, StructureArea.width) * StructureArea.width;
+            int botton = Structure.GetStructurePos(Y, StructureArea.height) * StructureArea.height;
             var data = GetMiniMapData(floor, left, botton);
 
             // A cell counts as explored once its alpha is above zero. If the chunk has no texture,
