@@ -17,19 +17,19 @@ namespace Quavora {
             if (id[0] != 0) {
                 for (int i = 0; i < id.Length; i++) {
                     var p0 = id[i] - 1;
-                    // ExMods[i] assumes the list was empty before the call; a second call without
-                    // clearing would point at the older entries.
+                    // Each new module is set up through its own reference, so entries already in
+                    // the list are left as they are.
                     GameObject particle = Instantiate(ParticleObjs[p0]);
                     ExMods.Add(particle);
-                    ExMods[i].transform.SetParent(transform);
+                    particle.transform.SetParent(transform);
                     // z = 2 puts modules behind the ornaments, which use z 1.99999.
-                    ExMods[i].transform.localPosition = new Vector3(0, 0, 2);
+                    particle.transform.localPosition = new Vector3(0, 0, 2);
                     // Index 9 and index 10 are modules that need a link back to this placement.
                     if (p0 == 9) {
-                        ExMods[i].GetComponent<BossVControlCenter>().MasterPlacement = transform.GetComponent<TilePlacement>();
+                        particle.GetComponent<BossVControlCenter>().MasterPlacement = transform.GetComponent<TilePlacement>();
                     }
                     else if(p0 == 10) {
-                        ExMods[i].GetComponent<MecoMedBed>().Master = transform.GetComponent<TilePlacement>();
+                        particle.GetComponent<MecoMedBed>().Master = transform.GetComponent<TilePlacement>();
                     }
                 }
             }
