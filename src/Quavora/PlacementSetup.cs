@@ -553,6 +553,7 @@ namespace Quavora
             }
             GetPlacementRealPos();
             digStairTips = DigStairTips.None;
+            isExistStairs = false;
             // An empty cell, or water under anything that is not a subType 998 piece, blocks
             // placement before any type check.
             GameObject gameObjectTerrain = Config.TiledMap.GetTerrainGameObject(placementX, placementY);
