@@ -87,7 +87,7 @@ namespace Quavora
         {
             if (KNetworkManager.IsMultiple())
             {
-                if (netIdentity.FloorIndex == Config.FloorIndex)
+                if (netIdentity.FloorIndex != Config.FloorIndex)
                 {
                     gameObject.SetActive(false);
                 }
