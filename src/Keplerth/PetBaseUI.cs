@@ -186,6 +186,8 @@ namespace Keplerth
             if (ArmorId == 0)
             {
                 Armor.gameObject.SetActive(false);
+                Body.GetComponent<SpriteRenderer>().enabled = true;
+                Hair.GetComponent<SpriteRenderer>().enabled = true;
             }
             else
             {
