@@ -632,7 +632,7 @@ namespace Keplerth
             pet.aiCon.aiId = ai;
             pet.aiCon.ai = Ai.Create(ai, pet.aiCon);
             pet.PetModelUI.SetActive(false);
-            int hp = DataBase.ConfigPetBase.getHp(petId);
+            int hp = DataBase.ConfigPetBase.getHp(pet.AnimalData.SelfAnimalData != null ? pet.AnimalData.SelfAnimalData.PetBaseDataId : petId);
             pet.MaxHp = hp;
             pet.Hp = hp;
             PetManager.SetPetInfoOld(pet);
