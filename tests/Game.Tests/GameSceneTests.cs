@@ -152,6 +152,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HandCraftingCountsTheRecipesSlotWhenAnotherItemLiesBeforeIt()
+        {
+            EnterNewWorld();
+            // Wall blocks (no material of the recipe) in material slot 0, the ten wood in slot 1: one craft is all they pay for.
+            Type("click UI/GlobalUI/Bag/ButtonCraft", "rclick " + Slot + "(4)", "rclick " + Slot + "(3)",
+                "type UI/GlobalUI/Bag/Craft/Count 3", "click UI/GlobalUI/Bag/Craft/CraftButton");
+            Assert.Equal(21, Count(3001));
+            Assert.Equal(0, Count(1));
+        }
+
+        [Fact]
         public void TheCampsTablesCraftFromTheBagAndTheFoundryWantsItsMaterials()
         {
             EnterNewWorld();

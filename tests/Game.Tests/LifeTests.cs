@@ -24,7 +24,7 @@ namespace Game.Tests
                 "click " + LockedCard, "wait 30", "click " + Dna + "Master/Slot (20)", "wait 10", "click " + Dna + "Master/Slot (20)");
         }
 
-        // ---- job 7: eating, buffs, death and respawn ----
+        // ---- eating, buffs, death and respawn ----
 
         [Fact]
         public void AMushroomFeedsAndHealsAndItsBuffRunsOut()
@@ -99,6 +99,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APermanentBuffGivenATimeBonusStays()
+        {
+            EnterNewWorld();
+            Player.BuffCtrl.AttachBuff(118, BuffTypeIndex.None, false, 0.5f);
+            Type("wait 10");
+            Assert.True(Player.BuffCtrl.IsBuffExist(118));
+        }
+
+        [Fact]
         public void WalkingCutsEatingOffAndFoodCoolingDownIsNotEaten()
         {
             EnterNewWorld();
@@ -129,7 +138,7 @@ namespace Game.Tests
             Assert.Equal("StartGame", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
-        // ---- job 9: DNA cards ----
+        // ---- DNA cards ----
 
         [Fact]
         public void ACardUnlockedWithMaterialsGoesInASlotAndRaisesMaxHp()

@@ -183,6 +183,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ANegativeSellCountSellsNothingOfThatRow()
+        {
+            EnterNewWorld();
+            int wood = Count(3001);
+            Walk("A", 16);
+            Type(At(Npc(Trader)), "key mouse1");
+            Type("type " + Row(3001) + "/CanSellItem/SellCount -1", "type " + Row(2001) + "/CanSellItem/SellCount 1",
+                "click " + Bag + "NpcShop/SellCheckBtn", "click " + Bag + "NpcShop/ConfirmPanel/Yes");
+            Walk("A", 4);
+            Assert.Equal(wood, Count(3001));
+            Assert.Equal(0, Count(2001));
+            Assert.Equal(20, Money);
+        }
+
+        [Fact]
+        public void SpendingTheLastMoneyShowsZero()
+        {
+            EnterNewWorld();
+            Config.PlayerCharacter.Hp = 4000;
+            PlayerStates.CurrentState().Money = 10;
+            Walk("A", 16);
+            Type(At(Npc(Doctor)), "key mouse1", "click UI/GlobalUI/DoctorUI/ConfirmBtn");
+            Assert.Equal(0, Money);
+            Assert.Equal("0", StateBarUI.This.MoneyCount.text);
+        }
+
+        [Fact]
         public void StackToChestTopsUpTheChestsStacksOnly()
         {
             EnterNewWorld();

@@ -181,6 +181,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReleasedPetKeepsTheHpOfTheLevelItReached()
+        {
+            EnterNewWorld();
+            Character pet = TamedHorse();
+            BaseBag.GetBagItems(0)[20] = new ItemData(9601, 1);
+            PetMenu(pet, "Manager/ManagerUI/LevelUp");
+            Type("click UI/GlobalUI/PetLevelUp/LevelUpButton", "click UI/GlobalUI/PetLevelUp/CancelButton");
+            Assert.Equal(2, pet.AnimalData.SelfAnimalData.PetBaseDataId);
+
+            PetMenu(pet, "Manager/ManagerUI/Emancipate");
+            Type("click UI/GlobalUI/ConfirmUI/YesButton");
+            Assert.Equal(102, pet.CreatureId);
+            Assert.Equal(15000, pet.MaxHp);
+            Assert.Equal(15000, pet.Hp);
+        }
+
+        [Fact]
         public void ARiddenHorseRunsFasterByItsPetSpeedWhileItIsNotHungryAndStopsWithNoKeyHeld()
         {
             EnterNewWorld();
