@@ -24,7 +24,7 @@ namespace Keplerth
     /// monsters. The identity and save data, life, hunger, facing, floor and position, the links to
     /// pet and mount, and the child objects of the prefab live here (this file); weapon, equipment,
     /// the combat values that buffs, DNA cards and gear add up to, and the damage taken live in
-    /// Character.2.cs. A creature is driven by its AiController (aiCon) and, online, kept in step by
+    /// Character.Combat.cs. A creature is driven by its AiController (aiCon) and, online, kept in step by
     /// CreatureSync (and PlayerSync for players).
     /// </summary>
     public partial class Character : NetworkBehaviour, IFightTarget

@@ -7,9 +7,9 @@ namespace Keplerth
     /// What Mirror's weaver makes of the commands and RPCs of Messages: a send stub per call (CmdX,
     /// RpcX, TargetX), which writes the arguments and hands them to the network, and a reader per
     /// call, which reads them back in the same order and runs the user code: CallCmdX (a command's
-    /// server side), CallRpcX or CallTargetX (the client side of an RPC) where Messages.3.cs or
-    /// Messages.5.cs has it, otherwise the method Messages.cs writes, under the weaver's name
-    /// UserCode_X. Some readers stand in Messages.2.cs and Messages.3.cs. Every command may come
+    /// server side), CallRpcX or CallTargetX (the client side of an RPC) where Messages.Commands.cs or
+    /// Messages.Rpcs.cs has it, otherwise the method Messages.cs writes, under the weaver's name
+    /// UserCode_X. Some readers stand in Messages.Register.cs and Messages.Commands.cs. Every command may come
     /// from any client (Messages.cs: requiresAuthority = false).
     /// </summary>
     public partial class Messages
