@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The mini map, portals and the lift (issue 12, job 12); achievements, world clues, guidance and help (job 13):
+    /// The mini map, portals and the lift; achievements, world clues, guidance and help:
     /// through the start's scenes, the frame loop and typed lines.
     /// </summary>
     public class MapTests : WorldFixture
@@ -47,7 +47,7 @@ namespace Game.Tests
         /// <summary>The portal list's row that shows the name.</summary>
         static string PortalRow(string name) => Regex.Match(Screen("UI/GlobalUI/PortalUI/Content"), @"(\S+)/DisplayBox/TxtName '" + name + "'").Groups[1].Value;
 
-        // ---- job 12: the map, portals, the lift ----
+        // ---- the map, portals, the lift ----
 
         [Fact]
         public void TheMapShowsExploredLandAMarkerAndAWaypointThatTheGpsShows()
@@ -117,7 +117,7 @@ namespace Game.Tests
             Assert.Equal(3372, Config.TiledMap.GetPlacementTile(114, 109).PlacementId);
         }
 
-        // ---- job 13: achievements, world clues, guidance, help ----
+        // ---- achievements, world clues, guidance, help ----
 
         [Fact]
         public void AWorldClueAndAnAchievementAreEarnedAndShownAndTheGuidanceMovesOn()
