@@ -118,7 +118,7 @@ namespace Keplerth
             // below for the hat lookup.
             int Body_ = state.PartIds[0];
             int Hair_ = state.PartIds[1];
-            int Eye_ = state.PartIds[2];
+            int Hat_ = state.PartIds[2];
             int Armor_ = state.ArmourId;
 
             Sprite sp = null;
@@ -170,14 +170,14 @@ namespace Keplerth
             }
 
             // The hat name and the hat path both come from the third part id, the hat part.
-            int hat_name = DataBase.ConfigArmour.getHatTextureName(Eye_);
+            int hat_name = DataBase.ConfigArmour.getHatTextureName(Hat_);
             if (hat_name == 0)
             {
                 Hat.SetActive(false);
             }
             else
             {
-                sp = CustomResources.Load<Sprite>(DataBase.ConfigArmour.getHatTexturePath(Eye_) + hat_name + "-" + 1);
+                sp = CustomResources.Load<Sprite>(DataBase.ConfigArmour.getHatTexturePath(Hat_) + hat_name + "-" + 1);
                 Hat.GetComponent<Image>().sprite = sp;
                 Hat.SetActive(true);
             }
