@@ -22,99 +22,99 @@ namespace Keplerth
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdClickHarvester called on client.");
+				Debug.LogError("Command CmdClickHarvester called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdClickHarvester(reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadBoolean());
+				((Messages)obj).CallCmdClickHarvester(reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadBoolean());
 			}
 		}
 		protected static void InvokeCmdCmdRequestPoralList(NetworkBehaviour obj, NetworkReader reader)
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdRequestPoralList called on client.");
+				Debug.LogError("Command CmdRequestPoralList called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdRequestPoralList();
+				((Messages)obj).CallCmdRequestPoralList();
 			}
 		}
 		protected static void InvokeCmdCmdAddPortal(NetworkBehaviour obj, NetworkReader reader)
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdAddPortal called on client.");
+				Debug.LogError("Command CmdAddPortal called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdAddPortal(reader.ReadBytesAndSize());
+				((Messages)obj).CallCmdAddPortal(reader.ReadBytesAndSize());
 			}
 		}
 		protected static void InvokeCmdCmdRemovePortal(NetworkBehaviour obj, NetworkReader reader)
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdRemovePortal called on client.");
+				Debug.LogError("Command CmdRemovePortal called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdRemovePortal(reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadPackedInt32());
+				((Messages)obj).CallCmdRemovePortal(reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadPackedInt32());
 			}
 		}
 		protected static void InvokeCmdCmdTentCheckCreature(NetworkBehaviour obj, NetworkReader reader)
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdTentCheckCreature called on client.");
+				Debug.LogError("Command CmdTentCheckCreature called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdTentCheckCreature(reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadPackedInt32(), (float)reader.ReadSingle(), (float)reader.ReadSingle(), reader.ReadPackedInt32());
+				((Messages)obj).CallCmdTentCheckCreature(reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadSingle(), reader.ReadSingle(), reader.ReadPackedInt32());
 			}
 		}
 		protected static void InvokeCmdCmdSimpleLiftQuery(NetworkBehaviour obj, NetworkReader reader)
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdSimpleLiftQuery called on client.");
+				Debug.LogError("Command CmdSimpleLiftQuery called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdSimpleLiftQuery(reader.ReadPackedInt32(), reader.ReadPackedInt32());
+				((Messages)obj).CallCmdSimpleLiftQuery(reader.ReadPackedInt32(), reader.ReadPackedInt32());
 			}
 		}
 		protected static void InvokeCmdCmdBlackManDoorStartFight(NetworkBehaviour obj, NetworkReader reader)
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdBlackManDoorStartFight called on client.");
+				Debug.LogError("Command CmdBlackManDoorStartFight called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdBlackManDoorStartFight(reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadPackedInt32());
+				((Messages)obj).CallCmdBlackManDoorStartFight(reader.ReadPackedInt32(), reader.ReadPackedInt32(), reader.ReadPackedInt32());
 			}
 		}
 		protected static void InvokeCmdCmdActiveBlackManBoss(NetworkBehaviour obj, NetworkReader reader)
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdActiveBlackManBoss called on client.");
+				Debug.LogError("Command CmdActiveBlackManBoss called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdActiveBlackManBoss((float)reader.ReadSingle(), (float)reader.ReadSingle(), reader.ReadPackedInt32());
+				((Messages)obj).CallCmdActiveBlackManBoss(reader.ReadSingle(), reader.ReadSingle(), reader.ReadPackedInt32());
 			}
 		}
 		protected static void InvokeCmdCmdSendTestMsg(NetworkBehaviour obj, NetworkReader reader)
 		{
 			if (!NetworkServer.active)
 			{
-				Debug.LogError((object)"Command CmdSendTestMsg called on client.");
+				Debug.LogError("Command CmdSendTestMsg called on client.");
 			}
 			else
 			{
-				((Messages)(object)obj).CallCmdSendTestMsg(reader.ReadPackedInt32(), reader.ReadPackedInt64(), reader.ReadBytesAndSize());
+				((Messages)obj).CallCmdSendTestMsg(reader.ReadPackedInt32(), reader.ReadPackedInt64(), reader.ReadBytesAndSize());
 			}
 		}
 		public void CallCmdSendChatMsg1()
