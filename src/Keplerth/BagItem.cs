@@ -206,8 +206,7 @@ namespace Keplerth
                 // A right-click on the item already being eaten does not restart the progress.
                 if (Config.PlayerObj.GetComponent<SliderControler>().CurProgressType != ProgressType.Eating || PlayerHunger.EatFoodIndex != this.index)
                 {
-                    PlayerHunger.EatFoodIndex = index;
-                    var eatItem = Config.BagInfoScript.GetItem(PlayerHunger.EatFoodIndex);
+                    var eatItem = Config.BagInfoScript.GetItem(index);
                     if (eatItem == null)
                         return;
                     var eatItemId = eatItem.id;
@@ -221,10 +220,10 @@ namespace Keplerth
                         }
                     }
 
-                    // The cooldown check comes after EatFoodIndex is assigned, so an item on
-                    // cooldown still changes the remembered eat slot.
                     if (MouseManager.CheckIsInCD(index))
                         return;
+
+                    PlayerHunger.EatFoodIndex = index;
 
                     Config.PlayerCharacter.CharacterModel.LoadFoodSprite(-1);
                     Config.PlayerObj.GetComponent<SliderControler>().BeginProgress(ProgressType.Eating);

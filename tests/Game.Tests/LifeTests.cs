@@ -119,6 +119,12 @@ namespace Game.Tests
             Type("rclick " + Quick + "(2)", "wait 105", "rclick " + Quick + "(2)", "wait 105");
             Assert.Equal(4, Count(401));
             Assert.InRange(Player.Hunger, 20900, 21000);
+
+            // 401 eaten again cools down; clicked while the mushroom is eaten, it leaves the mushroom to be eaten.
+            BaseBag.GetBagItems(0)[5] = new ItemData(10009, 2);
+            Type("wait 400", "rclick " + Quick + "(2)", "wait 105", "rclick " + Quick + "(5)", "rclick " + Quick + "(2)", "wait 110");
+            Assert.Equal(3, Count(401));
+            Assert.Equal(1, Count(10009));
         }
 
         [Fact]
