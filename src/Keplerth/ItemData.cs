@@ -97,6 +97,8 @@ namespace Keplerth
         public Sprite placementImg;
         public Sprite modelArmourImg;
         public Sprite modelHatImg;
+        int modelArmourDirector;
+        int modelHatDirector;
 
         public static Dictionary<Tuple<int, int>, Tuple<int[], int[]>> ShopItems;
         public static List<int> meatSubTypes = new List<int> { 1, 3, 5, 8 };
@@ -472,11 +474,12 @@ namespace Keplerth
             {
                 director = 1;
             }
-            if (modelArmourImg == null)
+            if (modelArmourImg == null || modelArmourDirector != director)
             {
                 ConfigArmour armour = ConfigArmour.get(id);
                 string resource = "Armour/" + armour.ArmourTextureName + "-" + director;
                 modelArmourImg = CustomResources.Load<Sprite>(resource);
+                modelArmourDirector = director;
             }
             return modelArmourImg;
         }
@@ -487,11 +490,12 @@ namespace Keplerth
             {
                 director = 1;
             }
-            if (modelHatImg == null)
+            if (modelHatImg == null || modelHatDirector != director)
             {
                 ConfigArmour armour = ConfigArmour.get(id);
                 string resource = "Hat/" + armour.HatTextureName + "-" + director;
                 modelHatImg = CustomResources.Load<Sprite>(resource);
+                modelHatDirector = director;
 
             }
             return modelHatImg;

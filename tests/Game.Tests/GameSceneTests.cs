@@ -125,6 +125,12 @@ namespace Game.Tests
             Type("click UI/GlobalUI/Bag/ButtonBag", "rclick " + Slot + "(5)");
             Assert.Equal(50, Config.PlayerCharacter.Defence);
             Assert.Equal(2001, BaseBag.GetBagItems(1)[0].id);
+            // The same armour on stands facing two ways shows each way's sprite.
+            ItemData armour = BaseBag.GetBagItems(1)[0];
+            Assert.Equal("2001-1", armour.ModelArmourImg(1).name);
+            Assert.Equal("2001-2", armour.ModelArmourImg(2).name);
+            Assert.Equal("0-1", armour.ModelHatImg(1).name);
+            Assert.Equal("0-2", armour.ModelHatImg(2).name);
 
             Type("click UI/GlobalUI/Bag/ButtonBag", "key Alpha5", "mouse 1010 534", "key mouse0", "key Alpha1", "key mouse0", "wait 30", "key mouse0", "wait 30");
             Assert.Equal(1001, Config.PlayerCharacter.Weapon.WeaponId);
