@@ -38,7 +38,7 @@ namespace Keplerth
 
         private void OnCollisionEnter2D(Collision2D other)
         {
-            // Facing indexes as used here: 0 down, 1 right, 2 up, 3 left.
+            // Facing indexes as used here: 0 down, 1 left, 2 up, 3 right.
             int dir = Master.CharacterModel.FaceIndex;
             // Any contact sets this and any exit clears it, so with two obstacles touching,
             // leaving one reports no hit.
@@ -47,11 +47,11 @@ namespace Keplerth
             // way.
             if (other.transform.position.x < this.transform.position.x && dir == 1)
             {
-                rightBox = true;
+                leftBox = true;
             }
             if (other.transform.position.x > this.transform.position.x && dir == 3)
             {
-                leftBox = true;
+                rightBox = true;
             }
 
             if (other.transform.position.y < this.transform.position.y && dir == 0)
@@ -71,11 +71,11 @@ namespace Keplerth
             // never set for this obstacle.
             if (other.transform.position.x < this.transform.position.x)
             {
-                rightBox = false;
+                leftBox = false;
             }
             if (other.transform.position.x > this.transform.position.x)
             {
-                leftBox = false;
+                rightBox = false;
             }
 
             if (other.transform.position.y < this.transform.position.y)
