@@ -240,9 +240,12 @@ namespace Keplerth
                 if (MouseManager.CheckIsInCD(index))
                     return;
 
-                // EatResult reads EatFoodIndex, so it must be set to this slot before the call.
+                // EatResult reads EatFoodIndex, so it is set to this slot for the call and then
+                // given back to an eating progress that may still run.
+                int eatFoodIndex = PlayerHunger.EatFoodIndex;
                 PlayerHunger.EatFoodIndex = index;
                 Config.PlayerCharacter.GetComponent<SliderControler>().EatResult();
+                PlayerHunger.EatFoodIndex = eatFoodIndex;
             }
             else if (clickItem.type == ItemType.Placement)
             {
